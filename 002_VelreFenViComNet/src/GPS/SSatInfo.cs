@@ -1,0 +1,11 @@
+namespace VelreFen.ViCom.Net.GPS
+{
+    public class SSatInfo
+    {
+        public Gnss.Type enGnssType;
+
+        public byte bSatID;
+
+        public byte bSignalQuality;
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Runtime.ExceptionServices;
+using VelreFen.ViCom.Net.GSM;
+
+namespace VelreFen.ViCom.Net.GSM
+{
+  public class CViComGsmInterface : ICViComGsmInterface
+  {
+    private unsafe VelreFen.ViCom.GSM.CViComGsmInterface* m_nativeIf;
+
+    private DataConverterCViComGsmInterfaceData m_converter;
+
+    private readonly NativeListenerHolder2 listenerConverter;
+
+    /// <summary>
+    /// Allows corrupted-state exceptions from native code to be caught during disposal.
+    /// </summary>
+    [HandleProcessCorruptedStateExceptions]
+    protected virtual void Dispose(Boolean A_0)
+    {
+      // Disposing the listener converter releases the native listener that feeds this interface.
+      if (A_0)
+      {
+        ((IDisposable)listenerConverter).Dispose();
+      }
+    }
+
+    public void Dispose()
+    {
+      Dispose(true);
+      GC.SuppressFinalize(this);
+    }
+  }
+}

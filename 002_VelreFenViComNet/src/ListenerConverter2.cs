@@ -1,0 +1,32 @@
+namespace VelreFen.ViCom.Net
+{
+    using System;
+
+    internal partial class ListenerConverter2 : IDisposable
+    {
+        private unsafe NativeListener3* m_ptrNativeListener;
+
+        public unsafe ListenerConverter2()
+        {
+            m_ptrNativeListener = null;
+        }
+
+        /// <summary>
+        /// The native listener is released only on an explicit Dispose; there is no finalizer here
+        /// to release it otherwise.
+        /// </summary>
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                ReleaseNativeListener();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+
+namespace VelreFen.ViCom.Net
+{
+    internal partial class NativeListenerHolder4 : IDisposable
+    {
+        #region IDisposable Support
+        /// <summary>
+        /// Releases the native listener only on an explicit Dispose. A finalizer call does nothing
+        /// here.
+        /// </summary>
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                ReleaseNativeListener();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+        #endregion
+
+        private unsafe NativeListener4* m_ptrNativeListener;
+
+        public unsafe NativeListenerHolder4()
+        {
+            // Null until a native listener is created, so the pointer is never left undefined.
+            this.m_ptrNativeListener = null;
+        }
+    }
+}

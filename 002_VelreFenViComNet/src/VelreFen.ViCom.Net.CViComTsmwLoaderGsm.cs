@@ -1,0 +1,39 @@
+using System;
+using System.Runtime.ExceptionServices;
+
+namespace VelreFen.ViCom.Net
+{
+  public partial class CViComTsmwLoaderGsm : CViComLoaderHelper
+  {
+    private unsafe VelreFen.ViCom.GSM.ICViComTsmxLoaderGsm* m_loader;
+
+    private readonly CViComReceiverListenerConverter listenerConverter;
+
+    [HandleProcessCorruptedStateExceptions]
+    protected override void Dispose(Boolean A_0)
+    {
+      if (A_0)
+      {
+        // Release order: the native loader, then the base class, then the listener converter, each
+        // guarded by finally.
+        try
+        {
+          ReleaseNativeLoader();
+        }
+        finally
+        {
+          try
+          {
+            base.Dispose(true);
+          }
+          finally
+          {
+            ((IDisposable)listenerConverter).Dispose();
+          }
+        }
+      }
+      else
+        base.Dispose(false);
+    }
+  }
+}

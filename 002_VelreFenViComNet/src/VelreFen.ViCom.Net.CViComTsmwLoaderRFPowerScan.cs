@@ -1,0 +1,39 @@
+using System;
+using System.Runtime.ExceptionServices;
+
+namespace VelreFen.ViCom.Net
+{
+  public partial class CViComTsmwLoaderRFPowerScan : CViComLoaderHelper
+  {
+    private unsafe VelreFen.ViCom.RFPOWERSCAN.ICViComTsmxLoaderRFPowerScan* m_loader;
+
+    private readonly CViComReceiverListenerConverter listenerConverter;
+
+    [HandleProcessCorruptedStateExceptions]
+    protected override void Dispose(Boolean A_0)
+    {
+      if (A_0)
+      {
+        // The loader goes before the listener converter, so the loader is released while its
+        // listener still exists; each later step is guarded by finally.
+        try
+        {
+          ReleaseNativeLoader();
+        }
+        finally
+        {
+          try
+          {
+            base.Dispose(true);
+          }
+          finally
+          {
+            ((IDisposable)listenerConverter).Dispose();
+          }
+        }
+      }
+      else
+        base.Dispose(false);
+    }
+  }
+}

@@ -1,0 +1,31 @@
+using System;
+using VelreFen.ViCom.Net.GSM;
+
+namespace VelreFen.ViCom.Net
+{
+  internal unsafe partial class NativeListenerHolder2 : IDisposable
+  {
+    /// <summary>
+    /// Stays null until a listener is created; it is released only through ReleaseNativeListener.
+    /// </summary>
+    private ViComDataListenerCallbackConv* m_ptrNativeListener;
+
+    public unsafe NativeListenerHolder2()
+    {
+      m_ptrNativeListener = null;
+    }
+
+    protected virtual void Dispose(Boolean A_0)
+    {
+      // Native listener release happens only on explicit Dispose, never from finalization.
+      if (A_0)
+        ReleaseNativeListener();
+    }
+
+    public void Dispose()
+    {
+      Dispose(true);
+      GC.SuppressFinalize(this);
+    }
+  }
+}

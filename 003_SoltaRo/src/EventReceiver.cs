@@ -1,0 +1,177 @@
+using System;
+using ELVINIX.Frames;
+
+namespace SoltaRo
+{
+    /// <summary>
+    /// Copies managed receiver frames into fixed native record layouts by writing each field at a
+    /// set slot offset, so every offset must match the native struct exactly.
+    /// </summary>
+    internal class EventReceiver
+    {
+        private unsafe SuperDuperFlySkinBridge* _bridge;
+        private unsafe void* _evp;
+
+        private unsafe ReceiverStatus* receiverStatus;
+        private unsafe Gps* gps;
+        private unsafe Spectrum* spectrum;
+        private unsafe ChannelPowerData* channelPowerData;
+        private unsafe LteTimeStamp* lteTimeStamp;
+        private unsafe LteAll* lteAll;
+        private unsafe LteTopNList* lteTopNList;
+        private unsafe LteMibSib* lteMibSib;
+        private unsafe GsmTimeStamp* gsmTimeStamp;
+        private unsafe GsmAll* gsmAll;
+        private unsafe GsmTopNList* gsmTopNList;
+        private unsafe GsmTopNListBsic* gsmTopNListBsic;
+        private unsafe UmtsTimeStamp* umtsTimeStamp;
+        private unsafe UmtsCarrier* umtsCarrier;
+        private unsafe UmtsPrimaryScan* umtsPrimaryScan;
+        private unsafe UmtsScTopN* umtsScTopN;
+        private unsafe UmtsScList* umtsScList;
+        private unsafe UmtsZoomed* umtsZoomed;
+        private unsafe UmtsMpath* umtsMpath;
+        private unsafe CdmaTimeStamp* cdmaTimeStamp;
+        private unsafe CdmaTopNList* cdmaTopNList;
+
+
+
+        private unsafe void LoadReceiverStatus(int inDeviceId, 
+            void* @object, ReceiverStatus* frame)
+        {
+            // The object pointer is read as a managed reference and cast, so a frame of another
+            // type throws an invalid cast here.
+            ReceiverStatusFrame t = (ReceiverStatusFrame)*(object*)@object;
+            *((int*)frame + 0) = (int)1;
+            *((int*)frame + 2) = (int)t.GpsAntennaStatus;
+            *((int*)frame + 3) = (int)t.FrequencyLock;
+            *((int*)frame + 4) = (int)t.OscLock;
+            *((float*)frame + 5) = (float)t.Temperature;
+            *((int*)frame + 6) = (int)t.GpsFix;
+            *((float*)frame + 7) = (float)t.GpsPdop;
+            *((float*)frame + 8) = (float)t.GpsHdop;
+            *((float*)frame + 9) = (float)t.GpsVdop;
+            *((float*)frame + 10) = (float)t.GpsTdop;
+            *((int*)frame + 11) = (int)t.GpsSatellites;
+            *((int*)frame + 12) = (int)t.DeviceId;
+            *((int*)frame + 13) = (int)t.Mode;
+            *((int*)frame + 14) = (int)t.Dac;
+            *((int*)frame + 15) = (int)t.GainState;
+            *((float*)frame + 16) = (float)t.PercentComplete;
+        }
+
+
+        /// <summary>
+        /// Mixes int and double slots: int slot 1 is the device id, long slot 1 (bytes 8 to 15)
+        /// holds the file time, and int slot 12 lies inside double slot 6.
+        /// </summary>
+        private unsafe void LoadGps(int inDeviceId, 
+            void* @object, Gps* frame)
+        {
+            GpsFrame t = (GpsFrame)*(object*)@object;
+            *((int*)frame + 0) = (int)0;
+            *((int*)frame + 1) = (int)inDeviceId;
+            *((long*)frame + 1) = (long)t.GpsTime.ToFileTime();
+            *((double*)frame + 2) = (double)t.Lat;
+            *((double*)frame + 3) = (double)t.Lon;
+            *((double*)frame + 4) = (double)t.Altitude;
+            *((double*)frame + 5) = (double)t.Velocity;
+            *((int*)frame + 12) = (int)t.Type;
+            *((double*)frame + 7) = (double)t.Heading;
+            *((int*)frame + 16) = (int)t.SatellitesVisible;
+            *((int*)frame + 17) = (int)t.SatellitesTracked;
+            *((int*)frame + 18) = (int)t.DeviceId;
+            *((double*)frame + 10) = (double)t.PercentComplete;
+        }
+
+
+        /// <summary>
+        /// Slot 0 is the record kind (2 for scan records) and slot 2 is the technology code: 1
+        /// here, 2 for GSM, 4 for UMTS, 5 for CDMA.
+        /// </summary>
+        private unsafe void LoadLteTimeStamp(int inDeviceId,
+            int inMeasurementId,
+            int inSequenceNumber,
+            void* @object, LteTimeStamp* frame)
+        {
+            TimestampFrame t = (TimestampFrame)*(object*)@object;
+            *((int*)frame + 0) = (int)2;
+            *((int*)frame + 1) = (int)inDeviceId;
+            *((int*)frame + 2) = (int)1;
+            *((int*)frame + 3) = (int)inMeasurementId;
+            *((int*)frame + 4) = (int)inSequenceNumber;
+            *((int*)frame + 5) = (int)(unchecked(0));
+            *((float*)frame + 6) = (float)t.TimeStamp;
+        }
+
+
+        private unsafe void LoadGsmTimeStamp(int inDeviceId,
+            int inMeasurementId,
+            int inSequenceNumber,
+            void* @object, GsmTimeStamp* frame)
+        {
+            TimestampFrame t = (TimestampFrame)*(object*)@object;
+            *((int*)frame + 0) = (int)2;
+            *((int*)frame + 1) = (int)inDeviceId;
+            *((int*)frame + 2) = (int)2;
+            *((int*)frame + 3) = (int)inMeasurementId;
+            *((int*)frame + 4) = (int)inSequenceNumber;
+            *((int*)frame + 5) = (int)(unchecked(0));
+            *((float*)frame + 6) = (float)t.TimeStamp;
+        }
+
+
+        private unsafe void LoadUmtsTimeStamp(int inDeviceId,
+            int inMeasurementId,
+            int inSequenceNumber,
+            void* @object, UmtsTimeStamp* frame)
+        {
+            TimestampFrame t = (TimestampFrame)*(object*)@object;
+            *((int*)frame + 0) = (int)2;
+            *((int*)frame + 1) = (int)inDeviceId;
+            *((int*)frame + 2) = (int)4;
+            *((int*)frame + 3) = (int)inMeasurementId;
+            *((int*)frame + 4) = (int)inSequenceNumber;
+            *((int*)frame + 5) = (int)(unchecked(0));
+            *((float*)frame + 6) = (float)t.TimeStamp;
+        }
+
+
+        /// <summary>
+        /// The carrier value goes to double slot 4, bytes 32 to 39, just past the int header that
+        /// ends at int slot 7.
+        /// </summary>
+        private unsafe void LoadUmtsCarrier(int inDeviceId,
+            int inMeasurementId,
+            int inSequenceNumber,
+            void* @object, UmtsCarrier* frame)
+        {
+            ThreeGCarrierFrame t = (ThreeGCarrierFrame)*(object*)@object;
+            *((int*)frame + 0) = (int)2;
+            *((int*)frame + 1) = (int)inDeviceId;
+            *((int*)frame + 2) = (int)4;
+            *((int*)frame + 3) = (int)inMeasurementId;
+            *((int*)frame + 4) = (int)inSequenceNumber;
+            *((int*)frame + 5) = (int)1;
+            *((int*)frame + 6) = (int)t.CarrierFrequencyState;
+            *((float*)frame + 7) = (float)t.CarrierError;
+            *((double*)frame + 4) = (double)t.Carrier;
+        }
+
+
+        private unsafe void LoadCdmaTimeStamp(int inDeviceId,
+            int inMeasurementId,
+            int inSequenceNumber,
+            void* @object, CdmaTimeStamp* frame)
+        {
+            TimestampFrame t = (TimestampFrame)*(object*)@object;
+            *((int*)frame + 0) = (int)2;
+            *((int*)frame + 1) = (int)inDeviceId;
+            *((int*)frame + 2) = (int)5;
+            *((int*)frame + 3) = (int)inMeasurementId;
+            *((int*)frame + 4) = (int)inSequenceNumber;
+            *((int*)frame + 5) = (int)(unchecked(0));
+            *((float*)frame + 6) = (float)t.TimeStamp;
+        }
+    }
+}
