@@ -211,6 +211,16 @@ namespace ELVINIX.Frames
             FRAME_LTE_FULL_RSCINR = 0x00000042,
             FRAME_LTE_USER_PCI = 0x00000043,//67
             FRAME_LTE_DELAY_PROFILE = 0x00000044,
+            // Kinds the measurements deliver that have no FRAME_* of their own.
+            CdmaTopNMpMs = 0x00000045,
+            GsmBchMs = 0x00000046,
+            GsmBsicMs = 0x00000047,
+            ChannelPowerA = 0x00000048,
+            ChannelPowerB = 0x00000049,
+            ChannelPowerC = 0x0000004A,
+            ChannelPowerD = 0x0000004B,
+            THREE_G_ZOOMED_LAG_ENERGY_MULTIPATH = 0x0000004C,
+            LTE_CYCLIC_PREFIX_POWER = 0x0000004D,
 
             FRAME_GPS = 0x00000063,//99
 

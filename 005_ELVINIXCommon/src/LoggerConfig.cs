@@ -67,7 +67,7 @@ namespace ELVINIX.Common
 
     /// <summary>
     /// Class settings override the root level. This and the four checks below return true only when
-    /// the effective level compares greater than the named level in LogLevel's ordering.
+    /// the effective level is at or above the named level in LogLevel's ordering.
     /// </summary>
     internal bool isDebugEnabled(string className)
     {
@@ -78,7 +78,7 @@ namespace ELVINIX.Common
         ClassSettings cs = (ClassSettings)_classSettings[className];
         logLevel = cs.LogLevel;
       }
-      if (logLevel <= Logger.LogLevel.DEBUG)
+      if (logLevel < Logger.LogLevel.DEBUG)
         return (false);
       return (true);
     }
@@ -92,7 +92,7 @@ namespace ELVINIX.Common
         ClassSettings cs = (ClassSettings)_classSettings[className];
         logLevel = cs.LogLevel;
       }
-      if (logLevel <= Logger.LogLevel.INFO)
+      if (logLevel < Logger.LogLevel.INFO)
         return (false);
       return (true);
     }
@@ -106,7 +106,7 @@ namespace ELVINIX.Common
         ClassSettings cs = (ClassSettings)_classSettings[className];
         logLevel = cs.LogLevel;
       }
-      if (logLevel <= Logger.LogLevel.WARN)
+      if (logLevel < Logger.LogLevel.WARN)
         return (false);
       return (true);
     }
@@ -120,7 +120,7 @@ namespace ELVINIX.Common
         ClassSettings cs = (ClassSettings)_classSettings[className];
         logLevel = cs.LogLevel;
       }
-      if (logLevel <= Logger.LogLevel.ERROR)
+      if (logLevel < Logger.LogLevel.ERROR)
         return (false);
       return (true);
     }
@@ -134,7 +134,7 @@ namespace ELVINIX.Common
         ClassSettings cs = (ClassSettings)_classSettings[className];
         logLevel = cs.LogLevel;
       }
-      if (logLevel <= Logger.LogLevel.FATAL)
+      if (logLevel < Logger.LogLevel.FATAL)
         return (false);
       return (true);
     }

@@ -13,6 +13,7 @@ using ELVINIX.Measurements;
 using ELVINIX.Common;
 using ELVINIX.DragonFlySkin;
 using ELVINIX.Frames;
+using BitConverter = System.BitConverter;
 
 namespace ELVINIX.FireFly
 {

@@ -5,6 +5,7 @@ namespace ELVINIX.FireFly
     using System.Linq;
     using Common;
     using Frames;
+    using BitConverter = ELVINIX.Common.BitConverter;
 
     /// <summary>
     ///     GPS Parser Module for the Ublox GPS

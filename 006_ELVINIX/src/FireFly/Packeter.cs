@@ -1438,6 +1438,28 @@ internal class Packeter
     SEND_DATA_HEADER = 58,
     SEND_DATA = 59,
 };
+
+    /// <summary>
+    /// Reply codes in word 0 of board replies: the device answers with the code of the request.
+    /// Init and SetPgmDacComplete answer no request.
+    /// </summary>
+    public enum QueryEnum
+    {
+    Ack = Commands.ACK,
+    PgmDac = Commands.PROGRAM_DAC_VALUE,
+    GetSerialNumber = Commands.GET_SERIAL_NUMBER,
+    GetDateCode = Commands.GET_DATE_CODE,
+    GetModel = Commands.GET_MODEL,
+    GetOption = Commands.GET_OPTION,
+    Init = 100,
+    SetPgmDacComplete = 101,
+};
+
+    public enum EepromQueryEnum
+    {
+    Read = Commands.READ_EE_PROM,
+    Write = Commands.WRITE_EE_PROM,
+};
     #endregion
     #endregion
 

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using ELVINIX.Common;
-using ELVINIX.Errors;
+using ELVINIX_Errors;
 using ELVINIX.Frames;
 using FireFlyPacket = ELVINIX.FireFly.Packet;
 using FireFlyPacketer = ELVINIX.FireFly.Packeter;
-using FireFlyMessage = ELVINIX.FireFly.FFMessage;
+using FireFlyMessage = ELVINIX.Measurements.Message;
 using ELVINIX.FireFly;
 
 namespace ELVINIX.Measurements
@@ -60,8 +60,8 @@ namespace ELVINIX.Measurements
 
             // The low 4 bits of Arg select the packet type and the upper bits are the piece
             // counter, so Arg 0x23 is type 3, piece 2.
-            int packetType = packet.Arg & 0x0F;
-            int pieceCounter = packet.Arg >> 4;
+            int packetType = (int)packet.Arg & 0x0F;
+            int pieceCounter = (int)packet.Arg >> 4;
 
             // One converter walks the payload in order, so every read below consumes the next
             // value.
@@ -70,7 +70,7 @@ namespace ELVINIX.Measurements
             switch (packetType)
             {
                 case 0:
-                    TimestampFrame timestampFrame = new TimestampFrame(driverId, pieceCounter, FrameBase.FramesType.Timestamps)
+                    TimestampFrame timestampFrame = new TimestampFrame(driverId, pieceCounter, FrameBase.FramesType.FRAME_CDMA_TIMESTAMP)
                     {
                         TimeStamp = converter.getFloat()
                     };
@@ -107,7 +107,7 @@ namespace ELVINIX.Measurements
 
                 // Top N
                 case 3:
-                    CdmaPilotTopNListMultipathFrame topNFrame = new CdmaPilotTopNListMultipathFrame(driverId, pieceCounter, FrameBase.FramesType.CdmaTopNMp);
+                    CdmaPilotTopNListMultipathFrame topNFrame = new CdmaPilotTopNListMultipathFrame(driverId, pieceCounter, FrameBase.FramesType.FRAME_CDMA_PILOT_TOP_N_MULTIPATH);
                     topNFrame.Io = _io;
                     // Each pilot record takes five words (Pn, peak Ec/Io, delay, delay spread,
                     // aggregate Ec/Io); leftover words that do not fill a record are ignored.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ELVINIX.Frames;
 using FireFlyPacket = ELVINIX.FireFly.Packet;
 using FireFlyPacketer = ELVINIX.FireFly.Packeter;
-using FireFlyMessage = ELVINIX.FireFly.FFMessage;
+using FireFlyMessage = ELVINIX.Measurements.Message;
 using ELVINIX.FireFly;
 using ELVINIX.Common;
 
@@ -44,15 +44,15 @@ namespace ELVINIX.Measurements
         {
             List<FrameBase> frames = new List<FrameBase>(1);
 
-            int packetType = packet.Arg & 0x0F;
-            int pieceCounter = packet.Arg >> 4;
+            int packetType = (int)packet.Arg & 0x0F;
+            int pieceCounter = (int)packet.Arg >> 4;
 
             WordConverter converter = new WordConverter(packet.Data);
 
             switch (packetType)
             {
                 case 0:
-                    TimestampFrame timestampFrame = new TimestampFrame(driverId, pieceCounter, FrameBase.FramesType.GsmTimestamps) {
+                    TimestampFrame timestampFrame = new TimestampFrame(driverId, pieceCounter, FrameBase.FramesType.FRAME_GSM_BCH_TIMESTAMP) {
                         TimeStamp = converter.getFloat()
                     };
                     frames.Add(timestampFrame);
@@ -75,7 +75,7 @@ namespace ELVINIX.Measurements
                     break;
 
                 case 2:
-                    GsmBchTopNListFrame topNFrame = new GsmBchTopNListFrame(driverId, pieceCounter, FrameBase.FramesType.GsmBch);
+                    GsmBchTopNListFrame topNFrame = new GsmBchTopNListFrame(driverId, pieceCounter, FrameBase.FramesType.FRAME_GSM_BCH_TOP_N);
                     // Each record is four words: a double channel (two words), a power float and
                     // one skipped int that must still be read to stay aligned.
                     topNFrame.N = (short)(packet.Data.Count / 4);
@@ -109,7 +109,7 @@ namespace ELVINIX.Measurements
                     break;
 
                 case 4:
-                    GsmTopNListBsicFrame bsicTopNFrame = new GsmTopNListBsicFrame(driverId, pieceCounter, FrameBase.FramesType.GsmBsic);
+                    GsmTopNListBsicFrame bsicTopNFrame = new GsmTopNListBsicFrame(driverId, pieceCounter, FrameBase.FramesType.FRAME_GSM_BCH_TOP_N_BSIC);
                     // Each record is six words: channel (2), power, BSIC word, BER and one skipped
                     // int.
                     bsicTopNFrame.N = (short)(packet.Data.Count / 6);
@@ -189,7 +189,7 @@ namespace ELVINIX.Measurements
                         }
                     }
                    
-                    GsmMultipathBchTopNListFrame ms_mpBchTopNFrame = new GsmMultipathBchTopNListFrame(driverId, pieceCounter, FrameBase.FramesType.GsmMpBch);
+                    GsmMultipathBchTopNListFrame ms_mpBchTopNFrame = new GsmMultipathBchTopNListFrame(driverId, pieceCounter, FrameBase.FramesType.FRAME_GSM_MULTIPATH_BCH_TOP_N);
                     ms_mpBchTopNFrame.Channel = new double[MpChannelList.Count];
                     MpChannelList.CopyTo(ms_mpBchTopNFrame.Channel);
 
@@ -242,7 +242,7 @@ namespace ELVINIX.Measurements
 
                     // Uses the same GsmMpBch frame type as type 6, so clients cannot tell BSIC
                     // from non-BSIC multipath by type.
-                    GsmMultipathBchTopNListFrame ms_mpBchTopNFrame2 = new GsmMultipathBchTopNListFrame(driverId, pieceCounter, FrameBase.FramesType.GsmMpBch);
+                    GsmMultipathBchTopNListFrame ms_mpBchTopNFrame2 = new GsmMultipathBchTopNListFrame(driverId, pieceCounter, FrameBase.FramesType.FRAME_GSM_MULTIPATH_BCH_TOP_N);
                     ms_mpBchTopNFrame2.Channel = new double[ms_MpChannelList.Count];
                     ms_MpChannelList.CopyTo(ms_mpBchTopNFrame2.Channel);
 

@@ -87,8 +87,8 @@ namespace ELVINIX.Measurements
         internal override List<FrameBase> handlePacket(int driverId, Packet packet)
         {
             List<FrameBase> frames = new List<FrameBase>(1);
-            int packetType = packet.Arg & 0xF;
-            int measId = packet.Arg >> 4;
+            int packetType = (int)packet.Arg & 0xF;
+            int measId = (int)packet.Arg >> 4;
             WordConverter wordConverter = new WordConverter(packet.Data);
 
             switch (packetType)
@@ -124,14 +124,14 @@ namespace ELVINIX.Measurements
                 case (int)ResultType.USER_LIST_RESULTS:
                     if (packet.Data.Count != 0)
                     {
-                        FrameBase.FramesType frameType = FrameBase.FramesType.LTE_TOPN;
+                        FrameBase.FramesType frameType = FrameBase.FramesType.FRAME_LTE_TOPN_CHANNELS;
                         switch (packetType)
                         {
                             case (int)ResultType.TOP_N:
-                                frameType = FrameBase.FramesType.LTE_TOPN;
+                                frameType = FrameBase.FramesType.FRAME_LTE_TOPN_CHANNELS;
                                 break;
                             case (int)ResultType.USER_LIST_RESULTS:
-                                frameType = FrameBase.FramesType.LTE_USERLIST;
+                                frameType = FrameBase.FramesType.FRAME_LTE_USER_CHANNELS;
                                 break;
                         }
                         LteTopNListFrame LTETopNListFrame = new LteTopNListFrame(driverId, measId, packet.Data, frameType);
@@ -273,7 +273,7 @@ namespace ELVINIX.Measurements
                         LteRsPowerFrame frame = null;
                         if (packetType == (int)ResultType.RS_POWER)
                         {
-                            frame = new LteRsPowerFrame(driverId, measId, FrameBase.FramesType.LTE_RS_POWER);
+                            frame = new LteRsPowerFrame(driverId, measId, FrameBase.FramesType.FRAME_LTE_FULL_RSCINR);
                         }
                         else
                         {

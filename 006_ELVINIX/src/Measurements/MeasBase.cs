@@ -481,7 +481,7 @@ namespace ELVINIX.Measurements
         private void dragonFlySkinSetFrame(int driverId, int measurementId, int frameType, object frame)
         {
             FrameBase framebase = (FrameBase)frame;
-            if (framebase.FrameType == FrameBase.FramesType.GPS_FRAME)
+            if (framebase.FrameType == FrameBase.FramesType.FRAME_GPS)
             {
                 Logger.Debug("Got GPS frame.");
                 GpsFrame gpsFrame = (GpsFrame)frame;
@@ -499,12 +499,12 @@ namespace ELVINIX.Measurements
         {
             // Packet.Arg holds the result type in its low 4 bits and the measurement id in the
             // remaining bits; 0x123 gives id 0x12 and type 3.
-            int packetType = packet.Arg & 0xF;
-            int measId = packet.Arg >> 4;
+            int packetType = (int)packet.Arg & 0xF;
+            int measId = (int)packet.Arg >> 4;
             Logger.Debug("IQ.handlePacket: Driver: " + driverId + " Meas Id: " + measId + " Type: " + packetType);           
 
             IqStatusFrame frame = new IqStatusFrame(driverId, measId);
-            frame.State = IqStatusFrame.IqState.IDLE;
+            frame.State = IqStatusFrame.IqState.STATE_NOT_STARTED;
             frame.Progress = 0.0f;
 
             switch (packetType)
@@ -535,7 +535,7 @@ namespace ELVINIX.Measurements
                     writeHeader(_writer, packet);
 
                     _firstPacket = true;
-                    frame.State = IqStatusFrame.IqState.OPENED;
+                    frame.State = IqStatusFrame.IqState.STATE_STARTED;
                     _sampleCount = 0;
                     break;
                 case 0xE:
@@ -543,7 +543,7 @@ namespace ELVINIX.Measurements
                     // Append data.
                     writeData(_writer, packet, _firstPacket);
                     _firstPacket = false;
-                    frame.State = IqStatusFrame.IqState.CAPTURING;
+                    frame.State = IqStatusFrame.IqState.STATE_TRANSFER;
                     // Progress is computed before the count is raised, so it lags one packet. Each
                     // packet is counted as 2048 samples whatever its real size.
                     frame.Progress = _sampleCount / (float)_numSamples;
@@ -554,7 +554,7 @@ namespace ELVINIX.Measurements
 
                     Logger.Info("IQ closed.");
 
-                    frame.State = IqStatusFrame.IqState.CLOSED;
+                    frame.State = IqStatusFrame.IqState.STATE_COMPLETE;
                     frame.Progress = 0.0f;
                     break;
                 default:

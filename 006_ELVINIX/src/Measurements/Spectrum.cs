@@ -45,8 +45,8 @@ namespace ELVINIX.Measurements
             const byte sequenceNumber = 15;
             // Arg packs the sequence number in its low 4 bits and the measurement id above them,
             // e.g. 0x53 gives seq 3 and id 5.
-            int seq = packet.Arg & sequenceNumber;
-            int measId = packet.Arg >> 4;
+            int seq = (int)packet.Arg & sequenceNumber;
+            int measId = (int)packet.Arg >> 4;
 
             var spectrum = new SpectrumFrame(driverId, measId);
             var frames = new List<FrameBase>(1);

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using ELVINIX.Common;
-using ELVINIX.Errors;
+using ELVINIX_Errors;
 using ELVINIX.Frames;
 using FireFlyPacket = ELVINIX.FireFly.Packet;
 using FireFlyPacketer = ELVINIX.FireFly.Packeter;
-using FireFlyMessage = ELVINIX.FireFly.FFMessage;
+using FireFlyMessage = ELVINIX.Measurements.Message;
 using ELVINIX.FireFly;
 
 namespace ELVINIX.Measurements
@@ -37,8 +37,8 @@ namespace ELVINIX.Measurements
 
         internal override List<FrameBase> handlePacket(int driverId, FireFlyPacket packet)
         {
-            int packetType = packet.Arg & 0x0F;
-            int pieceCounter = packet.Arg >> 4;
+            int packetType = (int)packet.Arg & 0x0F;
+            int pieceCounter = (int)packet.Arg >> 4;
 
             List<FrameBase> frames = new List<FrameBase>(1);
 

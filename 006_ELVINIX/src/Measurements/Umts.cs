@@ -72,8 +72,8 @@ namespace ELVINIX.Measurements
             /* Property that extracts the 4 least significant bits, which represents the sequence number. */
             const byte sequenceNumber = 15;
 
-            int seq = packet.Arg & sequenceNumber;
-            int measId = packet.Arg >> 4;
+            int seq = (int)packet.Arg & sequenceNumber;
+            int measId = (int)packet.Arg >> 4;
 
             var wordConverter = new WordConverter(packet.Data);
 
@@ -81,7 +81,7 @@ namespace ELVINIX.Measurements
             {
                 case 0:
                     // *.1.0 PKT TIMESTAMP 47395.seconds
-                    var tsFrame = new TimestampFrame(driverId, measId, FrameBase.FramesType.UMTS_TIMESTAMP_4301)
+                    var tsFrame = new TimestampFrame(driverId, measId, FrameBase.FramesType.FRAME_3G_TIMESTAMP)
                         {TimeStamp = wordConverter.getFloat()};
                     frames.Add(tsFrame);
                     break;
@@ -195,7 +195,7 @@ namespace ELVINIX.Measurements
                     // *.2.6 MP v12 temp ISH Lag Energy, where the Lag is in the range 0..55 (256 chips per lag, not downsampled, =14.6us per lag).
                     if (packet.Data.Count >= 2)
                     {
-                        FrameBase.FramesType type = FrameBase.FramesType.THREE_G_LAG_ENERGY_MULTIPATH;
+                        FrameBase.FramesType type = FrameBase.FramesType.FRAME_3G_SC_MULTIPATH_TOP_N;
                         if (seq == 9)
                             type = FrameBase.FramesType.THREE_G_ZOOMED_LAG_ENERGY_MULTIPATH;
 
