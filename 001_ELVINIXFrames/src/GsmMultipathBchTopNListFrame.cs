@@ -69,8 +69,8 @@ namespace ELVINIX.Frames
         }
 
         /// <summary>
-        /// For each channel, this writes the element at index i of the flat power and delay arrays,
-        /// not the values starting at i*24.
+        /// For each channel, this writes the first power and delay of that channel, at index i*24
+        /// of the flat arrays.
         /// </summary>
         public override string ToString()
         {
@@ -86,9 +86,9 @@ namespace ELVINIX.Frames
                 frameStr.Append(",");
                 frameStr.Append(this.NumMultipath[i]);
                 frameStr.Append(",");
-                frameStr.Append(this.MultiPathPower[i]);
+                frameStr.Append(this.MultiPathPower[i * 24]);
                 frameStr.Append(",");
-                frameStr.Append(this.MultiPathDelay[i]);
+                frameStr.Append(this.MultiPathDelay[i * 24]);
             }
 
             return frameStr.ToString();
