@@ -140,10 +140,11 @@ namespace ELVINIX.DragonFlySkin {
         }
 
         /// <summary>
-        /// Not implemented!!!!!!!!!!!!!!!!!!!!!!
+        /// Removes every driver as deleteDriver does; the devices are not closed.
         /// </summary>
         public void deleteAll() {
-            throw new NotImplementedException("deleteAll not implemented");
+            Log.Info("deleteAll");
+            _deviceTable.Clear();
         }
 
         public void addDriver(string name, int model, string port, short loopPosition, int driverId) {
@@ -389,8 +390,17 @@ namespace ELVINIX.DragonFlySkin {
             }
         }
 
+        /// <summary>
+        /// Removes, as deleteDriver does, each device kept on that port.
+        /// </summary>
         public void deleteDriversOnPort(string port) {
-            Log.Warn("deleteDriversOnPort: is not implemented.");
+            Log.Info("deleteDriversOnPort: port: " + port);
+            foreach (int driverId in new ArrayList(_deviceTable.Keys)) {
+                Device dev = (Device)_deviceTable[driverId];
+                if (dev != null && dev.port == port) {
+                    deleteDriver(driverId);
+                }
+            }
         }
 
         public void getDriverStatus(int driverId, ref int driverStatus) {

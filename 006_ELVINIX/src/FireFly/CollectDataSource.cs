@@ -79,10 +79,10 @@ namespace ELVINIX.FireFly
         private readonly Packeter _packeter;
         private readonly Thread _sendDataThread;
         /// <summary>
-        /// Created already owned by the constructing thread. The name makes it a system-wide mutex
-        /// shared by every instance of this class.
+        /// Set by each data request on the packet thread and taken by the send thread; an event,
+        /// since a mutex owned by one thread can't be released by another.
         /// </summary>
-        private readonly Mutex _sendDataMutex = new Mutex(true, "SendData");
+        private readonly AutoResetEvent _sendDataMutex = new AutoResetEvent(false);
         private bool _sendDataRun = true;
         private int _requestedSamples = 0;
 
@@ -208,7 +208,7 @@ namespace ELVINIX.FireFly
         private void messageDataRequest(object sender, int id, int samples)
         {
             _requestedSamples = samples;
-            _sendDataMutex.ReleaseMutex();
+            _sendDataMutex.Set();
         }
 
         /// <summary>

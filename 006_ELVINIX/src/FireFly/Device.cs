@@ -66,8 +66,12 @@ namespace ELVINIX.FireFly
             // use serial port if more than 1 device            
 			// use serial port if there are more than one serial port
             ComPortSelect comPort = new ComPortSelect(port);
-            Device.WindowWrapper owner = new Device.WindowWrapper(GetActiveWindow());
-            comPort.Show(owner);
+            // user32's GetActiveWindow exists only on Windows, and Mono's Show(owner) throws for an
+            // owner with no window, so elsewhere the chooser is shown without an owner.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                comPort.Show(new Device.WindowWrapper(GetActiveWindow()));
+            else
+                comPort.Show();
             if (!comPort.IsCancel)
             {
                 _portName = comPort.ComPort;
@@ -113,9 +117,10 @@ namespace ELVINIX.FireFly
                 _cmd = new Command(_deviceId, _packeter);
                 // These ids all have 0xF00 set in bits 8 to 11, so handlePacket looks them up by
                 // the full Arg value rather than Arg >> 4.
-                _measurementList.Add(3843, new ELVINIX.Measurements.Message(3843, _packeter));
-                _measurementList.Add(3841, _gps);
-                _measurementList.Add(3846, _cmd);
+                // Set, not added: the entries of an earlier open stay in the table after close.
+                _measurementList[3843] = new ELVINIX.Measurements.Message(3843, _packeter);
+                _measurementList[3841] = _gps;
+                _measurementList[3846] = _cmd;
                 // Must follow creation of _cmd, because getDateCode reads through it.
                 K2DateCode = getDateCode();
                 sendDeviceParameters();
@@ -344,7 +349,9 @@ namespace ELVINIX.FireFly
         /// </summary>
         private bool k2Running()
         {
-            _packeter.openPort(_portName);
+            // A port that can't be opened fails this attempt instead of blocking the ack on it.
+            if (!_packeter.openPort(_portName))
+                return false;
             if (_packeter.sendAckCommand(1000))
             {
                 _packeter.stopAll();
@@ -515,7 +522,7 @@ namespace ELVINIX.FireFly
         }
 
         /// <summary>
-        /// Returns -1 in every case, including when the device is open and the id exists.
+        /// Returns the mask last set by setFrameMask, -1 when none was set or on error.
         /// </summary>
         internal int getFrameMask(int measurementId)
         {
@@ -530,8 +537,7 @@ namespace ELVINIX.FireFly
                 return -1;
             }
 
-            log.Warn("GetFrameMask: not implemented.");
-            return -1;
+            return ((MeasBase)_measurementList[measurementId]).FrameMask;
         }
 
         internal void setParameter(int measurementId, int parameterType,

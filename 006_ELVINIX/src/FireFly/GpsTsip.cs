@@ -302,8 +302,8 @@ namespace ELVINIX.FireFly
         }
 
         /// <summary>
-        /// Splits seconds into days, hours, minutes and whole seconds, then pins day to days + 1 of
-        /// the current UTC month. Example: 90061 s gives day 2, 01:01:01.
+        /// Splits seconds into days, hours, minutes and whole seconds, counted from the start
+        /// (Sunday 00:00 UTC) of the current GPS week. Example: 90061 s gives Monday, 01:01:01.
         /// </summary>
         private static DateTime convertGpsSeconds(double gpsSeconds)
         {
@@ -315,8 +315,10 @@ namespace ELVINIX.FireFly
             int secondsInt = (int)(seconds - ((double)minutes * 60.0));
             DateTime date = DateTime.FromFileTimeUtc(DateTime.Now.ToFileTimeUtc());
 
-            // Fractional seconds are dropped; a day number past the month's length throws.
-            return new DateTime(date.Year, date.Month, days + 1, hours, minutes, secondsInt);
+            // Fractional seconds are dropped. The day is the day of the week, so it counts from
+            // this week's Sunday, not from the first of the month.
+            DateTime weekStart = date.Date.AddDays(-(int)date.DayOfWeek);
+            return new DateTime(weekStart.Year, weekStart.Month, weekStart.Day, hours, minutes, secondsInt).AddDays(days);
         }
 
         public class PacketIoOptions

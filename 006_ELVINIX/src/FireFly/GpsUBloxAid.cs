@@ -184,12 +184,11 @@ namespace ELVINIX.FireFly
 
         private static string getPath()
         {
-            var exePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase);
+            // The assembly's file path: the CodeBase URI, cut by 6 characters, gave a relative path
+            // where the URI has "file:///" (Mono), so aid.bin could not be written.
+            var exePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             if (!String.IsNullOrEmpty(exePath))
             {
-                // Strips the 6-character "file:\" prefix that GetDirectoryName leaves on a file
-                // URI CodeBase.
-                exePath = exePath.Remove(0, 6);
                 string tempPath = exePath + "\\Receiver";
                 if (Directory.Exists(tempPath))
                 {

@@ -58,10 +58,20 @@ internal class Packeter
     private bool openNetworkPort(string ipAddress)
     {
         // Network devices are reached on fixed TCP port 17000. The reader, consumer and ack
-        // threads are started only for serial ports.
-        _client = new TcpClient(ipAddress, 17000);
+        // threads start as for serial ports; the read timeout lets closePort stop the reader.
+        try
+        {
+            _client = new TcpClient(ipAddress, 17000);
+        }
+        catch (Exception e)
+        {
+            logger.Error("Exception when connecting to " + ipAddress + ": " + e.Message);
+            _client = null;
+            return false;
+        }
+        _client.ReceiveTimeout = 1000;
         _baseStream = _client.GetStream();
-        return true;
+        return startThreads();
     }
 
     private bool openSerialPort(string portName)
@@ -98,6 +108,11 @@ internal class Packeter
         // flow control is enabled after that.
         _port.Handshake = Handshake.RequestToSend;
         _port.DtrEnable = true;       //Temporary fix for USB<->USB
+        return startThreads();
+    }
+
+    private bool startThreads()
+    {
         _processDataThread = new Thread(processData);
         _continueProcessing = true;
         _queueNotFullSem.set();
@@ -505,7 +520,7 @@ internal class Packeter
     private Packet receive()
     {
         //if the port is closed, return.
-        if (!_port.IsOpen && !_client.Connected)
+        if ((_port == null || !_port.IsOpen) && (_client == null || !_client.Connected))
             return null;
 
         Packet packet = new Packet();
@@ -684,9 +699,10 @@ internal class Packeter
         // Blocks until a port is open. closePort clears the semaphore again, so sends issued after
         // close wait here.
         _portSem.wait();
-        // Fixed at 512 bytes: START, control word, END, checksum and any ESC words must fit
-        // together with the escaped data, or addWord goes beyond the end of the array.
-        SendBuffer buffer = new SendBuffer(512);
+        // Sized for START, ESC, control word, END, ESC, checksum and the data with an ESC for
+        // each of its words at most; a fixed 512 bytes overran on long SEND_DATA, tiger or
+        // EEPROM packets.
+        SendBuffer buffer = new SendBuffer(24 + 8 * (packet.Data == null ? 0 : packet.Data.Count));
 
         //add header
         buffer.addWord(START_VALUE, false);

@@ -28,10 +28,9 @@ namespace ELVINIX.Measurements
         internal GsmBch(int measurementId, FireFlyPacketer packeter)
         : base(measurementId, packeter)
         {
-            // Seeded as int 0, while packet type 1 unboxes start and stop as double; that throws
-            // unless double values were set first.
-            MeasurementData.Add((int)ParameterTypes.START_FREQUENCY, 0);
-            MeasurementData.Add((int)ParameterTypes.STOP_FREQUENCY, 0);
+            // Seeded as double, as packet type 1 unboxes start and stop.
+            MeasurementData.Add((int)ParameterTypes.START_FREQUENCY, 0.0);
+            MeasurementData.Add((int)ParameterTypes.STOP_FREQUENCY, 0.0);
             MeasurementData.Add((int)ParameterTypes.NUMBER_OF_TOP_N, 0);
             MeasurementData.Add((int)ParameterTypes.USER_LIST, 0);
             MeasurementData.Add((int)ParameterTypes.UPDATES_PER_FULL_UPDATE, 0);

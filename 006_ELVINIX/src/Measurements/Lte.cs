@@ -43,14 +43,13 @@ namespace ELVINIX.Measurements
         private double _channel;
 
         /// <summary>
-        /// Seeding these keys with int 0 means the (double) casts in handlePacket throw until the
-        /// bandwidth and start frequency are set as doubles.
+        /// The bandwidth and start frequency are seeded as double, as handlePacket casts them.
         /// </summary>
         internal Lte(int measurementId, Packeter packeter) : base(measurementId, packeter)
         {
-            MeasurementData.Add((int)ParameterTypes.START_FREQUENCY, 0);
+            MeasurementData.Add((int)ParameterTypes.START_FREQUENCY, 0.0);
             MeasurementData.Add((int)ParameterTypes.STOP_FREQUENCY, 0);
-            MeasurementData.Add((int)ParameterTypes.CHANNEL_BANDWIDTH, 0);
+            MeasurementData.Add((int)ParameterTypes.CHANNEL_BANDWIDTH, 0.0);
             MeasurementData.Add((int)ParameterTypes.FRAME_LENGTH, 0);
             MeasurementData.Add((int)ParameterTypes.SYNCHRONOUS_FRAME, 0);
             MeasurementData.Add((int)ParameterTypes.NUMBER_OF_TOP_N, 0);

@@ -150,8 +150,11 @@ namespace ELVINIX.Measurements
             _packeter.deleteMeasurement(MeasurementId);
         }
 
+        internal int FrameMask = -1;
+
         internal void setFrameMask(int frameMask)
         {
+            FrameMask = frameMask;
             _packeter.setFrameMask(MeasurementId, frameMask);
         }
 

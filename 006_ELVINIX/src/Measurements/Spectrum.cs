@@ -31,8 +31,10 @@ namespace ELVINIX.Measurements
         internal Spectrum(int measurementId, Packeter packeter)
             : base(measurementId, packeter)
         {
-            MeasurementData.Add((int)ParameterTypes.CENTER_FREQUENCY, 0);
-            MeasurementData.Add((int)ParameterTypes.SPAN, 0);
+            // Seeded as double, as handlePacket reads them, so results that come before the host
+            // sets them don't throw.
+            MeasurementData.Add((int)ParameterTypes.CENTER_FREQUENCY, 0.0);
+            MeasurementData.Add((int)ParameterTypes.SPAN, 0.0);
             MeasurementData.Add((int)ParameterTypes.DISPLAY_LENGTH, 0);
 
             // 30 is the measurement type requested from the receiver for this class.
@@ -61,8 +63,7 @@ namespace ELVINIX.Measurements
                 spectrum.SpectrumArray = new float[spectrum.N];
                 array.CopyTo(spectrum.SpectrumArray);
 
-                // Span and center frequency are unboxed as double; the int 0 stored in the
-                // constructor would throw here until setParameter replaces it with a double.
+                // Span and center frequency are unboxed as double, as the constructor seeds them.
                 spectrum.Span = (float)(double)MeasurementData[(int)ParameterTypes.SPAN];
                 const float divisor = 2.0F;
                 // Start is the left edge of the span, e.g. center 2000 and span 10 give start

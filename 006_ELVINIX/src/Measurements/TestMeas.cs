@@ -25,10 +25,9 @@ namespace ELVINIX.Measurements
         internal TestMeas(int measurementId, FireFlyPacketer packeter)
             : base(measurementId, packeter)
         {
-            // Seeded as int 0, but packet type 0 unboxes span and center as double, which throws
-            // unless setParameter has stored double values.
-            MeasurementData.Add((int)ParameterTypes.CENTER_FREQUENCY, 0);
-            MeasurementData.Add((int)ParameterTypes.SPAN, 0);
+            // Seeded as double, as packet type 0 unboxes span and center.
+            MeasurementData.Add((int)ParameterTypes.CENTER_FREQUENCY, 0.0);
+            MeasurementData.Add((int)ParameterTypes.SPAN, 0.0);
             MeasurementData.Add((int)ParameterTypes.DISPLAY_LENGTH, 0);
 
             // Registers under type code 31401.

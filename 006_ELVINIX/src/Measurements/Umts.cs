@@ -44,7 +44,8 @@ namespace ELVINIX.Measurements
 
         internal Umts(int measurementId, Packeter packeter) : base(measurementId, packeter)
         {
-            MeasurementData.Add((int)ParameterTypes.CENTER_FREQUENCY, 0);
+            // Seeded as double, as handlePacket reads it.
+            MeasurementData.Add((int)ParameterTypes.CENTER_FREQUENCY, 0.0);
             MeasurementData.Add((int)ParameterTypes.TOPN, 0);
             MeasurementData.Add((int)ParameterTypes.TIMESLOTS, 0);
             MeasurementData.Add((int)ParameterTypes.CARRIER_TRACKING, 0);
