@@ -7,11 +7,8 @@ namespace SoltaRo
     /// Copies managed receiver frames into fixed native record layouts by writing each field at a
     /// set slot offset, so every offset must match the native struct exactly.
     /// </summary>
-    internal class EventReceiver
+    internal partial class EventReceiver
     {
-        private unsafe SuperDuperFlySkinBridge* _bridge;
-        private unsafe void* _evp;
-
         private unsafe ReceiverStatus* receiverStatus;
         private unsafe Gps* gps;
         private unsafe Spectrum* spectrum;
@@ -35,13 +32,90 @@ namespace SoltaRo
         private unsafe CdmaTopNList* cdmaTopNList;
 
 
+        /// <summary>
+        /// Subscribed to the skin's setFrame event by BridgeOnEvent. Each frame that has a Load*
+        /// converter becomes its record and goes to the DataEvent while BridgeIsActive allows;
+        /// other frames are not converted. A scan record's sequence number counts its subtype (0
+        /// timestamp, 1 carrier), so a UMTS timestamp and its carrier share one number.
+        /// </summary>
+        public unsafe void setFrame(int driverId, int measurementId, int frameType, object frame)
+        {
+            object @object = frame;
+            switch ((FrameBase.FramesType)frameType)
+            {
+                case FrameBase.FramesType.FRAME_RECEIVER_STATUS:
+                {
+                    ReceiverStatus record = default;
+                    LoadReceiverStatus(driverId, &@object, &record);
+                    SendRecord(measurementId, (Frame*)&record);
+                    break;
+                }
+                case FrameBase.FramesType.FRAME_GPS:
+                {
+                    Gps record = default;
+                    LoadGps(driverId, &@object, &record);
+                    SendRecord(measurementId, (Frame*)&record);
+                    break;
+                }
+                case FrameBase.FramesType.FRAME_LTE_TIMESTAMP:
+                {
+                    LteTimeStamp record = default;
+                    LoadLteTimeStamp(driverId, measurementId, Module1.BridgeGetSequenceNumber(_bridge, measurementId, 0),
+                        &@object, &record);
+                    SendRecord(measurementId, (Frame*)&record);
+                    break;
+                }
+                case FrameBase.FramesType.FRAME_GSM_BCH_TIMESTAMP:
+                {
+                    GsmTimeStamp record = default;
+                    LoadGsmTimeStamp(driverId, measurementId, Module1.BridgeGetSequenceNumber(_bridge, measurementId, 0),
+                        &@object, &record);
+                    SendRecord(measurementId, (Frame*)&record);
+                    break;
+                }
+                case FrameBase.FramesType.FRAME_3G_TIMESTAMP:
+                {
+                    UmtsTimeStamp record = default;
+                    LoadUmtsTimeStamp(driverId, measurementId, Module1.BridgeGetSequenceNumber(_bridge, measurementId, 0),
+                        &@object, &record);
+                    SendRecord(measurementId, (Frame*)&record);
+                    break;
+                }
+                case FrameBase.FramesType.FRAME_3G_CARRIER:
+                {
+                    UmtsCarrier record = default;
+                    LoadUmtsCarrier(driverId, measurementId, Module1.BridgeGetSequenceNumber(_bridge, measurementId, 1),
+                        &@object, &record);
+                    SendRecord(measurementId, (Frame*)&record);
+                    break;
+                }
+                case FrameBase.FramesType.FRAME_CDMA_TIMESTAMP:
+                {
+                    CdmaTimeStamp record = default;
+                    LoadCdmaTimeStamp(driverId, measurementId, Module1.BridgeGetSequenceNumber(_bridge, measurementId, 0),
+                        &@object, &record);
+                    SendRecord(measurementId, (Frame*)&record);
+                    break;
+                }
+            }
+        }
+
+        private unsafe void SendRecord(int measurementId, Frame* record)
+        {
+            if (_dataEvent != null && Module1.BridgeIsActive(_bridge, measurementId))
+            {
+                ((delegate* unmanaged[Cdecl]<DataEvent*, Frame*, void>)_dataEvent->callback)(_dataEvent, record);
+            }
+        }
+
+
 
         private unsafe void LoadReceiverStatus(int inDeviceId, 
             void* @object, ReceiverStatus* frame)
         {
             // The object pointer is read as a managed reference and cast, so a frame of another
             // type throws an invalid cast here.
-            ReceiverStatusFrame t = (ReceiverStatusFrame)*(object*)@object;
+            ReceiverStatusFrame t = (ReceiverStatusFrame)(*(object*)@object);
             *((int*)frame + 0) = (int)1;
             *((int*)frame + 2) = (int)t.GpsAntennaStatus;
             *((int*)frame + 3) = (int)t.FrequencyLock;
@@ -68,7 +142,7 @@ namespace SoltaRo
         private unsafe void LoadGps(int inDeviceId, 
             void* @object, Gps* frame)
         {
-            GpsFrame t = (GpsFrame)*(object*)@object;
+            GpsFrame t = (GpsFrame)(*(object*)@object);
             *((int*)frame + 0) = (int)0;
             *((int*)frame + 1) = (int)inDeviceId;
             *((long*)frame + 1) = (long)t.GpsTime.ToFileTime();
@@ -94,7 +168,7 @@ namespace SoltaRo
             int inSequenceNumber,
             void* @object, LteTimeStamp* frame)
         {
-            TimestampFrame t = (TimestampFrame)*(object*)@object;
+            TimestampFrame t = (TimestampFrame)(*(object*)@object);
             *((int*)frame + 0) = (int)2;
             *((int*)frame + 1) = (int)inDeviceId;
             *((int*)frame + 2) = (int)1;
@@ -110,7 +184,7 @@ namespace SoltaRo
             int inSequenceNumber,
             void* @object, GsmTimeStamp* frame)
         {
-            TimestampFrame t = (TimestampFrame)*(object*)@object;
+            TimestampFrame t = (TimestampFrame)(*(object*)@object);
             *((int*)frame + 0) = (int)2;
             *((int*)frame + 1) = (int)inDeviceId;
             *((int*)frame + 2) = (int)2;
@@ -126,7 +200,7 @@ namespace SoltaRo
             int inSequenceNumber,
             void* @object, UmtsTimeStamp* frame)
         {
-            TimestampFrame t = (TimestampFrame)*(object*)@object;
+            TimestampFrame t = (TimestampFrame)(*(object*)@object);
             *((int*)frame + 0) = (int)2;
             *((int*)frame + 1) = (int)inDeviceId;
             *((int*)frame + 2) = (int)4;
@@ -146,7 +220,7 @@ namespace SoltaRo
             int inSequenceNumber,
             void* @object, UmtsCarrier* frame)
         {
-            ThreeGCarrierFrame t = (ThreeGCarrierFrame)*(object*)@object;
+            ThreeGCarrierFrame t = (ThreeGCarrierFrame)(*(object*)@object);
             *((int*)frame + 0) = (int)2;
             *((int*)frame + 1) = (int)inDeviceId;
             *((int*)frame + 2) = (int)4;
@@ -164,7 +238,7 @@ namespace SoltaRo
             int inSequenceNumber,
             void* @object, CdmaTimeStamp* frame)
         {
-            TimestampFrame t = (TimestampFrame)*(object*)@object;
+            TimestampFrame t = (TimestampFrame)(*(object*)@object);
             *((int*)frame + 0) = (int)2;
             *((int*)frame + 1) = (int)inDeviceId;
             *((int*)frame + 2) = (int)5;

@@ -3,7 +3,7 @@ using System.Xml.XPath;
 
 namespace SoltaRo
 {
-    class EventReceiver
+    partial class EventReceiver
     {
         /**
      * Constructor for an instance of EventReceiver that is contained within
