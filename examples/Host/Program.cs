@@ -15,8 +15,10 @@ namespace Host
             {
                 case "controls":
                     return Controls.Run();
+                case "firefly" when args.Length > 1:
+                    return FireFly.Run(args[1]);
                 default:
-                    Console.Error.WriteLine("usage: Host controls");
+                    Console.Error.WriteLine("usage: Host controls | Host firefly <port>");
                     return 2;
             }
         }
