@@ -8,7 +8,7 @@ using VelreFen.Tools.Net;
 
 namespace VelreFen.ViCom.Net
 {
-    public class DataConverterCViComBasicInterfaceData
+    public partial class DataConverterCViComBasicInterfaceData
     {
         private DataConverterCViComBasicInterfaceData()
         {
@@ -68,7 +68,7 @@ namespace VelreFen.ViCom.Net
         unsafe public sbyte* Convert2Cpp(sbyte** returnValue, string inputValue)
         {
             // Allocates unmanaged memory that the caller now owns; the CleanUp overload for
-            // strings does not free it.
+            // strings frees it.
             System.IntPtr pNativeString = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(inputValue); // for native 8-bit string
             *returnValue = (sbyte*)pNativeString.ToPointer();
 
@@ -96,6 +96,7 @@ namespace VelreFen.ViCom.Net
         // Cpp <=> C#  "cleanup the returnValue - free allocated memory"
         unsafe public void CleanUp(sbyte** returnValue, string inputValue)
         {
+            NativeHeap.Free(*returnValue);
         }
 
         // Cpp <=> C#  "cleanup the returnValue - free allocated memory"

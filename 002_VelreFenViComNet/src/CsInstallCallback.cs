@@ -7,7 +7,7 @@ namespace VelreFen.ViCom.Net
     /// Takes native listener callbacks, converts their arguments, and passes them to a managed
     /// CViComReceiverListener.
     /// </summary>
-    public class CsInstallCallback
+    public partial class CsInstallCallback
     {
         /// <summary>
         /// These signatures must match what native code calls; the strings arrive as

@@ -25,11 +25,6 @@ namespace std
     }
 }
 
-// Vendor namespaces the wrapper imports; no type of them is used yet.
-namespace VelreFen.ViCom.Core { }
-namespace VelreFen.ViCom.Types { }
-namespace VelreFen.ViCom.FastACD { }
-
 namespace VelreFen.ViCom
 {
     public unsafe struct CViComError

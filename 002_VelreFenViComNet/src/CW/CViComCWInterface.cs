@@ -8,7 +8,7 @@ namespace VelreFen.ViCom.Net.CW
   /// <summary>
   /// Managed front end for the native CW interface. Disposing it disposes the CW listener handle.
   /// </summary>
-  public class CViComCWInterface: ICViComCWInterface
+  public partial class CViComCWInterface: ICViComCWInterface
   {
     // This is the native interface that every managed class will use to interface to the native interface class unless optimized otherwise
     unsafe private VelreFen.ViCom.CW.CViComCWInterface* m_nativeIf;

@@ -123,7 +123,7 @@ namespace VelreFen.ViCom.Net.CW
           tempElement.wFrequencyIndex = (ushort)pElement->wFrequencyIndex;
           tempElement.u64DeviceTimeIn40ns = (ulong)pElement->u64DeviceTimeIn40ns;
           tempElement.sPowerInDBm100 = (short)pElement->sPowerInDBm100;
-          tempElement.eAttMode = (VelreFen.ViCom.Net.CW.STSMxAttenuation.AttMode.Type)pElement->eAttMode;
+          tempElement.eAttMode = (VelreFen.ViCom.Net.STSMxAttenuation.AttMode.Type)pElement->eAttMode;
           tempElement.bAdcOverflow = pElement->bAdcOverflow;
           result.ListOfPowerResults.Add(tempElement);
           pElement = pElement->pNext;
@@ -167,7 +167,7 @@ namespace VelreFen.ViCom.Net.CW
               result.ChannelSettings.TableOfFrequencySetting[(int)arrayIndex] = temp;
               result.ChannelSettings.TableOfFrequencySetting[(int)arrayIndex].dCenterFrequencyInMHz = (double)inputValue->ChannelSettings.TableOfFrequencySetting[(int)arrayIndex].dCenterFrequencyInMHz;
               result.ChannelSettings.TableOfFrequencySetting[(int)arrayIndex].dBandwidthInHz = (double)inputValue->ChannelSettings.TableOfFrequencySetting[(int)arrayIndex].dBandwidthInHz;
-              result.ChannelSettings.TableOfFrequencySetting[(int)arrayIndex].eMinAttenuation = (VelreFen.ViCom.Net.CW.STSMxAttenuation.AttMode.Type)inputValue->ChannelSettings.TableOfFrequencySetting[(int)arrayIndex].eMinAttenuation;
+              result.ChannelSettings.TableOfFrequencySetting[(int)arrayIndex].eMinAttenuation = (VelreFen.ViCom.Net.STSMxAttenuation.AttMode.Type)inputValue->ChannelSettings.TableOfFrequencySetting[(int)arrayIndex].eMinAttenuation;
               result.ChannelSettings.TableOfFrequencySetting[(int)arrayIndex].dwMeastimeIn_us = (uint)inputValue->ChannelSettings.TableOfFrequencySetting[(int)arrayIndex].dwMeastimeIn_us;
             }
           }

@@ -52,7 +52,7 @@ namespace VelreFen.ViCom.Net.CW
         void                  SetTrigger              ( STriggerSettings rTriggerSettings );
         SSettings             GetSettings             ( /*ouput*/ );
         SMeasResult           GetResult               ( uint dwTimeOutInMs );
-        void                  RegisterResultDataListener  ( CViComCWInterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( CViComCWInterfaceDataProcessor pListener );
+        void                  RegisterResultDataListener  ( CwDataProcessor pListener );
+        void                  UnregisterResultDataListener( CwDataProcessor pListener );
     } // ICViComCWInterface
 }  // CW

@@ -102,7 +102,7 @@ namespace VelreFen.ViCom.Net.CW
             result.Append("\r\n");
             result.Append("ListOfPowerResults[" + i + "]->sPowerInDBm100: " + ListOfPowerResults[i].sPowerInDBm100);
             result.Append("\r\n");
-            result.Append("ListOfPowerResults[" + i + "]->eAttMode: " + ((VelreFen.ViCom.Net.CW.STSMxAttenuation.AttMode.Type)ListOfPowerResults[i].eAttMode).ToString());
+            result.Append("ListOfPowerResults[" + i + "]->eAttMode: " + ((VelreFen.ViCom.Net.STSMxAttenuation.AttMode.Type)ListOfPowerResults[i].eAttMode).ToString());
             result.Append("\r\n");
             result.Append("ListOfPowerResults[" + i + "]->bAdcOverflow: " + ListOfPowerResults[i].bAdcOverflow);
             i++;

@@ -112,7 +112,7 @@ public class ViComMessageTracerRegistry
 
 
 
-public class ViComMessageTracerHandler
+public partial class ViComMessageTracerHandler
 {
     /// <summary>
     /// Static, so one tracer serves the whole process; passing null stops forwarding.
