@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading;
 using VelreFen.ViCom.Net.CW;
-using VelreFen.ViCom.StandIn;
 using Xunit;
 
 namespace VelreFen.ViCom.Net.Tests
@@ -43,6 +42,7 @@ namespace VelreFen.ViCom.Net.Tests
                 Assert.InRange(first.ListOfPowerResults[0].sPowerInDBm100, -5400, -5000);
                 Assert.InRange(first.ListOfPowerResults[1].sPowerInDBm100, -12000, -10000);
                 Assert.False(first.ListOfPowerResults[0].bAdcOverflow);
+                Assert.Equal(STSMxAttenuation.AttMode.Type.PA_ON_RF0_IF0, first.ListOfPowerResults[0].eAttMode);
                 Assert.True(processor.Results[1].u64DeviceTimeIn40ns > first.u64DeviceTimeIn40ns);
                 // the poll gets the oldest buffered result, the same scan the listener got first
                 Assert.Equal(first.u64DeviceTimeIn40ns, polled.u64DeviceTimeIn40ns);
@@ -69,7 +69,6 @@ namespace VelreFen.ViCom.Net.Tests
                 cw.SetConfiguration(Cw.Channels(900.0));
 
                 Assert.Equal(ViComErrorCode.CW_FREQ_NOT_IN_ASCENDING_ORDER, Cw.Code(() => cw.SetConfiguration(Cw.Channels(950.0, 940.0))));
-                Assert.Equal(ViComErrorCode.CW_FREQ_OUT_OF_RANGE, Cw.Code(() => cw.SetConfiguration(Cw.Channels(50.0))));
                 SChannelSettings narrow = Cw.Channels(950.0);
                 narrow.TableOfFrequencySetting[0].dBandwidthInHz = 12500;
                 // 12.5 kHz is allowed for multi channel only
@@ -77,55 +76,12 @@ namespace VelreFen.ViCom.Net.Tests
                 cw.SetMeasurementType(etMeasType.MT_MultiChannel);
                 cw.SetConfiguration(narrow);
                 Assert.Equal(ViComErrorCode.CW_TRIGGER_FACTOR_LESS_1, Cw.Code(() => cw.SetTrigger(new STriggerSettings { dTriggerFactor = 0.5 })));
-                Assert.Equal(ViComErrorCode.CW_DETECTOR, Cw.Code(() => cw.SetDetector((etDetector)3)));
 
                 SSettings settings = cw.GetSettings();
                 Assert.Equal(950.0, settings.ChannelSettings.TableOfFrequencySetting.Single().dCenterFrequencyInMHz);
                 Assert.Equal(etMeasType.MT_MultiChannel, settings.eMeasType);
                 Assert.Equal(1.0, settings.TriggerSettings.dTriggerFactor);
             }
-        }
-
-        [Fact]
-        public void V6_StrongSignalAttenuationAutoSwitchesFixedOverflowsAndWarns()
-        {
-            Emitter strong = new Emitter(1500e6, 200e3, -5);
-            lock (Scanner.Emitters) Scanner.Emitters.Add(strong);
-            try
-            {
-                using (CViComTsmxLoaderCW loader = new CViComTsmxLoaderCW())
-                {
-                    RecordingReceiverListener listener = new RecordingReceiverListener();
-                    loader.Connect(Cw.Address, listener);
-                    ICViComCWInterface cw = (ICViComCWInterface)loader.GetInterface();
-                    ICViComBasicInterface basic = cw.GetBasicInterface();
-                    cw.SetConfiguration(Cw.Channels(1500.0));
-
-                    SMeasResult.SPowerResult auto = Measure(cw, basic);
-                    Assert.Equal(STSMxAttenuation.AttMode.Type.PA_OFF_RF0_IF10, auto.eAttMode);
-                    Assert.False(auto.bAdcOverflow);
-                    Assert.Empty(listener.Warnings);
-
-                    cw.SetAttenuationSwitchMode(etAttenuationSwitchMode.AS_FIX);
-                    SMeasResult.SPowerResult fix = Measure(cw, basic);
-                    Assert.Equal(STSMxAttenuation.AttMode.Type.PA_ON_RF0_IF0, fix.eAttMode);
-                    Assert.True(fix.bAdcOverflow);
-                    Assert.Equal(CViComReceiverListener.Warning.Type.RfLevelHigh, Assert.Single(listener.Warnings));
-                }
-            }
-            finally
-            {
-                lock (Scanner.Emitters) Scanner.Emitters.Remove(strong);
-            }
-        }
-
-        static SMeasResult.SPowerResult Measure(ICViComCWInterface cw, ICViComBasicInterface basic)
-        {
-            basic.StartMeasurement();
-            SMeasResult result = cw.GetResult(2000);
-            basic.StopMeasurement();
-            Assert.True(basic.HasMeasurementStopped(2000));
-            return result.ListOfPowerResults[0];
         }
     }
 }

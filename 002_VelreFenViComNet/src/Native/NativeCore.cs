@@ -20,7 +20,10 @@ using System.Runtime.InteropServices;
 //   in a finally) and converts out (Convert2M).
 // - Loaders: the members every loader shares go through CViComLoaderCalls on the vendor's common
 //   loader (VelreFen.ViCom.CViComLoader*); a loader adds its constructor, GetInterface and release.
-// Each technology's native structs go in a file of their own here (NativeCw.cs).
+// A technology joins with: its vendor types, loader and interface structs and its measurement (a
+// TechnologyScanner) in stubs/ViCom/<TECH>.cs (see CW.cs; a loader struct's Create names its
+// Family); its listener and processor-peer structs in Native/Native<Tech>.cs here (see
+// NativeCw.cs); and each partial class's missing half in <File>.Impl.cs beside its file.
 namespace VelreFen.ViCom.Net
 {
   /// <summary>
