@@ -209,7 +209,10 @@ namespace VelreFen.ViCom
         public nint m_CB_OnPolledControlEvent;
     }
 
-    /// <summary>The process-wide low-level error handler the wrapper installs.</summary>
+    /// <summary>
+    /// The process-wide low-level error handler the wrapper installs. It is the wrapper's native
+    /// half, but stands here with the native global that holds it, because the native layer reads it.
+    /// </summary>
     public struct NativeLowLevelErrorHandlerInterface
     {
         /// <summary>(sbyte* text, sbyte* caption, uint nType)</summary>

@@ -15,6 +15,11 @@ public partial class LowLevelErrorHandlerForwarder
     /// Kept reachable while the native interface holds its function pointer.
     /// </summary>
     private readonly DelegateOnLowLevelError m_delegate;
+    /// <summary>
+    /// Keeps this forwarder (and so its delegate) alive while its native interface exists, as the
+    /// native half's gcroot did: the registry lets go of a forwarder without disposing it.
+    /// </summary>
+    private GCHandle m_gcroot;
 
     public unsafe LowLevelErrorHandlerForwarder(LowLevelErrorHandler handler)
     {
@@ -22,6 +27,7 @@ public partial class LowLevelErrorHandlerForwarder
         m_delegate = new DelegateOnLowLevelError(OnLowLevelError);
         m_nativeIf = (NativeLowLevelErrorHandlerInterface*)VelreFen.ViCom.Net.NativeHeap.Alloc(sizeof(NativeLowLevelErrorHandlerInterface));
         m_nativeIf->m_CB_OnLowLevelError = Marshal.GetFunctionPointerForDelegate(m_delegate);
+        m_gcroot = GCHandle.Alloc(this);
     }
 
     private unsafe void OnLowLevelError(sbyte* text, sbyte* caption, uint nType)
@@ -41,6 +47,8 @@ public partial class LowLevelErrorHandlerForwarder
             VelreFen.ViCom.Net.NativeHeap.Free(m_nativeIf);
             m_nativeIf = null;
         }
+        if (m_gcroot.IsAllocated)
+            m_gcroot.Free();
     }
 }
 
