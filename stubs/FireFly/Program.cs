@@ -15,6 +15,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.InteropServices;
 using System.Threading;
 
 namespace FireFlyStandIn
@@ -65,7 +66,18 @@ namespace FireFlyStandIn
             }
 
             var listener = new TcpListener(IPAddress.Loopback, options.Port);
-            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            // ReuseAddress, so a port left in TIME_WAIT by an earlier run can be bound at once. On
+            // Linux it is set as SO_REUSEADDR alone: Mono's ReuseAddress also sets SO_REUSEPORT,
+            // which would let a second stand-in listen on the same port.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                int one = 1;
+                setsockopt(listener.Server.Handle, 1, 2, ref one, 4);
+            }
+            else
+            {
+                listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            }
             try
             {
                 listener.Start();
@@ -96,6 +108,9 @@ namespace FireFlyStandIn
                 Console.WriteLine("FireFly: host disconnected");
             }
         }
+
+        [DllImport("libc", SetLastError = true)]
+        private static extern int setsockopt(IntPtr socket, int level, int name, ref int value, int length);
 
         private static void watchParent(int pid)
         {
