@@ -80,6 +80,41 @@ namespace VelreFen.ViCom
         }
     }
 
+    /// <summary>The attenuation a result was measured with (GSM, WCDMA, CDMA, ... results).</summary>
+    public struct STSMxAttenuation
+    {
+        public struct AttMode
+        {
+            public enum Type
+            {
+                PA_ON_RF0_IF0 = 0, PA_OFF_RF0_IF0 = 1, PA_OFF_RF0_IF10 = 2, PA_OFF_RF0_IF15 = 3,
+                TSMXH_PA_ON_RF0_IF0 = 10, TSMXH_PA_OFF_RF0_IF0 = 11, TSMXH_PA_OFF_RF10_IF0 = 12, TSMXH_PA_OFF_RF20_IF0 = 13,
+                TSMXH_PA_OFF_RF30_IF0 = 14, TSMXH_PA_OFF_RF30_IF10 = 15, TSMXH_PA_OFF_RF30_IF15 = 16,
+            }
+        }
+        public struct AttReason { public enum Type { IF_OVERFLOW = 0, INTERMODULATION = 1 } }
+        public AttMode.Type eMode;
+        public AttReason.Type eReason;
+    }
+
+    public struct STimeBaseSynchronisation
+    {
+        public TimeBaseSynchronisationMode.Type eTimeBaseSynchronisationMode;
+        public int lEstimatedTimeBaseCorrectionInNanoSecPerSec;
+        public int lPcTimeStampOfLastChangeInMs;
+        public int lReceiverTemperatureInDegree100;
+    }
+
+    public struct SMeasurementRate
+    {
+        public struct MeasRateType { public enum Type { INVALID = 0, TOTAL = 1, SUB_TOTAL = 2, RECENT = 3 } }
+        public MeasRateType.Type eMeasRateType;
+        public uint dwCountOfMeasurements;
+        public double dStartTimeInSec;
+        public double dEndTimeInSec;
+        public uint dwMeasRateInMilliHz;
+    }
+
     public struct SResultCounters
     {
         public uint dwCountOfBufferedResults;
