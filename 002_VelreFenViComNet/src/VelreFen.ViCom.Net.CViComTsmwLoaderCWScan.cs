@@ -5,7 +5,7 @@ namespace VelreFen.ViCom.Net
 {
   public partial class CViComTsmwLoaderCWScan : CViComLoaderHelper
   {
-    private unsafe VelreFen.ViCom.CWSCAN.ICViComTsmxLoaderCWScan* m_loader;
+    private unsafe VelreFen.ViCom.CWScan.ICViComTsmxLoaderCWScan* m_loader;
 
     private readonly CViComReceiverListenerConverter listenerConverter;
 

@@ -38,6 +38,14 @@ namespace VelreFen.ViCom
         public uint dwValue;
     }
 
+    /// <summary>The limits a Get...Limits call fills (the managed SRange of the same fields).</summary>
+    public struct SRange<T> where T : unmanaged
+    {
+        public T minimum;
+        public T maximum;
+        public T defaultValue;
+    }
+
     public struct STSMPort
     {
         public struct Port { public enum Type { TSMW_PULSE1 = 0, TSMW_PULSE2 = 1, TSMW_EXT_REF = 2 } }

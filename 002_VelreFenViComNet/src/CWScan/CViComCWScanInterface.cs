@@ -9,7 +9,7 @@ namespace VelreFen.ViCom.Net.CWScan
     /// This is the implementation of the managed class.
     /// The managed class wraps the native interface.
     /// </summary>
-    public class CViComCWScanInterface : ICViComCWScanInterface
+    public partial class CViComCWScanInterface : ICViComCWScanInterface
     {
         #region Variable Declarations.
 

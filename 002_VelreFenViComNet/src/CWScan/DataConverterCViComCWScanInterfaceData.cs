@@ -1,12 +1,13 @@
 using System;
 using System.Runtime.InteropServices;
+using VelreFen.ViCom.CWScan;
 
 namespace VelreFen.ViCom.Net.CWScan
 {
     /// <summary>
     /// This is a singleton class that converts from .NET to native and vice versa.
     /// </summary>
-    public class DataConverterCViComCWScanInterfaceData
+    public partial class DataConverterCViComCWScanInterfaceData
     {
         /// <summary>
         /// The lazy singleton has no locking. Two threads calling Instance() at the same time can
@@ -35,30 +36,11 @@ namespace VelreFen.ViCom.Net.CWScan
         /// <param name="inputValue">Object passed while calling Convert2Cpp.</param>
         public unsafe void CleanUp(ViCom.CWScan.SChannelSettings* returnValue, SChannelSettings inputValue)
         {
-            int pTable;
-
-            // This reads raw pointer-sized ints at fixed byte offsets 28, 36 and 44 in the native
-            // struct. They are 32-bit, so the layout assumes a 32-bit process, and the offsets
-            // must match the native SChannelSettings layout exactly.
-            pTable = *(int*)((byte*)returnValue + 28);
-            // A zero slot means no table was allocated for it, so it is skipped. Each non-zero
-            // slot is freed with FreeCoTaskMem, so it must have come from the CoTaskMem allocator.
-            if (pTable != 0)
-            {
-                Marshal.FreeCoTaskMem((IntPtr)pTable);
-            }
-
-            pTable = *(int*)((byte*)returnValue + 36);
-            if (pTable != 0)
-            {
-                Marshal.FreeCoTaskMem((IntPtr)pTable);
-            }
-
-            pTable = *(int*)((byte*)returnValue + 44);
-            if (pTable != 0)
-            {
-                Marshal.FreeCoTaskMem((IntPtr)pTable);
-            }
+            // The three tables Convert2Cpp allocated, read by field (pointers are 64-bit here); a
+            // null one was not allocated.
+            NativeHeap.Free(returnValue->sChannelFilter.pFilters);
+            NativeHeap.Free(returnValue->sChannelFilter.pfTransferFunctionBuffer);
+            NativeHeap.Free(returnValue->pTableOfFrequencySetting);
         }
 
         /// <summary>

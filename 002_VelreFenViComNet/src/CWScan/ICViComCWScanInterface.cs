@@ -21,7 +21,7 @@ namespace VelreFen.ViCom.Net.CWScan
         void                  SetConfiguration ( SChannelSettings rFrequencySettings );
         SSettings             GetSettings      ( /*ouput*/ );
         SMeasResult           GetResult        ( uint dwTimeOutInMs );
-        void                  RegisterResultDataListener  ( CViComCWScanInterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( CViComCWScanInterfaceDataProcessor pListener );
+        void                  RegisterResultDataListener  ( ScannerDataListener pListener );
+        void                  UnregisterResultDataListener( ScannerDataListener pListener );
     } // ICViComCWScanInterface
 }  // CWSCAN
