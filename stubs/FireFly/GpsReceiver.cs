@@ -187,7 +187,10 @@ namespace FireFlyStandIn
             uint health = 0;
             foreach (int sv in Satellites)
                 health |= 1u << (sv - 1);
-            frame(bytes, 0x0B, 0x02, w => { u4(w, health); for (int k = 0; k < 68; k++) w.Add(0); });
+            // HUI: health, UTC (18 leap seconds), Klobuchar (zero), flags: health, UTC and
+            // Klobuchar valid.
+            frame(bytes, 0x0B, 0x02, w => { u4(w, health); for (int k = 0; k < 16; k++) w.Add(0); i4(w, 0); u2(w, week % 256);
+                u2(w, 18); u2(w, week % 256); u2(w, 7); u2(w, 18); u2(w, 0); for (int k = 0; k < 32; k++) w.Add(0); u4(w, 7); });
             sendBytes(bytes);
             for (int sv = 1; sv <= 32; sv++)
             {

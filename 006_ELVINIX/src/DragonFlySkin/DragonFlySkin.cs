@@ -31,10 +31,11 @@ namespace ELVINIX.DragonFlySkin {
             for (int i = 0; i < ports.Length; i++) {
                 string p = ports[i];
 
-                // Scanning starts at index 3 on the assumption that each name begins with a
-                // three-letter prefix such as "COM". It keeps only the digits that follow, so
-                // "COM12x" becomes "COM12". A name shorter than three characters throws from
-                // Substring.
+                // Scanning starts at index 3, after the "COM" prefix. It keeps only the digits that
+                // follow, so "COM12x" becomes "COM12"; other names (such as "/dev/ttyS0") stay whole.
+                if (!p.StartsWith("COM")) {
+                    continue;
+                }
                 int j = 3;
                 for (; j < p.Length; j++) {
                     if (!Char.IsDigit(p[j])) {

@@ -64,7 +64,9 @@ namespace ELVINIX.FireFly
         }
 
         protected static readonly Logger Log = Logger.GetLogger(typeof(CollectDataSource));
-        const string DATA_PATH = @"c:\temp\cdmaData1932_5.bin";
+        // c:\temp on Windows; where paths have no drive letters, the system's temp folder.
+        static readonly string DATA_PATH = Path.DirectorySeparatorChar == '\\' ? @"c:\temp\cdmaData1932_5.bin"
+                                               : Path.Combine(Path.GetTempPath(), "cdmaData1932_5.bin");
 
         private BinaryReader _reader;
         private double _centerFrequency;
@@ -144,6 +146,8 @@ namespace ELVINIX.FireFly
                     }
                     mem.Clear();
                     _packeter.sendData(index, mem);
+                    // Counted down, so the file is reopened before a request would read past its end.
+                    _samplesLeft -= _requestedSamples;
                 }
             }
         }
@@ -156,7 +160,8 @@ namespace ELVINIX.FireFly
         private void openIqData()
 
         {
-            FileStream fs = new FileStream(DATA_PATH, FileMode.Open);
+            // Read only, so the replay sources of several devices can share the file.
+            FileStream fs = new FileStream(DATA_PATH, FileMode.Open, FileAccess.Read, FileShare.Read);
             if (_reader != null)
             {
                 _reader.Close();

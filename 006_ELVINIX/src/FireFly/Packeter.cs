@@ -49,7 +49,9 @@ internal class Packeter
         // network host.
         bool result = (portName.StartsWith("COM")) ? openSerialPort(portName) : openNetworkPort(portName);
 
-        if (result)
+        // One replay source per packeter: a source made on each open answered every data request
+        // again after a reopen.
+        if (result && dataSource == null)
             dataSource = new CollectDataSource(this);
 
         return result;
@@ -1084,13 +1086,10 @@ internal class Packeter
     {
 
         logger.Debug("stopMeasturement: " + measurementId);
-        List<uint> bytes = new List<uint>(2);
-        bytes.Add((uint)measurementId);
-        bytes.Add((uint)Commands.STOP_MEASUREMENT);
-        sendCommand(bytes, MEASUREMENT_PORT, WaitFlag.WAIT);
         BoolSem stopSem;
         // The semaphore is kept per measurement ID and reused; messageMeasureStopped sets it when
-        // the stop message arrives. The wait gives up after 30 s.
+        // the stop message arrives. It is cleared before the stop command goes out, so a stop
+        // message that comes before the ack is kept. The wait gives up after 30 s.
         if (_stopList.ContainsKey(measurementId))
         {
             stopSem = _stopList[measurementId];
@@ -1100,9 +1099,11 @@ internal class Packeter
             stopSem = new BoolSem();
             _stopList.Add(measurementId,stopSem);
         }
-        // Cleared after the stop command was sent, so a stop message that arrives before this line
-        // is lost and the wait runs the full 30 s.
         stopSem.clear();
+        List<uint> bytes = new List<uint>(2);
+        bytes.Add((uint)measurementId);
+        bytes.Add((uint)Commands.STOP_MEASUREMENT);
+        sendCommand(bytes, MEASUREMENT_PORT, WaitFlag.WAIT);
         stopSem.wait(30000);
     }
 
