@@ -17,7 +17,7 @@ namespace VelreFen.ViCom.Net
 }
 namespace VelreFen.ViCom.Net.WCDMA
 {
-  public class DataConverterCViComWcdmaInterfaceData
+  public partial class DataConverterCViComWcdmaInterfaceData
   {
     private DataConverterCViComWcdmaInterfaceData()
     {
@@ -50,7 +50,7 @@ namespace VelreFen.ViCom.Net.WCDMA
     /// </summary>
     unsafe public void CleanUp(VelreFen.ViCom.WCDMA.SL3DecoderRequest *returnValue, SL3DecoderRequest inputValue)
     {
-      CVcIfcMarshalling.ViComFree(returnValue->pbBitStream);
+      NativeHeap.Free(returnValue->pbBitStream);
     }
     unsafe public void CleanUp(VelreFen.ViCom.WCDMA.SDemodRequests *returnValue, SDemodRequests inputValue)
     {
@@ -59,7 +59,7 @@ namespace VelreFen.ViCom.Net.WCDMA
       uint count = returnValue->dwCountOfRequests;
       if (count != 0)
       {
-        CVcIfcMarshalling.ViComFree(returnValue->pDemodRequests);
+        NativeHeap.Free(returnValue->pDemodRequests);
       }
     }
     unsafe public void CleanUp(VelreFen.ViCom.WCDMA.SChannelState *returnValue, SChannelState inputValue)
@@ -71,7 +71,7 @@ namespace VelreFen.ViCom.Net.WCDMA
       uint count = returnValue->sStartMeasurementRequests.dwCountOfRequests;
       if (count != 0)
       {
-        CVcIfcMarshalling.ViComFree(returnValue->sStartMeasurementRequests.pDemodRequests);
+        NativeHeap.Free(returnValue->sStartMeasurementRequests.pDemodRequests);
       }
     }
     unsafe public void CleanUp(VelreFen.ViCom.WCDMA.SChannelSettings *returnValue, SChannelSettings inputValue)
@@ -81,7 +81,7 @@ namespace VelreFen.ViCom.Net.WCDMA
       uint count = returnValue->dwCount;
       if (count != 0)
       {
-        CVcIfcMarshalling.ViComFree(returnValue->pTableOfFrequencySetting);
+        NativeHeap.Free(returnValue->pTableOfFrequencySetting);
       }
     }
     public Technology.Type Convert2M(VelreFen.ViCom.Technology.Type inputValue)
@@ -138,7 +138,7 @@ namespace VelreFen.ViCom.Net
 }
 namespace VelreFen.ViCom.Net.WCDMA
 {
-  public class CViComWcdmaInterface : ICViComWcdmaInterface
+  public partial class CViComWcdmaInterface : ICViComWcdmaInterface
   {
     unsafe private VelreFen.ViCom.WCDMA.CViComWcdmaInterface *m_nativeIf;
     private DataConverterCViComWcdmaInterfaceData m_converter;
@@ -169,74 +169,6 @@ namespace VelreFen.ViCom.Net.WCDMA
     {
       this.Dispose(true);
       System.GC.SuppressFinalize(this);
-    }
-  }
-}
-namespace VelreFen.ViCom.Net
-{
-  public partial class CViComTsmwLoaderWimax : CViComLoaderHelper
-  {
-    unsafe private ub *m_loader;
-    private readonly CViComReceiverListenerConverter listenerConverter;
-    [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptionsAttribute()]
-    protected override void Dispose([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
-    {
-      if (A_0)
-      {
-        try
-        {
-          {
-            cht();
-          }
-        }
-        finally
-        {
-          try
-          {
-            base.Dispose(true);
-          }
-          finally
-          {
-            listenerConverter.Dispose();
-          }
-        }
-      }
-      else
-        base.Dispose(false);
-    }
-  }
-}
-namespace VelreFen.ViCom.Net
-{
-  public partial class CViComTsmeLoaderWimax : CViComLoaderHelper
-  {
-    unsafe private ub *m_loader;
-    private readonly CViComReceiverListenerConverter listenerConverter;
-    [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptionsAttribute()]
-    protected override void Dispose([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
-    {
-      if (A_0)
-      {
-        try
-        {
-          {
-            chu();
-          }
-        }
-        finally
-        {
-          try
-          {
-            base.Dispose(true);
-          }
-          finally
-          {
-            listenerConverter.Dispose();
-          }
-        }
-      }
-      else
-        base.Dispose(false);
     }
   }
 }

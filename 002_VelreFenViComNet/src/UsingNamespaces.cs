@@ -13,3 +13,4 @@ namespace VelreFen.ViCom.Net.LOADER { }
 namespace VelreFen.ViCom.Core { }
 namespace VelreFen.ViCom.Types { }
 namespace VelreFen.ViCom.FastACD { }
+namespace VelreFen.ViCom.Net.RFSCAN { }

@@ -71,6 +71,38 @@ namespace VelreFen.ViCom.Net
   }
 
   /// <summary>
+  /// A native result listener under a placeholder name several technologies share (NativeListener:
+  /// LTE, BLOCKIQ, RFSCAN; NativeListener2: IOT, GPS): slots in the order of the vendor's result
+  /// listeners, which all lay them out alike.
+  /// </summary>
+  internal struct NativeListener
+  {
+    public nint m_CB_RegisterScannerId;
+    public nint m_CB_RemoveScannerId;
+    public nint m_CB_OnScannerDataMeasured;
+  }
+
+  internal struct NativeListener2
+  {
+    public nint m_CB_RegisterScannerId;
+    public nint m_CB_RemoveScannerId;
+    public nint m_CB_OnScannerDataMeasured;
+  }
+
+  /// <summary>
+  /// A processor's native peer (the native listener it is bound to) under a placeholder name
+  /// several technologies share (NativeInterface: GPS, BLOCKIQ; NativeScannerInterface: IOT,
+  /// RFPOWERSCAN).
+  /// </summary>
+  public struct NativeInterface
+  {
+  }
+
+  public struct NativeScannerInterface
+  {
+  }
+
+  /// <summary>
   /// The messages of a measurement start as a linked list of the vendor's messages.
   /// </summary>
   public unsafe struct CsMessageList

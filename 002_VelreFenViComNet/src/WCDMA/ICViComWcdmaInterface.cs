@@ -29,7 +29,7 @@ namespace VelreFen.ViCom.Net.WCDMA
         /// Decoding a PDU to text has its own unsigned millisecond timeout.
         /// </summary>
         SL3DecoderResult      RetrieveTextForPDU   ( SL3DecoderRequest rSL3DecoderRequest, uint dwTimeOutInMs );
-        void                  RegisterResultDataListener  ( CViComWcdmaInterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( CViComWcdmaInterfaceDataProcessor pListener );
+        void                  RegisterResultDataListener  ( ScannerDataProcessor6 pListener );
+        void                  UnregisterResultDataListener( ScannerDataProcessor6 pListener );
     } // ICViComWcdmaInterface
 }  // WCDMA

@@ -1,0 +1,26 @@
+namespace VelreFen.ViCom.Net
+{
+    using System.Runtime.InteropServices;
+
+    public partial class WcdmaCallbacks
+    {
+        /// <summary>
+        /// Converts the native result and hands it to the processor given to Install. The native
+        /// result stays the native layer's.
+        /// </summary>
+        private unsafe void OnScannerDataMeasured(VelreFen.ViCom.WCDMA.SMeasResult* A_0)
+        {
+            callbackListener.OnScannerDataMeasured(VelreFen.ViCom.Net.WCDMA.DataConverterCViComWcdmaInterfaceData.Instance().Convert2M(A_0));
+        }
+
+        /// <summary>
+        /// Fills the native listener's slots with the delegates Install created.
+        /// </summary>
+        internal unsafe void Bind(tn* nativeListener)
+        {
+            nativeListener->m_CB_RegisterScannerId = Marshal.GetFunctionPointerForDelegate(m_delegate1);
+            nativeListener->m_CB_RemoveScannerId = Marshal.GetFunctionPointerForDelegate(m_delegate2);
+            nativeListener->m_CB_OnScannerDataMeasured = Marshal.GetFunctionPointerForDelegate(m_delegate3);
+        }
+    }
+}

@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using VelreFen.ViCom.Net.WCDMA;
+using Xunit;
+
+namespace VelreFen.ViCom.Net.Tests
+{
+    /// <summary>Keeps WCDMA results; Wait blocks until one matches.</summary>
+    class RecordingWcdmaProcessor : ScannerDataProcessor6
+    {
+        public readonly List<ushort> Registered = new List<ushort>();
+        public readonly List<SMeasResult> Results = new List<SMeasResult>();
+
+        public override void RegisterScannerId(ushort id) { lock (this) Registered.Add(id); }
+        public override void RemoveScannerId(ushort id) { }
+        public override void OnScannerDataMeasured(SMeasResult pData) { lock (this) { Results.Add(pData); Monitor.PulseAll(this); } }
+
+        public SMeasResult Wait(Func<SMeasResult, bool> match, int timeoutMs)
+        {
+            DateTime end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
+            lock (this)
+            {
+                while (true)
+                {
+                    SMeasResult r = Results.FirstOrDefault(match);
+                    int left = (int)(end - DateTime.UtcNow).TotalMilliseconds;
+                    if (r != null || left <= 0)
+                        return r;
+                    Monitor.Wait(this, left);
+                }
+            }
+        }
+    }
+
+    /// <summary>V6/V7 WCDMA through CViComTsmeLoaderWcdma against the stand-in.</summary>
+    public class WcdmaTests
+    {
+        static SChannelSettings Channels(params double[] hz)
+        {
+            return new SChannelSettings
+            {
+                dwCount = (uint)hz.Length,
+                dwMeasRatePer1000Sec = 50000,
+                pTableOfFrequencySetting = hz.Select(f => new SFrequencySetting { dCenterFrequencyInHz = f }).ToArray(),
+            };
+        }
+
+        static SDemodulationSettings Sib3OnChannel0()
+        {
+            SDemodulationSettings demod = new SDemodulationSettings { lEcToIoThresholdInDB100 = -2000 };
+            demod.sStartMeasurementRequests.dwCountOfRequests = 1;
+            demod.sStartMeasurementRequests.pDemodRequests = new[] { new SDemodRequests.SDemodRequest { dwChannelIndex = 0, ePDU = Pdu.Type.SIB3 } };
+            return demod;
+        }
+
+        [Fact]
+        public void V6_V7_CellsDemodulatedSib3AndSettingsReadBack()
+        {
+            using (CViComTsmeLoaderWcdma loader = new CViComTsmeLoaderWcdma())
+            {
+                loader.Connect(Cw.Address, null);
+                ICViComWcdmaInterface wcdma = (ICViComWcdmaInterface)loader.GetInterface();
+                ICViComBasicInterface basic = wcdma.GetBasicInterface();
+                // 2140 MHz carries a -71 dBm cell of the stand-in's air; 1950 MHz only noise
+                wcdma.SetConfiguration(Channels(2140e6, 1950e6), Sib3OnChannel0());
+                Assert.Equal(2u, wcdma.AddChannel(2112.4e6));
+                wcdma.ModifyChannel(new SChannelState { dwChannelIndex = 2, bIsEnabled = false });
+                Assert.False(wcdma.GetChannelState(2).bIsEnabled);
+                Assert.Equal(32u, ((SRange<uint>)wcdma.GetChannelCountLimits()).maximum);
+
+                RecordingWcdmaProcessor processor = new RecordingWcdmaProcessor();
+                wcdma.RegisterResultDataListener(processor);
+                basic.StartMeasurement();
+                SMeasResult demodulated = processor.Wait(r => r.pDemodResult != null, 5000);
+                SMeasResult quiet = processor.Wait(r => r.dwChannelIndex == 1, 5000);
+                SMeasResult polled = wcdma.GetResult(2000);
+                basic.StopMeasurement();
+                Assert.True(basic.HasMeasurementStopped(2000));
+                wcdma.UnregisterResultDataListener(processor);
+
+                Assert.Single(processor.Registered);
+                Assert.DoesNotContain(processor.Results, r => r.dwChannelIndex == 2);
+                Assert.Equal(0u, demodulated.dwChannelIndex);
+                SMeasResult.SCPichCir cell = demodulated.ListOfCPichCirs.Single();
+                Assert.Equal(2140000 % 512, cell.ExtendedSC.wSC);
+                Assert.InRange(cell.sRSCPInDBm100, -8200, -8000);
+                Assert.Equal(cell.sRSCPInDBm100, cell.pMaxPeak.pMaxPeakInfo.sPeakPowerInDBm100);
+                Assert.Equal(262, cell.pBchCellIdentification.wMCC);
+                Assert.Empty(quiet.ListOfCPichCirs);
+                Assert.True(quiet.psAverageInbandPowerInDBm100 < -9000);
+                Assert.Equal(SMeasurementRate.MeasRateType.Type.TOTAL, quiet.ListMeasurementRates.Single().eMeasRateType);
+                Assert.Equal(processor.Results[0].u64DeviceTimeInNs, polled.u64DeviceTimeInNs);
+
+                // V7: the demodulated SIB3 decodes to the identity the cell reported
+                Assert.Equal(Pdu.Type.SIB3, demodulated.pDemodResult.ePDU);
+                SL3DecoderResult text = wcdma.RetrieveTextForPDU(new SL3DecoderRequest { ePDU = Pdu.Type.SIB3, dwBitCount = demodulated.pDemodResult.dwBitCount, pbBitStream = demodulated.pDemodResult.pbBitStream }, 1000);
+                SMeasResult.SCPichCir.SBchCellIdentification id = cell.pBchCellIdentification;
+                Assert.Equal("SIB3: MCC=262 MNC=" + id.wMNC + " LAC=" + id.wLAC + " CI=" + id.dwCI, text.pcPduText);
+                Assert.Equal((uint)text.pcPduText.Length, text.dwStringLength);
+                Assert.Equal(ViComErrorCode.WCDMA_L3_DEC_ERROR, Cw.Code(() => wcdma.RetrieveTextForPDU(new SL3DecoderRequest { ePDU = Pdu.Type.MIB, dwBitCount = demodulated.pDemodResult.dwBitCount, pbBitStream = demodulated.pDemodResult.pbBitStream }, 1000)));
+                Assert.Equal(ViComErrorCode.WCDMA_L3_DEC_PDU_EMPTY, Cw.Code(() => wcdma.RetrieveTextForPDU(new SL3DecoderRequest { ePDU = Pdu.Type.SIB3 }, 1000)));
+
+                SSettings settings = wcdma.GetSettings();
+                Assert.Equal(new[] { 2140e6, 1950e6, 2112.4e6 }, settings.ChannelSettings.pTableOfFrequencySetting.Select(f => f.dCenterFrequencyInHz));
+                Assert.Equal(50000u, settings.ChannelSettings.dwMeasRatePer1000Sec);
+                Assert.Equal(Pdu.Type.SIB3, settings.DemodulationSettings.sStartMeasurementRequests.pDemodRequests.Single().ePDU);
+                Assert.Equal(-2000, settings.DemodulationSettings.lEcToIoThresholdInDB100);
+            }
+        }
+
+        [Fact]
+        public void V6_RefusedSettingsKeepTheOldOnes()
+        {
+            using (CViComTsmxLoaderWcdma loader = new CViComTsmxLoaderWcdma())
+            {
+                Assert.Equal(ViComErrorCode.WCDMA_NOT_FOUND, Cw.Code(() => loader.GetInterface()));
+                loader.Connect(Cw.Address, null);
+                ICViComWcdmaInterface wcdma = (ICViComWcdmaInterface)loader.GetInterface();
+                wcdma.SetConfiguration(Channels(2140e6), new SDemodulationSettings());
+
+                Assert.Equal(ViComErrorCode.WCDMA_FREQ_COUNT_OUT_OF_RANGE, Cw.Code(() => wcdma.SetConfiguration(Channels(), new SDemodulationSettings())));
+                Assert.Equal(ViComErrorCode.WCDMA_BCH_NODEB_HOLD_TIME, Cw.Code(() => wcdma.SetConfiguration(Channels(1950e6), new SDemodulationSettings { dwMaxNodeBHoldTimeInSec = 10 })));
+                SDemodulationSettings wrongChannel = Sib3OnChannel0();
+                wrongChannel.sStartMeasurementRequests.pDemodRequests[0].dwChannelIndex = 1;
+                Assert.Equal(ViComErrorCode.WCDMA_CHANNEL_INDEX, Cw.Code(() => wcdma.SetConfiguration(Channels(1950e6), wrongChannel)));
+                Assert.Equal(ViComErrorCode.WCDMA_CHANNEL_INDEX, Cw.Code(() => wcdma.GetChannelState(1)));
+
+                SSettings settings = wcdma.GetSettings();
+                Assert.Equal(2140e6, settings.ChannelSettings.pTableOfFrequencySetting.Single().dCenterFrequencyInHz);
+                Assert.Equal(300u, settings.DemodulationSettings.dwMaxNodeBHoldTimeInSec);
+            }
+        }
+    }
+}
