@@ -14,3 +14,4 @@ namespace VelreFen.ViCom.Core { }
 namespace VelreFen.ViCom.Types { }
 namespace VelreFen.ViCom.FastACD { }
 namespace VelreFen.ViCom.Net.RFSCAN { }
+namespace VelreFen.ViCom.Net.ACD { }

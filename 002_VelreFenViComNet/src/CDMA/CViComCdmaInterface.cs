@@ -8,7 +8,7 @@ namespace VelreFen.ViCom.Net.CDMA
   /// <summary>
   /// Managed front end for the native CDMA interface. Disposing it disposes the listener handle.
   /// </summary>
-  public class CViComCdmaInterface : ICViComCdmaInterface
+  public partial class CViComCdmaInterface : ICViComCdmaInterface
   {
     // This is the native interface that every managed class will use to interface to the native interface class unless optimized otherwise
     unsafe private VelreFen.ViCom.CDMA.CViComCdmaInterface* m_nativeIf;

@@ -8,7 +8,7 @@ namespace VelreFen.ViCom.Net.CDMA
   /// Convert2Cpp writes into caller-provided native memory, CleanUp releases what a conversion
   /// allocated, and Convert2M builds new managed objects.
   /// </summary>
-  public class DataConverterCViComCdmaInterfaceData
+  public partial class DataConverterCViComCdmaInterfaceData
   {
     /// <summary>
     /// Lazy singleton without locking. Two threads calling this first at the same time can each
@@ -67,14 +67,8 @@ namespace VelreFen.ViCom.Net.CDMA
 
     unsafe public void CleanUp(VelreFen.ViCom.CDMA.SDemodRequests* returnValue, SDemodRequests inputValue)
     {
-      // The table pointer is read as a uint and compared with zero, so a table that was never
-      // allocated is skipped rather than freed.
-      uint lenOfArray = (uint)returnValue->pTableOfRequests;
-
-      if (lenOfArray != 0)
-      {
-        NativeHeap.Free(lenOfArray);
-      }
+      // A table that was never allocated is null, and freeing null does nothing.
+      NativeHeap.Free(returnValue->pDemodRequests);
     }
 
 
@@ -88,24 +82,19 @@ namespace VelreFen.ViCom.Net.CDMA
 
     unsafe public void CleanUp(VelreFen.ViCom.CDMA.SDemodulationSettings* returnValue, SDemodulationSettings inputValue)
     {
-      // The settings table is skipped when its pointer is zero, so cleaning up settings without a
-      // table is allowed.
-      uint lenOfArray = (uint)returnValue->pTableOfSettings;
-
-      if (lenOfArray != 0)
-      {
-        NativeHeap.Free(lenOfArray);
-      }
+      // Cleaning up settings without a request table is allowed.
+      CleanUp(&returnValue->sStartMeasurementRequests, inputValue.sStartMeasurementRequests);
     }
 
     unsafe public void CleanUp(VelreFen.ViCom.CDMA.SChannelSettings* returnValue, SChannelSettings inputValue)
     {
-      // A frequency table is freed only when the pointer is non-zero.
-      uint lenOfArray = (uint)returnValue->pTableOfFrequencySetting;
-
-      if (lenOfArray != 0)
+      // A frequency table is freed only when the pointer is non-zero, each setting's PN offset
+      // table with it.
+      if (returnValue->pTableOfFrequencySetting != null)
       {
-        NativeHeap.Free(lenOfArray);
+        for (int i = 0; i < inputValue.dwCount; i++)
+          CleanUp(&returnValue->pTableOfFrequencySetting[i], null);
+        NativeHeap.Free(returnValue->pTableOfFrequencySetting);
       }
     }
 

@@ -27,7 +27,7 @@ namespace VelreFen.ViCom.Net.CDMA
         /// GetResult.
         /// </summary>
         SL3DecoderResult      RetrieveTextForPDU  ( SL3DecoderRequest rSL3DecoderRequest, uint dwTimeOutInMs );
-        void                  RegisterResultDataListener  ( CViComCdmaInterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( CViComCdmaInterfaceDataProcessor pListener );
+        void                  RegisterResultDataListener  ( CdmaDataProcessor pListener );
+        void                  UnregisterResultDataListener( CdmaDataProcessor pListener );
     } // ICViComCdmaInterface
 }  // CDMA

@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using VelreFen.ViCom.Net.CDMA;
+using VelreFen.ViCom.StandIn;
+using Xunit;
+
+namespace VelreFen.ViCom.Net.Tests
+{
+    /// <summary>Keeps CDMA results; Wait blocks until one matches.</summary>
+    class RecordingCdmaProcessor : CdmaDataProcessor
+    {
+        public readonly List<SMeasResult> Results = new List<SMeasResult>();
+
+        public override void RegisterScannerId(ushort id) { }
+        public override void RemoveScannerId(ushort id) { }
+        public override void OnScannerDataMeasured(SMeasResult pData) { lock (this) { Results.Add(pData); Monitor.PulseAll(this); } }
+
+        public SMeasResult Wait(Func<SMeasResult, bool> match, int timeoutMs)
+        {
+            DateTime end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
+            lock (this)
+            {
+                while (true)
+                {
+                    SMeasResult r = Results.FirstOrDefault(match);
+                    int left = (int)(end - DateTime.UtcNow).TotalMilliseconds;
+                    if (r != null || left <= 0)
+                        return r;
+                    Monitor.Wait(this, left);
+                }
+            }
+        }
+    }
+
+    /// <summary>V6/V7 CDMA/EVDO through CViComTsmwLoaderCdma against the stand-in, with a CDMA cell on the air.</summary>
+    public class CdmaTests : IDisposable
+    {
+        // a -60 dBm CDMA2000 carrier; its PN offset is (881520 kHz mod 512) = 368
+        readonly Emitter m_cell = new Emitter(881.52e6, 1.2288e6, -60.0);
+
+        public CdmaTests() { lock (Scanner.Emitters) Scanner.Emitters.Add(m_cell); }
+        public void Dispose() { lock (Scanner.Emitters) Scanner.Emitters.Remove(m_cell); }
+
+        static SChannelSettings Channels(params double[] hz)
+        {
+            return new SChannelSettings
+            {
+                dwCount = (uint)hz.Length,
+                dwMeasRatePer1000Sec = 50000,
+                pTableOfFrequencySetting = hz.Select(f => new SFrequencySetting { dCenterFrequencyInHz = f }).ToArray(),
+            };
+        }
+
+        static SDemodulationSettings Request(Pdu.Type pdu)
+        {
+            SDemodulationSettings demod = new SDemodulationSettings { lEcToIoThresholdInDB100_for_CDMA = -1500 };
+            demod.sStartMeasurementRequests.dwCountOfRequests = 1;
+            demod.sStartMeasurementRequests.pDemodRequests = new[] { new SDemodRequests.SDemodRequest { dwChannelIndex = 0, PduSpec = new SPduSpec { ePDU = pdu } } };
+            return demod;
+        }
+
+        [Fact]
+        public void V6_V7_PilotsSyncChannelDemodulatedMessageAndSettingsReadBack()
+        {
+            using (CViComTsmwLoaderCdma loader = new CViComTsmwLoaderCdma())
+            {
+                loader.Connect(Cw.Address, null);
+                ICViComCdmaInterface cdma = (ICViComCdmaInterface)loader.GetInterface();
+                ICViComBasicInterface basic = cdma.GetBasicInterface();
+                SChannelSettings channels = Channels(881.52e6);
+                channels.pTableOfFrequencySetting[0].bTableOfPNOffsetArbitraryLimitation = new bool[512];
+                channels.pTableOfFrequencySetting[0].bTableOfPNOffsetArbitraryLimitation[368] = true;
+                cdma.SetConfiguration(channels, Request(Pdu.Type.SYS_PARAMS), SyncChannelDemodulationMode.Type.ONCE, new SEvdoControlSettings(), new SMaxVelocity { dMaxVelocityInKmPerHour = 120 });
+
+                RecordingCdmaProcessor processor = new RecordingCdmaProcessor();
+                cdma.RegisterResultDataListener(processor);
+                basic.StartMeasurement();
+                SMeasResult demodulated = processor.Wait(r => r.pDemodResult != null, 5000);
+                Assert.NotNull(processor.Wait(r => r.dwChannelIndex == 0 && processor.Results.Count >= 4, 5000));
+                SMeasResult polled = cdma.GetResult(2000);
+                basic.StopMeasurement();
+                Assert.True(basic.HasMeasurementStopped(2000));
+                cdma.UnregisterResultDataListener(processor);
+
+                SMeasResult.SFPichCir pilot = demodulated.ListOfFPichCirs.Single();
+                Assert.Equal(368, pilot.ExtendedPNOffset.wPNOffset);
+                Assert.InRange(pilot.sRSCPInDBm100, -6800, -6600);
+                // ONCE: the sync channel is demodulated in one result only
+                SMeasResult.SSyncChannelDemodulationResult sync = processor.Results.Where(r => r.pSyncChannelDemodulationResult != null).Single().pSyncChannelDemodulationResult;
+                Assert.Equal(368, sync.wPILOT_PN);
+                Assert.Equal(processor.Results[0].u64DeviceTimeInNs, polled.u64DeviceTimeInNs);
+
+                // V7: the demodulated message decodes to the identity the sync channel reported
+                Assert.Equal(Pdu.Type.SYS_PARAMS, demodulated.pDemodResult.PduSpec.ePDU);
+                SL3DecoderResult text = cdma.RetrieveTextForPDU(new SL3DecoderRequest { PduSpec = demodulated.pDemodResult.PduSpec, dwBitCount = demodulated.pDemodResult.dwBitCount, pbBitStream = demodulated.pDemodResult.pbBitStream }, 1000);
+                Assert.StartsWith("SYS_PARAMS: MCC=262 NID=" + sync.wNID + " SID=" + sync.wSID + " BASE_ID=", text.pcPduText);
+                Assert.Equal(ViComErrorCode.CDMA_L3_DEC_ERROR, Cw.Code(() => cdma.RetrieveTextForPDU(new SL3DecoderRequest { PduSpec = new SPduSpec { ePDU = Pdu.Type.CHAN_LIST }, dwBitCount = demodulated.pDemodResult.dwBitCount, pbBitStream = demodulated.pDemodResult.pbBitStream }, 1000)));
+
+                SSettings settings = cdma.GetSettings();
+                Assert.Equal(881.52e6, settings.ChannelSettings.pTableOfFrequencySetting.Single().dCenterFrequencyInHz);
+                Assert.Equal(new[] { 368 }, settings.ChannelSettings.pTableOfFrequencySetting[0].bTableOfPNOffsetArbitraryLimitation.Select((b, i) => b ? i : -1).Where(i => i >= 0));
+                Assert.Equal(120.0, settings.MaxVelocity.dMaxVelocityInKmPerHour);
+                Assert.Equal(SyncChannelDemodulationMode.Type.ONCE, settings.eSyncChannelDemodulationMode);
+                Assert.Equal(160u, settings.EvdoSettings.dwShortSyncRangeInChips);
+                Assert.Equal(Pdu.Type.SYS_PARAMS, settings.DemodulationSettings.sStartMeasurementRequests.pDemodRequests.Single().PduSpec.ePDU);
+            }
+        }
+
+        [Fact]
+        public void V6_RefusedSettingsKeepTheOldOnes()
+        {
+            using (CViComTsmeLoaderCdma loader = new CViComTsmeLoaderCdma())
+            {
+                loader.Connect(Cw.Address, null);
+                ICViComCdmaInterface cdma = (ICViComCdmaInterface)loader.GetInterface();
+                cdma.SetConfiguration(Channels(881.52e6), new SDemodulationSettings(), SyncChannelDemodulationMode.Type.ALL, new SEvdoControlSettings(), new SMaxVelocity());
+
+                Assert.Equal(ViComErrorCode.CDMA_MAX_VELOCITY_OUT_OF_RANGE, Cw.Code(() => cdma.SetConfiguration(Channels(870e6), new SDemodulationSettings(), SyncChannelDemodulationMode.Type.ONCE, new SEvdoControlSettings(), new SMaxVelocity { dMaxVelocityInKmPerHour = 400 })));
+                // an EVDO message needs an EVDO frequency
+                Assert.Equal(ViComErrorCode.CDMA_MSGID_MSGID, Cw.Code(() => cdma.SetConfiguration(Channels(870e6), Request(Pdu.Type.EVDO_SYNC), SyncChannelDemodulationMode.Type.ONCE, new SEvdoControlSettings(), new SMaxVelocity())));
+                Assert.Equal(ViComErrorCode.CDMA_CHANNEL_INDEX, Cw.Code(() => cdma.IssueDemodRequests(new SDemodRequests { dwCountOfRequests = 1, pDemodRequests = new[] { new SDemodRequests.SDemodRequest { dwChannelIndex = 1, PduSpec = new SPduSpec { ePDU = Pdu.Type.SYS_PARAMS } } } })));
+
+                SSettings settings = cdma.GetSettings();
+                Assert.Equal(881.52e6, settings.ChannelSettings.pTableOfFrequencySetting.Single().dCenterFrequencyInHz);
+                Assert.Equal(SyncChannelDemodulationMode.Type.ALL, settings.eSyncChannelDemodulationMode);
+                Assert.Equal(100.0, settings.MaxVelocity.dMaxVelocityInKmPerHour);
+            }
+        }
+    }
+}
