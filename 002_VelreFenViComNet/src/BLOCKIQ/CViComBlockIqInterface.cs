@@ -5,7 +5,7 @@ using VelreFen.ViCom.Net;
 
 namespace VelreFen.ViCom.Net.BLOCKIQ {
 
-	public class CViComBlockIqInterface : ICViComBlockIqInterface
+	public partial class CViComBlockIqInterface : ICViComBlockIqInterface
 	{
 		unsafe private global::VelreFen.ViCom.BLOCKIQ.CViComBlockIqInterface * m_nativeIf;
 

@@ -5,7 +5,7 @@ using ManagedObjectType = VelreFen.ViCom.Net.BLOCKIQ.SChannelSettings;
 using ManagedSubObjectType0 = VelreFen.ViCom.Net.Technology.Type;
 using ManagedSubObjectType1 = VelreFen.ViCom.Net.BLOCKIQ.SSettings;
 using ManagedSubObjectType10 = VelreFen.ViCom.Net.BLOCKIQ.CViComBlockIqInterface;
-using ManagedSubObjectType2 = VelreFen.ViCom.Net.BLOCKIQ.SResultBufferDepth;
+using ManagedSubObjectType2 = VelreFen.ViCom.Net.SResultBufferDepth;
 using NativeObjectType = global::VelreFen.ViCom.BLOCKIQ.SChannelSettings;
 using NativeSubObjectType0 = global::VelreFen.ViCom.Technology.Type;
 using NativeSubObjectType1 = global::VelreFen.ViCom.BLOCKIQ.SSettings;
@@ -13,7 +13,7 @@ using NativeSubObjectType10 = global::VelreFen.ViCom.BLOCKIQ.CViComBlockIqInterf
 using NativeSubObjectType2 = global::VelreFen.ViCom.BLOCKIQ.SResultBufferDepth;
 
 namespace VelreFen.ViCom.Net.BLOCKIQ {
-	public class DataConverterCViComBlockIqInterfaceData {
+	public partial class DataConverterCViComBlockIqInterfaceData {
 
 		private static DataConverterCViComBlockIqInterfaceData s_instance = null;
 

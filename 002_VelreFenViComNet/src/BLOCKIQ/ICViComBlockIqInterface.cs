@@ -25,7 +25,7 @@ namespace VelreFen.ViCom.Net.BLOCKIQ
         /// Timeout is unsigned milliseconds, so zero is the shortest wait a caller can request.
         /// </summary>
         SMeasResult           GetResult( uint dwTimeOutInMs );
-        void                  RegisterResultDataListener  ( CViComBlockIqInterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( CViComBlockIqInterfaceDataProcessor pListener );
+        void                  RegisterResultDataListener  ( ScannerResultListener pListener );
+        void                  UnregisterResultDataListener( ScannerResultListener pListener );
     } // ICViComBlockIqInterface
 }  // BLOCKIQ
