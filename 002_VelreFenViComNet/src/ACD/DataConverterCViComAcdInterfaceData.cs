@@ -9,7 +9,7 @@ namespace VelreFen.ViCom.Net.ACD
     /// <summary>
     /// Data Converter implementation
     /// </summary>
-    public class DataConverterCViComAcdInterfaceData
+    public partial class DataConverterCViComAcdInterfaceData
     {
         
         /// <summary>
@@ -41,22 +41,17 @@ namespace VelreFen.ViCom.Net.ACD
         }
 
 		/// <summary>
-		/// Releases the native target architecture value of the converted settings if one is set.
+		/// Releases the native technology table of the converted settings if one is set.
 		/// </summary>
 		/// <param name="returnValue"></param>
 		/// <param name="inputValue"></param>
         unsafe public void CleanUp(VelreFen.ViCom.ACD.SAcdSettings* returnValue, ACD.SAcdSettings inputValue)
         {
-            // A zero target architecture means nothing was set, so nothing is released.
-            uint m_cppTargetArchitecture = 0;
-            m_cppTargetArchitecture = (uint)returnValue->eTargetArchitecture;
-
-
-            if (m_cppTargetArchitecture != 0)
+            // A null table means nothing was set, so nothing is released.
+            if (returnValue->paTechnologies != null)
             {
-                // Called only for a non-zero value, so a setting that was never converted is not
-                // released.
-                Module1.cfc(m_cppTargetArchitecture);
+                NativeHeap.Free(returnValue->paTechnologies);
+                returnValue->paTechnologies = null;
             }
         }
 

@@ -23,7 +23,7 @@ namespace VelreFen.ViCom.Net.ACD
         /// The timeout is an unsigned count of milliseconds, so negative values cannot be passed.
         /// </summary>
         SMeasResult           GetResult( uint dwTimeOutInMs );
-        void                  RegisterResultDataListener  ( CViComAcdInterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( CViComAcdInterfaceDataProcessor pListener );
+        void                  RegisterResultDataListener  ( ScannerDataProcessor4 pListener );
+        void                  UnregisterResultDataListener( ScannerDataProcessor4 pListener );
     } // ICViComAcdInterface
 }  // ACD

@@ -4,7 +4,7 @@ namespace VelreFen.ViCom.Net.ACD
 {
 	public class STechnologySettings
 	{
-		public VelreFen.ViCom.Net.ACD.Technology.Type enTechnology;
+		public VelreFen.ViCom.Net.Technology.Type enTechnology;
 		/// <summary>
 		/// The three 64-bit masks give room for up to 192 band flags. All zero, the default, means
 		/// no band is selected.

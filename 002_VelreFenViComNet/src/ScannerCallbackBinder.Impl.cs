@@ -1,0 +1,26 @@
+using System.Runtime.InteropServices;
+
+namespace VelreFen.ViCom.Net
+{
+    public partial class ScannerCallbackBinder
+    {
+        /// <summary>
+        /// Converts the native ACD result and hands it to the processor given to Install. The native
+        /// result stays the native layer's.
+        /// </summary>
+        unsafe private void OnScannerDataMeasured(VelreFen.ViCom.ACD.SMeasResult* pData)
+        {
+            callbackListener.OnScannerDataMeasured(VelreFen.ViCom.Net.ACD.DataConverterCViComAcdInterfaceData.Instance().Convert2M(pData));
+        }
+
+        /// <summary>
+        /// Fills the native listener's slots with the delegates Install created.
+        /// </summary>
+        internal unsafe void Bind(ko* nativeListener)
+        {
+            nativeListener->m_CB_RegisterScannerId = Marshal.GetFunctionPointerForDelegate(m_delegate1);
+            nativeListener->m_CB_RemoveScannerId = Marshal.GetFunctionPointerForDelegate(m_delegate2);
+            nativeListener->m_CB_OnScannerDataMeasured = Marshal.GetFunctionPointerForDelegate(m_delegate3);
+        }
+    }
+}
