@@ -27,7 +27,7 @@ namespace VelreFen.ViCom.Net.GSM
         /// passed to GetResult.
         /// </summary>
         SL3DecoderResult      RetrieveTextForPDU   ( SL3DecoderRequest rSL3DecoderRequest, uint dwTimeOutInMs );
-        void                  RegisterResultDataListener  ( CViComGsmInterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( CViComGsmInterfaceDataProcessor pListener );
+        void                  RegisterResultDataListener  ( ResultDataProcessor pListener );
+        void                  UnregisterResultDataListener( ResultDataProcessor pListener );
     } // ICViComGsmInterface
 }  // GSM

@@ -4,7 +4,7 @@ using VelreFen.ViCom.Net.GSM;
 
 namespace VelreFen.ViCom.Net.GSM
 {
-  public class CViComGsmInterface : ICViComGsmInterface
+  public partial class CViComGsmInterface : ICViComGsmInterface
   {
     private unsafe VelreFen.ViCom.GSM.CViComGsmInterface* m_nativeIf;
 

@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using VelreFen.ViCom.Net.GSM;
+using Xunit;
+
+namespace VelreFen.ViCom.Net.Tests
+{
+    /// <summary>Keeps GSM results; Wait blocks until one matches.</summary>
+    class RecordingGsmProcessor : ResultDataProcessor
+    {
+        public readonly List<SMeasResult> Results = new List<SMeasResult>();
+
+        public override void RegisterScannerId(ushort id) { }
+        public override void RemoveScannerId(ushort id) { }
+        public override void OnScannerDataMeasured(SMeasResult pData) { lock (this) { Results.Add(pData); Monitor.PulseAll(this); } }
+
+        public SMeasResult Wait(Func<SMeasResult, bool> match, int timeoutMs)
+        {
+            DateTime end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
+            lock (this)
+            {
+                while (true)
+                {
+                    SMeasResult r = Results.FirstOrDefault(match);
+                    int left = (int)(end - DateTime.UtcNow).TotalMilliseconds;
+                    if (r != null || left <= 0)
+                        return r;
+                    Monitor.Wait(this, left);
+                }
+            }
+        }
+    }
+
+    /// <summary>V6/V7 GSM through CViComTsmxLoaderGsm against the stand-in.</summary>
+    public class GsmTests
+    {
+        static SChannelSettings Channels(params double[] hz)
+        {
+            return new SChannelSettings
+            {
+                dwCount = (uint)hz.Length,
+                dwMeasRatePer1000Sec = 50000,
+                pTableOfFrequencySetting = hz.Select(f => new SFrequencySetting { dCenterFrequencyInHz = f }).ToArray(),
+            };
+        }
+
+        static SMeasurementDetails Details(params SChannelMeasSpec[] specs)
+        {
+            return new SMeasurementDetails { dwCount = (uint)specs.Length, pTableOfChannelMeasSpec = specs };
+        }
+
+        [Fact]
+        public void V6_V7_PowerSchCellIdentityAndSystemInformationAndSettingsReadBack()
+        {
+            using (CViComTsmxLoaderGsm loader = new CViComTsmxLoaderGsm())
+            {
+                loader.Connect(Cw.Address, null);
+                ICViComGsmInterface gsm = (ICViComGsmInterface)loader.GetInterface();
+                ICViComBasicInterface basic = gsm.GetBasicInterface();
+                // 935.2 MHz carries a -52 dBm cell of the stand-in's air; 936 MHz only noise
+                SDemodulationSettings demod = new SDemodulationSettings();
+                demod.sStartMeasurementRequests.dwCountOfRequests = 1;
+                demod.sStartMeasurementRequests.pDemodRequests = new[] { new SDemodRequests.SDemodRequest { dwChannelIndex = 0, ePDU = Pdu.Type.SITYPE_3 } };
+                gsm.SetConfiguration(Channels(935.2e6, 936.0e6), demod, Details(
+                    new SChannelMeasSpec { dwFrequencyIndex = 0, bMEAS_SPECTRUM = true },
+                    new SChannelMeasSpec { dwFrequencyIndex = 1, bMEAS_REPORT_FAILED_TRIALS = true }));
+
+                RecordingGsmProcessor processor = new RecordingGsmProcessor();
+                gsm.RegisterResultDataListener(processor);
+                basic.StartMeasurement();
+                SMeasResult demodulated = processor.Wait(r => r.pDemodResult != null, 5000);
+                SMeasResult identified = processor.Wait(r => r.ListCellIdentResults.Count > 0, 5000);
+                SMeasResult polled = gsm.GetResult(2000);
+                basic.StopMeasurement();
+                Assert.True(basic.HasMeasurementStopped(2000));
+                gsm.UnregisterResultDataListener(processor);
+
+                SMeasResult first = processor.Results[0];
+                SMeasResult.SPowerResult power = first.ListPowerResults.Single(p => p.dwFrequencyIndex == 0 && p.eMeasType == SMeasResult.SPowerResult.etMeasType.MEASTYPE_POWCH);
+                Assert.InRange(power.sPowerInDBm100, -5300, -5100);
+                SMeasResult.SPowerResult sch = first.ListPowerResults.Single(p => p.eMeasType == SMeasResult.SPowerResult.etMeasType.MEASTYPE_POWSCH);
+                Assert.True(sch.psCarrierToInterferenceInDB100 > 5000);
+                Assert.Equal(935200 % 64, first.ListSCHInfoResults.Single().wBSIC);
+                Assert.Equal(SMeasResult.SPowerResult.etMeasMode.MEASMODE_FAILED_TRIALS, first.ListPowerResultsOfFailedTrials.Single(p => p.dwFrequencyIndex == 1).eMeasMode);
+                Assert.Equal(50, first.pSpectrumResult.pbBuffer.Length);
+                Assert.Equal(2, first.ListExecutedMeasSpec.Count);
+                Assert.Equal(1u, first.pdwScanCount);
+                Assert.Equal(first.u64DeviceTimeInNs, polled.u64DeviceTimeInNs);
+
+                // V7: the demodulated SI 3 decodes to the identity the cell reported afterwards
+                Assert.Equal(Pdu.Type.SITYPE_3, demodulated.pDemodResult.ePDU);
+                SL3DecoderResult text = gsm.RetrieveTextForPDU(new SL3DecoderRequest { dwBitCount = demodulated.pDemodResult.dwBitCount, pbBitStream = demodulated.pDemodResult.pbBitStream }, 1000);
+                SMeasResult.SCellIdentResult id = identified.ListCellIdentResults.Single();
+                Assert.Equal(Pdu.Type.SITYPE_3, text.ePDU);
+                Assert.StartsWith("SITYPE_3: MCC=262 MNC=" + id.wMNC + " LAC=" + id.wLAC + " CI=", text.pcPduText);
+                Assert.Equal(ViComErrorCode.GSM_L3_DEC_SITYPE_EMPTY, Cw.Code(() => gsm.RetrieveTextForPDU(new SL3DecoderRequest(), 1000)));
+
+                SSettings settings = gsm.GetSettings();
+                Assert.Equal(new[] { 935.2e6, 936.0e6 }, settings.ChannelSettings.pTableOfFrequencySetting.Select(f => f.dCenterFrequencyInHz));
+                Assert.True(settings.MeasurementDetails.pTableOfChannelMeasSpec[0].bMEAS_SPECTRUM);
+                Assert.True(settings.MeasurementDetails.pTableOfChannelMeasSpec[1].bMEAS_REPORT_FAILED_TRIALS);
+                Assert.Equal(Pdu.Type.SITYPE_3, settings.DemodulationSettings.sStartMeasurementRequests.pDemodRequests.Single().ePDU);
+            }
+        }
+
+        [Fact]
+        public void V6_RefusedSettingsKeepTheOldOnes()
+        {
+            using (CViComTsmeLoaderGsm loader = new CViComTsmeLoaderGsm())
+            {
+                loader.Connect(Cw.Address, null);
+                ICViComGsmInterface gsm = (ICViComGsmInterface)loader.GetInterface();
+                SDemodRequests si1 = new SDemodRequests { dwCountOfRequests = 1, pDemodRequests = new[] { new SDemodRequests.SDemodRequest() } };
+                Assert.Equal(ViComErrorCode.GSM_SITYPE_DEMOD_REQU_NOT_ALLOWED_WITHOUT_SETTING, Cw.Code(() => gsm.IssueDemodRequests(si1)));
+                gsm.SetConfiguration(Channels(935.2e6), new SDemodulationSettings(), new SMeasurementDetails());
+
+                Assert.Equal(ViComErrorCode.GSM_FREQ_NOT_IN_ASCENDING_ORDER, Cw.Code(() => gsm.SetConfiguration(Channels(950e6, 940e6), new SDemodulationSettings(), new SMeasurementDetails())));
+                Assert.Equal(ViComErrorCode.GSM_MEASUREMENT_DETAILS_C_TO_I_REQUIRES_SCH_MEAS, Cw.Code(() => gsm.SetConfiguration(Channels(950e6), new SDemodulationSettings(), Details(new SChannelMeasSpec { bMEAS_SCH = false }))));
+                Assert.Equal(ViComErrorCode.GSM_MEASUREMENT_DETAILS_FREQUNCY_INDEX_OCURRS_DOUBLE, Cw.Code(() => gsm.SetConfiguration(Channels(950e6, 960e6), new SDemodulationSettings(), Details(new SChannelMeasSpec(), new SChannelMeasSpec()))));
+
+                SSettings settings = gsm.GetSettings();
+                Assert.Equal(935.2e6, settings.ChannelSettings.pTableOfFrequencySetting.Single().dCenterFrequencyInHz);
+                Assert.Empty(settings.MeasurementDetails.pTableOfChannelMeasSpec);
+            }
+        }
+    }
+}
