@@ -12,7 +12,7 @@ using VelreFen.ViCom.Net.RFPOWERSCAN;
 
 namespace VelreFen.ViCom.Net.RFPOWERSCAN
 {
-    public class CViComRFPowerScanInterface : ICViComRFPowerScanInterface
+    public partial class CViComRFPowerScanInterface : ICViComRFPowerScanInterface
     {
         
         private unsafe VelreFen.ViCom.RFPOWERSCAN.CViComRFPowerScanInterface* m_nativeIf;

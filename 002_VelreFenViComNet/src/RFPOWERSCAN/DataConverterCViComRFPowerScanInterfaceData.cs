@@ -2,7 +2,7 @@ namespace VelreFen.ViCom.Net.RFPOWERSCAN {
 	using System;
 	using VelreFen.Tools.Net.Logger;
 
-	public class DataConverterCViComRFPowerScanInterfaceData {
+	public partial class DataConverterCViComRFPowerScanInterfaceData {
 		private static DataConverterCViComRFPowerScanInterfaceData s_instance = null;
 
 
@@ -28,14 +28,9 @@ namespace VelreFen.ViCom.Net.RFPOWERSCAN {
 		/// are harmless.
 		/// </summary>
 		unsafe public void CleanUp(VelreFen.ViCom.RFPOWERSCAN.SSweepSettings* returnValue, SSweepSettings inputValue) {
-			if ((uint)returnValue->dwSweepSectionIndices != 0) {
-				NativeHeap.Free((uint)returnValue->dwSweepSectionIndices);
-			}
-
-			if ((uint)returnValue->pfPreampTgcOffsets != 0) {
-				NativeHeap.Free((uint)returnValue->pfPreampTgcOffsets);
-			}
-
+			// The two tables Convert2Cpp allocated, read by field (pointers are 64-bit here).
+			NativeHeap.Free(returnValue->sChannelFilterSequence.sChannelFilterDefinition.pfMagnitudeOfTransferFunction);
+			NativeHeap.Free(returnValue->sChannelFilterSequence.pSubsequences);
 		}
 
 		public Technology.Type Convert2M(VelreFen.ViCom.Technology.Type inputValue) {

@@ -20,7 +20,7 @@ namespace VelreFen.ViCom.Net.RFPOWERSCAN
         void                  SetConfiguration        ( SSweepSettings rSweepSetting );
         SSettings             GetSettings             ( /*ouput*/ );
         SMeasResult           GetResult               ( uint dwTimeOutInMs );
-        void                  RegisterResultDataListener  ( CViComRFPowerScanInterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( CViComRFPowerScanInterfaceDataProcessor pListener );
+        void                  RegisterResultDataListener  ( ScannerDataProcessor5 pListener );
+        void                  UnregisterResultDataListener( ScannerDataProcessor5 pListener );
     } // ICViComRFPowerScanInterface
 }  // RFPOWERSCAN
