@@ -8,7 +8,7 @@ namespace VelreFen.ViCom.Net.WIMAX
     /// Converts WiMAX request and settings data between managed and native forms. CleanUp releases
     /// the native memory that conversion allocated.
     /// </summary>
-    public class DataConverterCViComWimaxInterfaceData
+    public partial class DataConverterCViComWimaxInterfaceData
     {
         /// <summary>
         /// Lazily created singleton. There is no locking, so concurrent first calls can create
@@ -31,31 +31,23 @@ namespace VelreFen.ViCom.Net.WIMAX
 
         public unsafe void CleanUp(VelreFen.ViCom.WIMAX.SL3DecoderRequest* returnValue, VelreFen.ViCom.Net.WIMAX.SL3DecoderRequest inputValue)
         {
-            // Frees the PDU text unconditionally, unlike the other overloads, which skip a zero
-            // handle.
-            MarshalHelper.FreeHGlobal((uint)returnValue->pcPduText);
+            NativeHeap.Free(returnValue->pbBitStream);
         }
 
         public unsafe void CleanUp(VelreFen.ViCom.WIMAX.SDemodRequests* returnValue, VelreFen.ViCom.Net.WIMAX.SDemodRequests inputValue)
         {
-            uint handle = (uint)returnValue->dwRequestListSize;
-            // A zero handle means nothing was allocated, so freeing is skipped.
-            if(handle != 0)
-                MarshalHelper.FreeHGlobal(handle);
+            // A null table means nothing was allocated, and freeing null does nothing.
+            NativeHeap.Free(returnValue->pDemodRequests);
         }
 
         public unsafe void CleanUp(VelreFen.ViCom.WIMAX.SDemodulationSettings* returnValue, VelreFen.ViCom.Net.WIMAX.SDemodulationSettings inputValue)
         {
-           uint handle = (uint)returnValue->pcOptions;
-            if(handle != 0)
-                MarshalHelper.FreeHGlobal(handle);
+            CleanUp(&returnValue->sStartMeasurementRequests, inputValue.sStartMeasurementRequests);
         }
 
         public unsafe void CleanUp(VelreFen.ViCom.WIMAX.SChannelSettings* returnValue, VelreFen.ViCom.Net.WIMAX.SChannelSettings inputValue)
         {
-            uint handle = (uint)returnValue->pcOptions;
-            if(handle != 0)
-                MarshalHelper.FreeHGlobal(handle);
+            NativeHeap.Free(returnValue->pTableOfFrequencySetting);
         }
 
         public Technology.Type Convert2M(VelreFen.ViCom.Technology.Type inputValue)

@@ -23,7 +23,7 @@ namespace VelreFen.ViCom.Net.WIMAX
         /// </summary>
         SMeasResult           GetResult           ( uint dwTimeOutInMs );
         SL3DecoderResult      RetrieveTextForPDU  ( SL3DecoderRequest rSL3DecoderRequest, uint dwTimeOutInMs );
-        void                  RegisterResultDataListener  ( CViComWimaxInterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( CViComWimaxInterfaceDataProcessor pListener );
+        void                  RegisterResultDataListener  ( WimaxDataProcessor pListener );
+        void                  UnregisterResultDataListener( WimaxDataProcessor pListener );
     } // ICViComWimaxInterface
 }  // WIMAX
