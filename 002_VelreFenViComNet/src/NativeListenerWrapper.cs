@@ -4,7 +4,7 @@ namespace VelreFen.ViCom.Net
 {
     internal partial class NativeListenerWrapper : IDisposable
     {
-        private unsafe NativeListenerHandle* m_ptrNativeListener;
+        private unsafe NativeListener* m_ptrNativeListener;
 
         public unsafe NativeListenerWrapper()
         {

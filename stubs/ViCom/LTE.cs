@@ -186,7 +186,7 @@ namespace VelreFen.ViCom.StandIn
             {
                 if (!Configured)
                     return Fail(pError, TableNotSetCode, "no channel settings set");
-                if (!FrequencyOk(frequencyInHz, pError))
+                if (!FrequencyOk(frequencyInHz, pError) || !ChannelKindOk(frameStructure, mode, pError))
                     return false;
                 Channels.Add(new Channel { dFrequencyInHz = frequencyInHz, iFrameStructure = frameStructure, iMode = mode, dRateInHz = 1000.0 / CycleTimeMs });
                 index = (uint)Channels.Count - 1;
@@ -196,6 +196,8 @@ namespace VelreFen.ViCom.StandIn
         }
 
         protected abstract bool FrequencyOk(double frequencyInHz, CViComError* pError);
+        /// <summary>Checks an added channel's frame structure and mode (SSB pattern, operation mode).</summary>
+        protected abstract bool ChannelKindOk(int frameStructure, int mode, CViComError* pError);
 
         protected bool ChannelOk(uint index, CViComError* pError)
         {
@@ -236,7 +238,7 @@ namespace VelreFen.ViCom.StandIn
                     return Fail(pError, ChannelIndexCode, "demodulation request for channel " + r.dwChannelIndex + " of " + Channels.Count);
                 if (r.iPdu < Mib || r.iPdu > LastPdu)
                     return Fail(pError, PduCode, "PDU " + r.iPdu + " can't be demodulated");
-                if (r.iMode != 0 && r.iMode != 1 && r.iMode != 2 && r.iMode != 3 && r.iMode != 6)
+                if (!ModeOk(r.iMode))
                     return Fail(pError, DemodModeCode, "unknown demodulation mode " + r.iMode);
             }
             if (replace)
@@ -250,6 +252,12 @@ namespace VelreFen.ViCom.StandIn
                     Requests.Add(r);
             }
             return true;
+        }
+
+        /// <summary>ONCE, ON_CMD, REPETITION, BTS and CHANNEL_RESET; NR adds its per-beam modes.</summary>
+        protected virtual bool ModeOk(int mode)
+        {
+            return mode == 0 || mode == 1 || mode == 2 || mode == 3 || mode == 6;
         }
 
         /// <summary>The next enabled channel in turn, or -1.</summary>
@@ -274,11 +282,12 @@ namespace VelreFen.ViCom.StandIn
             {
                 if (r.dwChannelIndex != channel || r.bDone)
                     continue;
-                if (r.iMode == 2 && r.dwLastMs != 0 && nowMs - r.dwLastMs < r.wRepetitionTimeOutInMs)
+                bool repeated = r.iMode == 2 || r.iMode == 5;
+                if (repeated && r.dwLastMs != 0 && nowMs - r.dwLastMs < r.wRepetitionTimeOutInMs)
                     continue;
                 r.dwLastMs = nowMs;
-                // ONCE and ON_CMD and BTS requests are served once
-                if (r.iMode != 2)
+                // the others are served once
+                if (!repeated)
                     r.bDone = true;
                 return r;
             }
@@ -292,7 +301,7 @@ namespace VelreFen.ViCom.StandIn
             Action<uint, int> put = (v, n) => { for (int i = n - 1; i >= 0; i--) b.Add((byte)(v >> (8 * i))); };
             if (pdu == Mib)
             {
-                put((uint)Math.Round(cell.dBandwidthInHz / 180e3), 2);
+                put((uint)Math.Round(cell.dBandwidthInHz * 0.9 / 180e3), 2);
                 put(nowMs / 10 % 1024, 2);
             }
             else if (pdu == Mib + 1)
@@ -998,6 +1007,12 @@ namespace VelreFen.ViCom.LTE
             SConnectedReceiverTable.SReceiver.SRange* band = Session.SelectedReceiver->ListOfFrequencyBands;
             return hz >= Math.Max(band->minimum, 400e6) && hz <= band->maximum
                 || Fail(pError, 17004, "frequency " + hz + " Hz out of range " + Math.Max(band->minimum, 400e6) + ".." + band->maximum + " Hz");
+        }
+
+        protected override bool ChannelKindOk(int frameStructure, int mode, CViComError* pError)
+        {
+            return frameStructure == (int)FrameStructureType.Type.FDD || frameStructure == (int)FrameStructureType.Type.TDD
+                || Fail(pError, 17006, "unknown frame structure type " + frameStructure);
         }
 
         public void SetConfiguration(SChannelSettings* c, SDemodulationSettings* d, CViComError* pError)

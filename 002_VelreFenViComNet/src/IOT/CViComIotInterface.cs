@@ -2,7 +2,7 @@ using System;
 
 namespace VelreFen.ViCom.Net.IOT
 {
-    public class CViComIotInterface : ICViComIotInterface
+    public partial class CViComIotInterface : ICViComIotInterface
     {
         private unsafe VelreFen.ViCom.IOT.CViComIotInterface* m_nativeIf;
         private DataConverterCViComIotInterfaceData m_converter;

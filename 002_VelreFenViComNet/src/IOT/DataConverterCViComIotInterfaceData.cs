@@ -11,7 +11,7 @@ namespace VelreFen.ViCom.Net.IOT
     /// <summary>
     /// Singelton class for data conversion C++ to Managed .Net / C#
     /// </summary>
-    public class DataConverterCViComIotInterfaceData
+    public partial class DataConverterCViComIotInterfaceData
     {
         /// <summary>
         /// The instance is created lazily without any locking, so two threads making the first call
@@ -52,18 +52,18 @@ namespace VelreFen.ViCom.Net.IOT
 
         public unsafe void CleanUp(VelreFen.ViCom.IOT.SL3DecoderRequest* returnValue, SL3DecoderRequest inputValue)
         {
-            // The bit stream buffer is assumed to come from the global heap. It is freed with no
-            // null check.
-            Marshal.FreeHGlobal((IntPtr)returnValue->pbBitStream);
+            if (inputValue == null)
+                return;
+            NativeHeap.Free(returnValue->pbBitStream);
+            returnValue->pbBitStream = null;
         }
 
         public unsafe void CleanUp(VelreFen.ViCom.IOT.SDemodRequests* returnValue, SDemodRequests inputValue)
         {
-            // The request list is freed only if it was allocated.
-            if (returnValue->ListOfRequests != null)
-            {
-                Marshal.FreeHGlobal((IntPtr)returnValue->ListOfRequests);
-            }
+            if (inputValue == null)
+                return;
+            NativeHeap.Free(returnValue->pDemodRequests);
+            returnValue->pDemodRequests = null;
         }
 
         /// <summary>
@@ -71,22 +71,23 @@ namespace VelreFen.ViCom.Net.IOT
         /// </summary>
         public unsafe void CleanUp(VelreFen.ViCom.IOT.SChannelState* returnValue, SChannelState inputValue)
         {
+            if (inputValue == null)
+                return;
         }
 
         public unsafe void CleanUp(VelreFen.ViCom.IOT.SDemodulationSettings* returnValue, SDemodulationSettings inputValue)
         {
-            if (returnValue->astOfInterestingLayerL2Addr != null)
-            {
-                Marshal.FreeHGlobal((IntPtr)returnValue->astOfInterestingLayerL2Addr);
-            }
+            if (inputValue == null)
+                return;
+            CleanUp(&returnValue->sStartMeasurementRequests, inputValue.sStartMeasurementRequests);
         }
 
         public unsafe void CleanUp(VelreFen.ViCom.IOT.SChannelSettings* returnValue, SChannelSettings inputValue)
         {
-            if (returnValue->pPdcch != null)
-            {
-                Marshal.FreeHGlobal((IntPtr)returnValue->pPdcch);
-            }
+            if (inputValue == null)
+                return;
+            NativeHeap.Free(returnValue->pTableOfFrequencySetting);
+            returnValue->pTableOfFrequencySetting = null;
         }
 
         public Technology.Type Convert2M(VelreFen.ViCom.Technology.Type inputValue)

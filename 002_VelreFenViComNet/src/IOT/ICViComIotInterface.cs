@@ -31,7 +31,7 @@ namespace VelreFen.ViCom.Net.IOT
         /// </summary>
         SMeasResult           GetResult           ( uint dwTimeOutInMs );
         SL3DecoderResult      RetrieveTextForPDU  ( SL3DecoderRequest rSL3DecoderRequest, uint dwTimeOutInMs );
-        void                  RegisterResultDataListener  ( CViComIotInterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( CViComIotInterfaceDataProcessor pListener );
+        void                  RegisterResultDataListener  ( ScannerDataProcessor2 pListener );
+        void                  UnregisterResultDataListener( ScannerDataProcessor2 pListener );
     } // ICViComIotInterface
 }  // IOT

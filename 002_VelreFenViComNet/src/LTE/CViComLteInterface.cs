@@ -11,7 +11,7 @@ namespace VelreFen.ViCom.Net.LTE
     /// Managed wrapper around the native LTE interface. It owns a listener handle that must be
     /// disposed to free the native listener.
     /// </summary>
-    public unsafe class CViComLteInterface
+    public unsafe partial class CViComLteInterface
             : ICViComLteInterface
     {
 

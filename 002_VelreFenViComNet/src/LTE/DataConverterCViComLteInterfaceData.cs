@@ -8,7 +8,7 @@ namespace VelreFen.ViCom.Net.LTE
     /// A singleton that converts between managed and native LTE structures. It is created lazily on
     /// the first call to Instance and shared after that.
     /// </summary>
-    public class DataConverterCViComLteInterfaceData
+    public partial class DataConverterCViComLteInterfaceData
     {
         private static DataConverterCViComLteInterfaceData s_instance = null;
 
@@ -56,18 +56,18 @@ namespace VelreFen.ViCom.Net.LTE
         /// </summary>
         unsafe public void CleanUp(VelreFen.ViCom.LTE.SL3DecoderRequest* returnValue, SL3DecoderRequest inputValue)
         {
-            DotNetToCpp.CleanUp(returnValue->pbBitStream);
+            if (inputValue == null)
+                return;
+            NativeHeap.Free(returnValue->pbBitStream);
+            returnValue->pbBitStream = null;
         }
 
         unsafe public void CleanUp(VelreFen.ViCom.LTE.SDemodRequests* returnValue, SDemodRequests inputValue)
         {
-            var pBtsIdentifiersValue = returnValue->pBtsIdentifiers;
-            // The buffer is freed only when it was allocated, so requests without BTS identifiers
-            // are skipped.
-            if (pBtsIdentifiersValue != null)
-            {
-                DotNetToCpp.CleanUp(pBtsIdentifiersValue);
-            }
+            if (inputValue == null)
+                return;
+            NativeHeap.Free(returnValue->pDemodRequests);
+            returnValue->pDemodRequests = null;
         }
 
         /// <summary>
@@ -76,24 +76,25 @@ namespace VelreFen.ViCom.Net.LTE
         /// </summary>
         unsafe public void CleanUp(VelreFen.ViCom.LTE.SChannelState* returnValue, SChannelState inputValue)
         {
+            if (inputValue == null)
+                return;
         }
 
         unsafe public void CleanUp(VelreFen.ViCom.LTE.SDemodulationSettings* returnValue, SDemodulationSettings inputValue)
         {
-            var pENodeBInformationValue = returnValue->pENodeBInformation;
-            if (pENodeBInformationValue != null)
-            {
-                DotNetToCpp.CleanUp(pENodeBInformationValue);
-            }
+            if (inputValue == null)
+                return;
+            CleanUp(&returnValue->sStartMeasurementRequests, inputValue.sStartMeasurementRequests);
         }
 
         unsafe public void CleanUp(VelreFen.ViCom.LTE.SChannelSettings* returnValue, SChannelSettings inputValue)
         {
-            var stEMTC_SIB_Info_FrequencySibResultValue = returnValue->stEMTC_SIB_Info_FrequencySibResult;
-            if (stEMTC_SIB_Info_FrequencySibResultValue != null)
-            {
-                DotNetToCpp.CleanUp(stEMTC_SIB_Info_FrequencySibResultValue);
-            }
+            if (inputValue == null)
+                return;
+            for (int i = 0; returnValue->pTableOfFrequencySetting != null && i < inputValue.pTableOfFrequencySetting.Length; i++)
+                CleanUp(&returnValue->pTableOfFrequencySetting[i], inputValue.pTableOfFrequencySetting[i]);
+            NativeHeap.Free(returnValue->pTableOfFrequencySetting);
+            returnValue->pTableOfFrequencySetting = null;
         }
 
         /// <summary>

@@ -35,7 +35,7 @@ namespace VelreFen.ViCom.Net.LTE
         SSettings             GetSettings         ( /*ouput*/ );
         SMeasResult           GetResult           ( uint dwTimeOutInMs );
         SL3DecoderResult      RetrieveTextForPDU  ( SL3DecoderRequest rSL3DecoderRequest, uint dwTimeOutInMs );
-        void                  RegisterResultDataListener  ( CViComLteInterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( CViComLteInterfaceDataProcessor pListener );
+        void                  RegisterResultDataListener  ( ScannerDataProcessor pListener );
+        void                  UnregisterResultDataListener( ScannerDataProcessor pListener );
     } // ICViComLteInterface
 }  // LTE

@@ -5,7 +5,7 @@ namespace VelreFen.ViCom.Net.NR
     /// <summary>
     /// Managed wrapper over the native NR interface; it owns the listener wrapper and disposes it.
     /// </summary>
-    public class CViComNrInterface : VelreFen.ViCom.Net.NR.ICViComNrInterface
+    public partial class CViComNrInterface : VelreFen.ViCom.Net.NR.ICViComNrInterface
     {
         private unsafe VelreFen.ViCom.NR.CViComNrInterface* m_nativeIf;
         private DataConverterCViComNrInterfaceData m_converter;

@@ -50,11 +50,10 @@ namespace VelreFen.ViCom.Net.NR
         /// </summary>
         public unsafe void CleanUp(VelreFen.ViCom.NR.SL3DecoderRequest* returnValue, VelreFen.ViCom.Net.NR.SL3DecoderRequest inputValue)
         {
-            void* ptr = returnValue->pbBitStream;
-            if(ptr != null)
-            {
-                NRFreeMem(new IntPtr(ptr));
-            }
+            if (inputValue == null)
+                return;
+            NativeHeap.Free(returnValue->pbBitStream);
+            returnValue->pbBitStream = null;
         }
         
         /// <summary>
@@ -62,11 +61,10 @@ namespace VelreFen.ViCom.Net.NR
         /// </summary>
         public unsafe void CleanUp(VelreFen.ViCom.NR.SDemodRequests* returnValue, VelreFen.ViCom.Net.NR.SDemodRequests inputValue)
         {
-            void* ptr = returnValue->pDemodRequests;
-            if(ptr != null)
-            {
-                NRFreeMem(new IntPtr(ptr));
-            }
+            if (inputValue == null)
+                return;
+            NativeHeap.Free(returnValue->pDemodRequests);
+            returnValue->pDemodRequests = null;
         }
 
         /// <summary>
@@ -74,6 +72,8 @@ namespace VelreFen.ViCom.Net.NR
         /// </summary>
         public unsafe void CleanUp(VelreFen.ViCom.NR.SChannelState* returnValue, VelreFen.ViCom.Net.NR.SChannelState inputValue)
         {
+            if (inputValue == null)
+                return;
         }
 
         /// <summary>
@@ -82,11 +82,9 @@ namespace VelreFen.ViCom.Net.NR
         /// </summary>
         public unsafe void CleanUp(VelreFen.ViCom.NR.SDemodulationSettings* returnValue, VelreFen.ViCom.Net.NR.SDemodulationSettings inputValue)
         {
-            void* ptr = returnValue->pDemodRequests;
-            if(ptr != null)
-            {
-                NRFreeMem(new IntPtr(ptr));
-            }
+            if (inputValue == null)
+                return;
+            CleanUp(&returnValue->sStartMeasurementRequests, inputValue.sStartMeasurementRequests);
         }
 
         /// <summary>
@@ -94,11 +92,10 @@ namespace VelreFen.ViCom.Net.NR
         /// </summary>
         public unsafe void CleanUp(VelreFen.ViCom.NR.SChannelSettings* returnValue, VelreFen.ViCom.Net.NR.SChannelSettings inputValue)
         {
-            void* ptr = returnValue->pTableOfFrequencySetting;
-            if(ptr != null)
-            {
-                NRFreeMem(new IntPtr(ptr));
-            }
+            if (inputValue == null)
+                return;
+            NativeHeap.Free(returnValue->pTableOfFrequencySetting);
+            returnValue->pTableOfFrequencySetting = null;
         }
 
         public VelreFen.ViCom.Net.Technology.Type Convert2M(VelreFen.ViCom.Technology.Type inputValue)

@@ -33,7 +33,7 @@ namespace VelreFen.ViCom.Net.NR
         /// The PDU decode request carries its own timeout.
         /// </summary>
         SL3DecoderResult      RetrieveTextForPDU  ( SL3DecoderRequest rSL3DecoderRequest, uint dwTimeOutInMs );
-        void                  RegisterResultDataListener  ( CViComNrInterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( CViComNrInterfaceDataProcessor pListener );
+        void                  RegisterResultDataListener  ( ScannerResultProcessor pListener );
+        void                  UnregisterResultDataListener( ScannerResultProcessor pListener );
     } // ICViComNrInterface
 }  // NR
