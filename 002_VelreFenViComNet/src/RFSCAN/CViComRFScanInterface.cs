@@ -9,7 +9,7 @@ namespace VelreFen.ViCom.Net.RFSCAN
     /// <summary>
     /// .NET ICViComRFScanInterface wrapper for the unmanaged C++ CViComRFScanInterface.
     /// </summary>
-    public unsafe class CViComRFScanInterface : ICViComRFScanInterface, IDisposable
+    public unsafe partial class CViComRFScanInterface : ICViComRFScanInterface, IDisposable
 	{
         // -------m_nativeIf-----------------------------------------
 

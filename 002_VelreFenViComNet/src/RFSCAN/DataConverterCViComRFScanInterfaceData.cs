@@ -6,7 +6,7 @@ namespace VelreFen.ViCom.Net.RFSCAN
     /// <summary>
     /// Quick copy of the data between the .Net format and the C++ format.
     /// </summary>
-    public class DataConverterCViComRFScanInterfaceData
+    public partial class DataConverterCViComRFScanInterfaceData
     {
         private static DataConverterCViComRFScanInterfaceData s_instance = null;
 
@@ -142,6 +142,7 @@ namespace VelreFen.ViCom.Net.RFSCAN
         /// <summary/>
         public unsafe void CleanUp(VelreFen.ViCom.RFSCAN.SChannelFilter* returnValue, SChannelFilter inputValue)
         {
+            NativeHeap.Free(returnValue->fPositiveLobePowerScaling);
         }
 
         /// <summary/>

@@ -33,7 +33,7 @@ namespace VelreFen.ViCom.Net.RFSCAN
         /// Timeout is given in unsigned milliseconds.
         /// </summary>
         SMeasResult           GetResult               ( uint dwTimeOutInMs );
-        void                  RegisterResultDataListener  ( CViComRFScanInterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( CViComRFScanInterfaceDataProcessor pListener );
+        void                  RegisterResultDataListener  ( ScannerResultProcessor2 pListener );
+        void                  UnregisterResultDataListener( ScannerResultProcessor2 pListener );
     } // ICViComRFScanInterface
 }  // RFSCAN
