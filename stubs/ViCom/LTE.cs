@@ -178,6 +178,14 @@ namespace VelreFen.ViCom.StandIn
         public void Limits(SRange<double>* p, double min, double max, double def, CViComError* pError) { if (Session.Check(pError)) { p->minimum = min; p->maximum = max; p->defaultValue = def; } }
         public void Limits(SRange<short>* p, short min, short max, short def, CViComError* pError) { if (Session.Check(pError)) { p->minimum = min; p->maximum = max; p->defaultValue = def; } }
 
+        /// <summary>Measures these channels from now on (FastACD hands over what it detected).</summary>
+        internal void Follow(List<Channel> channels)
+        {
+            Channels.Clear();
+            Channels.AddRange(channels);
+            Configured = true;
+        }
+
         /// <summary>A channel for a frequency; its index is returned.</summary>
         public uint AddChannel(double frequencyInHz, int frameStructure, int mode, CViComError* pError)
         {

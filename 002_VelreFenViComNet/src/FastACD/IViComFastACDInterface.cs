@@ -43,13 +43,13 @@ namespace VelreFen.ViCom.Net.FastACD
         /// Listeners of four types are registered through overloads; each unregister call must use
         /// the same type as its register call.
         /// </summary>
-        void                  RegisterResultDataListener  ( CViComIotInterfaceDataProcessor pListener );
-        void                  RegisterResultDataListener  ( CViComNrInterfaceDataProcessor pListener );
-        void                  RegisterResultDataListener  ( CViComLteInterfaceDataProcessor pListener );
-        void                  RegisterResultDataListener  ( ViComFastACDInterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( CViComIotInterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( CViComNrInterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( CViComLteInterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( ViComFastACDInterfaceDataProcessor pListener );
+        void                  RegisterResultDataListener  ( ScannerDataProcessor2 pListener );
+        void                  RegisterResultDataListener  ( ScannerResultProcessor pListener );
+        void                  RegisterResultDataListener  ( ScannerDataProcessor pListener );
+        void                  RegisterResultDataListener  ( FastAcdDataProcessor pListener );
+        void                  UnregisterResultDataListener( ScannerDataProcessor2 pListener );
+        void                  UnregisterResultDataListener( ScannerResultProcessor pListener );
+        void                  UnregisterResultDataListener( ScannerDataProcessor pListener );
+        void                  UnregisterResultDataListener( FastAcdDataProcessor pListener );
     } // IViComFastACDInterface
 }  // FastACD

@@ -14,7 +14,7 @@ namespace VelreFen.ViCom.Net.FastACD
     /// Managed front end of the native fast cell detection interface; it owns one listener wrapper
     /// for each technology.
     /// </summary>
-    public class ViComFastACDInterface : IViComFastACDInterface
+    public partial class ViComFastACDInterface : IViComFastACDInterface
     {
         private unsafe VelreFen.ViCom.FastACD.ViComFastACDInterface* m_nativeIf;
         private DataConverterViComFastACDInterfaceData m_converter;

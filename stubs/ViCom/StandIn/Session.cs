@@ -73,13 +73,13 @@ namespace VelreFen.ViCom.StandIn
             }
         }
 
-        internal void OnStart(ushort scannerId)
+        internal virtual void OnStart(ushort scannerId)
         {
             if (m_listener != null)
                 Call(m_listener->m_CB_RegisterScannerId, scannerId);
         }
 
-        internal void OnStop(ushort scannerId)
+        internal virtual void OnStop(ushort scannerId)
         {
             if (m_listener != null)
                 Call(m_listener->m_CB_RemoveScannerId, scannerId);
@@ -131,7 +131,7 @@ namespace VelreFen.ViCom.StandIn
             }
         }
 
-        internal void FreeAll()
+        internal virtual void FreeAll()
         {
             TrimTo(0);
             if (m_taken != null) { FreeResult(m_taken); m_taken = null; }
