@@ -26,12 +26,6 @@ namespace ELVINIX.Tests
             _fx = fx;
         }
 
-        /// <summary>The stand-in's scene: carriers every 5 MHz at 2.5 MHz offset.</summary>
-        private static double carrier(double frequency)
-        {
-            return Math.Round((frequency - 2.5e6) / 5e6) * 5e6 + 2.5e6;
-        }
-
         [Fact]
         public void F1_Registration_IsRefusedWhileNotAuthorized()
         {
@@ -183,6 +177,19 @@ namespace ELVINIX.Tests
                     var powers = frames.OfType<ChannelPowerFrame>().ToList();
                     Assert.Equal(4, powers.Select(p => p.FrameType).Distinct().Count());
                     Assert.All(powers, p => Assert.Equal(new[] { 1932.5e6, 1935e6, 1960e6 }, p.Frequency));
+                    break;
+                case 350:
+                    // One channel each 200 kHz from start to stop.
+                    GsmAllBchFrame bch = frames.OfType<GsmAllBchFrame>().Single();
+                    Assert.Equal(935.2e6, bch.Start);
+                    Assert.Equal(10e6f, bch.Span);
+                    Assert.Equal(51, bch.N);
+                    break;
+                case 9000:
+                    // One bin each channel bandwidth from start to stop.
+                    LTEAllChannelFrame all = frames.OfType<LTEAllChannelFrame>().Single();
+                    Assert.Equal(2110e6, all.Start);
+                    Assert.Equal(20e6f, all.Span);
                     break;
                 case 31400:
                     var states = frames.OfType<IqStatusFrame>().Select(f => f.State).ToList();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using ELVINIX.FireFly;
 using ELVINIX.Frames;
 using Xunit;
