@@ -9,7 +9,7 @@ namespace VelreFen.ViCom.Net.GPS
     /// This is the implementation of the managed class.
     /// The managed class wraps the native interface.
     /// </summary>
-    public class CViComGpsInterface : ICViComGpsInterface
+    public partial class CViComGpsInterface : ICViComGpsInterface
     {
         #region Variable Declarations.
 

@@ -6,7 +6,7 @@ namespace VelreFen.ViCom.Net.GPS
     /// <summary>
     /// This is a singleton class that converts from .NET to native and vice versa.
     /// </summary>
-    public class DataConverterCViComGpsInterfaceData
+    public partial class DataConverterCViComGpsInterfaceData
     {
         /// <summary>
         /// The lazy singleton has no locking. A race can build two instances, but the class has no
@@ -59,21 +59,11 @@ namespace VelreFen.ViCom.Net.GPS
         /// <param name="inputValue">Object passed while calling Convert2Cpp.</param>
         public unsafe void CleanUp(ViCom.GPS.SGPSMessage* returnValue, SGPSMessage inputValue)
         {
-            // Casting the pointer to UInt32 to test for zero assumes 32-bit pointers. A zero value
-            // means there is no message buffer to free.
-            if ((UInt32)returnValue->pNmeaMessage != 0)
-            {
-                // The buffer is freed with FreeCoTaskMem, so it must have been allocated with the
-                // CoTaskMem allocator.
-                Marshal.FreeCoTaskMem((IntPtr)returnValue->pNmeaMessage);
-            }
+            // The message text Convert2Cpp allocated (pointers are 64-bit here); null when there
+            // was none.
+            NativeHeap.Free(returnValue->pbMessageText);
         }
 
-        /// <summary>
-        /// Frees the memory allocated while calling Convert2Cpp.
-        /// </summary>
-        /// <param name="returnValue">Object returned from Convert2Cpp.</param>
-        /// <param name="inputValue">Object passed while calling Convert2Cpp.</param>
         public unsafe void CleanUp(ViCom.GPS.SGPSDeviceSettings* returnValue, SGPSDeviceSettings inputValue)
         {
         }

@@ -25,7 +25,7 @@ namespace VelreFen.ViCom.Net.GPS
         /// above.
         /// </summary>
         void                  RequestAidingData (); // Request Assisted GPS data
-        void                  RegisterResultDataListener  ( CViComGpsInterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( CViComGpsInterfaceDataProcessor pListener );
+        void                  RegisterResultDataListener  ( ScannerDataProcessor3 pListener );
+        void                  UnregisterResultDataListener( ScannerDataProcessor3 pListener );
     } // ICViComGpsInterface
 }  // GPS
