@@ -696,8 +696,7 @@ namespace VelreFen.ViCom.LTE
                 public byte bNumberOfSymbolsUsedForRSRQ;
                 public short sPBCHbasedRSRPinDBm100;
                 public short sPBCHbasedRSRQinDB100;
-                public uint dwCountOfbRsCinrMeasResultConfig;
-                public byte* bRsCinrMeasResultConfig;
+                public fixed byte bRsCinrMeasResultConfig[4];
                 public uint dwCountOfNarrowbandRsCinrValues;
                 public global::VelreFen.ViCom.LTE.S_LTE_RS_CINR_VALUE* pNarrowbandRsCinrValues;
                 public uint dwCountOfNarrowbandRSRPinDBm100;
@@ -1229,12 +1228,16 @@ namespace VelreFen.ViCom.LTE
                 s->sRefSignal.bAntennaMaskUsedForRSRP = 1;
                 s->sRefSignal.bDetectedTransmitAntennaPorts = 2;
                 s->sRefSignal.bNumberOfSymbolsUsedForRSRQ = 2;
+                s->sRefSignal.bRsCinrMeasResultConfig[0] = 1;
                 s->sRefSignal.sPBCHbasedRSRPinDBm100 = (short)Math.Round(rsrp * 100);
                 s->sRefSignal.sPBCHbasedRSRQinDB100 = (short)Math.Round(rsrq * 100);
                 s->sRefSignal.dwCountOfNarrowbandRsCinrValues = 1;
                 s->sRefSignal.pNarrowbandRsCinrValues = New<S_LTE_RS_CINR_VALUE>(1);
                 s->sRefSignal.pNarrowbandRsCinrValues->sLinAverageREpowerInDBm100 = (short)Math.Round(rsrp * 100);
                 s->sRefSignal.pNarrowbandRsCinrValues->sRsCinrInDB100 = (short)Math.Round(sinr * 100);
+                // one RSRP per narrowband value (ToString reads dwCountOfNarrowbandRsCinrValues of them)
+                s->sRefSignal.dwCountOfNarrowbandRSRPinDBm100 = 1;
+                s->sRefSignal.pNarrowbandRSRPinDBm100 = New((short)Math.Round(rsrp * 100));
                 s->dwCountOfPowerValues = 1;
                 s->ListOfPowerValues = New<SMeasResult.SSignals.SPowerValue>(1);
                 s->ListOfPowerValues->fPowerInDBm = (float)(rsrp + 10 * Math.Log10(62));

@@ -69,6 +69,7 @@ namespace VelreFen.ViCom.Net.Tests
                 SMeasResult first = processor.R.Results[0];
                 Assert.Equal(first.dwPcTimeStampInMs, polled.dwPcTimeStampInMs);
                 Assert.Equal(new ushort[] { 101, 202 }, first.ListOfSignals.Select(s => s.wPhysicalCellId));
+                Assert.Contains("ListOfSignals[0]->sRefSignal->pNarrowbandRsCinrValues[0]->sRsCinrInDB100: " + first.ListOfSignals[0].sRefSignal.pNarrowbandRsCinrValues[0].sRsCinrInDB100, first.ToString());
                 // RSRP: the cell's power over 1200 resource elements; the strong cell above, the weak one below its interferer
                 Assert.InRange(first.ListOfSignals[0].sRefSignal.sPBCHbasedRSRPinDBm100, -9000, -8750);
                 Assert.InRange(first.ListOfSignals[1].sRefSignal.sPBCHbasedRSRPinDBm100, -10250, -10100);

@@ -868,9 +868,9 @@ namespace VelreFen.ViCom.Net.LTE
       returnValue.bNumberOfSymbolsUsedForRSRQ = (byte)inputValue->bNumberOfSymbolsUsedForRSRQ;
       returnValue.sPBCHbasedRSRPinDBm100 = (short)inputValue->sPBCHbasedRSRPinDBm100;
       returnValue.sPBCHbasedRSRQinDB100 = (short)inputValue->sPBCHbasedRSRQinDB100;
-      returnValue.bRsCinrMeasResultConfig = inputValue->bRsCinrMeasResultConfig == null ? null : new byte[inputValue->dwCountOfbRsCinrMeasResultConfig];
-      for (int i = 0; inputValue->bRsCinrMeasResultConfig != null && i < returnValue.bRsCinrMeasResultConfig.Length; i++)
-        returnValue.bRsCinrMeasResultConfig[i] = (byte)inputValue->bRsCinrMeasResultConfig[i];
+      returnValue.bRsCinrMeasResultConfig = new byte[4];
+      for (int i = 0; i < 4; i++)
+        returnValue.bRsCinrMeasResultConfig[i] = inputValue->bRsCinrMeasResultConfig[i];
       returnValue.dwCountOfNarrowbandRsCinrValues = (uint)inputValue->dwCountOfNarrowbandRsCinrValues;
       returnValue.pNarrowbandRsCinrValues = inputValue->pNarrowbandRsCinrValues == null ? null : new global::VelreFen.ViCom.Net.LTE.S_LTE_RS_CINR_VALUE[inputValue->dwCountOfNarrowbandRsCinrValues];
       for (int i = 0; inputValue->pNarrowbandRsCinrValues != null && i < returnValue.pNarrowbandRsCinrValues.Length; i++)
