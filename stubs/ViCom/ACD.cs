@@ -307,6 +307,13 @@ namespace VelreFen.ViCom.ACD
             return r;
         }
 
+        internal override void FreeAll()
+        {
+            base.FreeAll();
+            NativeObject.Free(m_technologiesOut);
+            m_technologiesOut = null;
+        }
+
         public override void FreeResult(void* pResult)
         {
             NativeObject.Free(pResult);

@@ -329,6 +329,9 @@ namespace VelreFen.ViCom.FastACD
         internal override void FreeAll()
         {
             base.FreeAll();
+            Lte.FreeAll();
+            Nr.FreeAll();
+            Iot.FreeAll();
             NativeObject.Free(m_suggested);
             m_suggested = null;
         }

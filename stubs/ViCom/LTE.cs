@@ -413,6 +413,16 @@ namespace VelreFen.ViCom.StandIn
                 NativeObject.Free((void*)p);
         }
 
+        internal override void FreeAll()
+        {
+            base.FreeAll();
+            FreeSettingsBlocks();
+            NativeObject.Free(m_l3Result);
+            NativeObject.Free(m_l3Text);
+            m_l3Result = null;
+            m_l3Text = null;
+        }
+
         /// <summary>Memory handed out with settings: valid until the next GetSettings.</summary>
         protected T* SettingsBlock<T>(int count) where T : unmanaged
         {
