@@ -5,7 +5,7 @@ using VelreFen.ViCom.RS232;
 
 namespace VelreFen.ViCom.Net.RS232
 {
-    public class DataConverterCViComRS232InterfaceData
+    public partial class DataConverterCViComRS232InterfaceData
     {
         /// <summary>
         /// Lazily created singleton. There is no locking, so concurrent first calls can create
@@ -52,7 +52,8 @@ namespace VelreFen.ViCom.Net.RS232
 
         public unsafe void CleanUp(VelreFen.ViCom.RS232.SCharacterBuffer* returnValue, Net.RS232.SCharacterBuffer inputValue)
         {
-
+            // The characters Convert2Cpp copied to HGlobal memory.
+            NativeHeap.Free(returnValue->pcCharacters);
         }
         public Technology.Type Convert2M(VelreFen.ViCom.Technology.Type inputValue)
         {

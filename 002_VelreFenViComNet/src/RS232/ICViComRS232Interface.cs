@@ -49,7 +49,7 @@ namespace VelreFen.ViCom.Net.RS232
         /// or listeners.
         /// </summary>
         void                  SendData    ( SCharacterBuffer rTxData );
-        void                  RegisterResultDataListener  ( CViComRS232InterfaceDataProcessor pListener );
-        void                  UnregisterResultDataListener( CViComRS232InterfaceDataProcessor pListener );
+        void                  RegisterResultDataListener  ( Rs232DataProcessor pListener );
+        void                  UnregisterResultDataListener( Rs232DataProcessor pListener );
     } // ICViComRS232Interface
 }  // RS232

@@ -1,0 +1,46 @@
+using System;
+
+namespace VelreFen.ViCom.Net
+{
+    internal partial class Rs232ListenerHolder
+    {
+        private Rs232Callbacks m_binder;
+
+        /// <summary>
+        /// The native listener for processor. One listener at a time: while one is held it is
+        /// returned unchanged, and the native layer refuses it as already registered.
+        /// </summary>
+        public unsafe NativeRs232Listener* Convert(Rs232DataProcessor processor)
+        {
+            if (m_ptrNativeListener != null)
+                return m_ptrNativeListener;
+            m_binder = new Rs232Callbacks();
+            m_binder.Install(processor);
+            m_ptrNativeListener = (NativeRs232Listener*)NativeHeap.Alloc(sizeof(NativeRs232Listener));
+            m_binder.Bind(m_ptrNativeListener);
+            processor.setResultDataProcessor((NativeRs232Interface*)m_ptrNativeListener);
+            return m_ptrNativeListener;
+        }
+
+        public unsafe NativeRs232Listener* getNativeListener()
+        {
+            return m_ptrNativeListener;
+        }
+
+        /// <summary>
+        /// Zeroes and frees the native listener once the native layer let it go.
+        /// </summary>
+        public unsafe void ReleaseNativeListener()
+        {
+            if (m_ptrNativeListener != null)
+            {
+                m_ptrNativeListener->m_CB_RegisterScannerId = 0;
+                m_ptrNativeListener->m_CB_RemoveScannerId = 0;
+                m_ptrNativeListener->m_CB_OnScannerDataMeasured = 0;
+                NativeHeap.Free(m_ptrNativeListener);
+                m_ptrNativeListener = null;
+            }
+            m_binder = null;
+        }
+    }
+}

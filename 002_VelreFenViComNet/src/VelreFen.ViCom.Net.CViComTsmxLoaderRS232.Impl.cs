@@ -1,0 +1,61 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace VelreFen.ViCom.Net
+{
+  public partial class CViComTsmxLoaderRS232
+  {
+    public unsafe CViComTsmxLoaderRS232()
+    {
+      listenerConverter = new CViComReceiverListenerConverter();
+      m_loader = VelreFen.ViCom.RS232.ICViComTsmxLoaderRS232.Create();
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    public override unsafe Boolean Connect(String pcIpAddress, ref CViComError error, CViComReceiverListener listener)
+    {
+      return CViComLoaderCalls.Connect((VelreFen.ViCom.CViComLoader*)m_loader, pcIpAddress, ref error, listener, listenerConverter);
+    }
+
+    public override unsafe void Connect(String pcIpAddress, CViComReceiverListener listener)
+    {
+      CViComLoaderCalls.Connect((VelreFen.ViCom.CViComLoader*)m_loader, pcIpAddress, listener, listenerConverter);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    public override unsafe Boolean Disconnect()
+    {
+      return CViComLoaderCalls.Disconnect((VelreFen.ViCom.CViComLoader*)m_loader);
+    }
+
+    public override unsafe void SetSettings(SReceiverSettings settings)
+    {
+      CViComLoaderCalls.SetSettings((VelreFen.ViCom.CViComLoader*)m_loader, settings);
+    }
+
+    public override unsafe CViComBasicInterface GetBasicInterface()
+    {
+      return CViComLoaderCalls.GetBasicInterface((VelreFen.ViCom.CViComLoader*)m_loader);
+    }
+
+    /// <summary>
+    /// A new RS232.CViComRS232Interface over the loader's native interface; throws before Connect.
+    /// </summary>
+    public override unsafe Object GetInterface()
+    {
+      VelreFen.ViCom.CViComError nativeError = new VelreFen.ViCom.CViComError();
+      VelreFen.ViCom.RS232.CViComRS232Interface* nativeIf;
+      using (new CViComErrorConverter(&nativeError))
+      {
+        nativeIf = m_loader->GetInterface(&nativeError);
+      }
+      return new RS232.CViComRS232Interface(nativeIf);
+    }
+
+    private unsafe void ReleaseNativeLoader()
+    {
+      CViComLoaderCalls.Release((VelreFen.ViCom.CViComLoader*)m_loader);
+      m_loader = null;
+    }
+  }
+}
