@@ -581,6 +581,14 @@ namespace VelreFen.ViCom.CDMA
             Arena.Free(pResult);
         }
 
+        /// <summary>With the results, the tables and texts handed out go when the loader is released.</summary>
+        internal override void FreeAll()
+        {
+            base.FreeAll();
+            m_settingsMemory.FreeAll();
+            m_textMemory.FreeAll();
+        }
+
         /// <summary>Device time, channel, then per cell its PN offset and pilot power (little-endian).</summary>
         public override byte[] RawBytes(void* pResult)
         {

@@ -714,6 +714,14 @@ namespace VelreFen.ViCom.GSM
             Arena.Free(pResult);
         }
 
+        /// <summary>With the results, the tables and texts handed out go when the loader is released.</summary>
+        internal override void FreeAll()
+        {
+            base.FreeAll();
+            m_settingsMemory.FreeAll();
+            m_textMemory.FreeAll();
+        }
+
         /// <summary>Device time, then per power result its frequency index and power (little-endian).</summary>
         public override byte[] RawBytes(void* pResult)
         {

@@ -552,6 +552,14 @@ namespace VelreFen.ViCom.WCDMA
             Arena.Free(pResult);
         }
 
+        /// <summary>With the results, the tables and texts handed out go when the loader is released.</summary>
+        internal override void FreeAll()
+        {
+            base.FreeAll();
+            m_settingsMemory.FreeAll();
+            m_textMemory.FreeAll();
+        }
+
         /// <summary>Device time, channel, then per cell its scrambling code and RSCP (little-endian).</summary>
         public override byte[] RawBytes(void* pResult)
         {

@@ -822,6 +822,14 @@ namespace VelreFen.ViCom.WIMAX
             Arena.Free(pResult);
         }
 
+        /// <summary>With the results, the tables and texts handed out go when the loader is released.</summary>
+        internal override void FreeAll()
+        {
+            base.FreeAll();
+            m_settingsMemory.FreeAll();
+            m_textMemory.FreeAll();
+        }
+
         /// <summary>Channel, then per base station its preamble index and CINR in dB/100 (little-endian).</summary>
         public override byte[] RawBytes(void* pResult)
         {
