@@ -11,6 +11,7 @@ using VelreFen.ViCom.Net.LTE;
 using VelreFen.ViCom.Net.NR;
 using VelreFen.ViCom.Net.RFPOWERSCAN;
 using VelreFen.ViCom.Net.RFSCAN;
+using VelreFen.ViCom.Net.RS232;
 using VelreFen.ViCom.Net.WCDMA;
 using VelreFen.ViCom.Net.WIMAX;
 using System;
@@ -144,6 +145,10 @@ namespace VelreFen.ViCom.Net
             if (type == typeof(CViComGpsInterface))
             {
                 return new CViComTsmxPps2LoaderGps();
+            }
+            if (type == typeof(CViComRS232Interface))
+            {
+                return new CViComTsmxLoaderRS232();
             }
             throw new Exception("No loader for TSMx<" + type.Name + ">");
         }

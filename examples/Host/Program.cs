@@ -17,8 +17,10 @@ namespace Host
                     return Controls.Run();
                 case "firefly" when args.Length > 1:
                     return FireFly.Run(args[1]);
+                case "vicom" when args.Length > 3:
+                    return ViCom.Run(args[1], args[2], args[3]);
                 default:
-                    Console.Error.WriteLine("usage: Host controls | Host firefly <port>");
+                    Console.Error.WriteLine("usage: Host controls | Host firefly <port> | Host vicom <DeviceType> <technology> <address>");
                     return 2;
             }
         }
