@@ -71,7 +71,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_DetectsTheChannelsOfTheConfiguredTechnologiesAndBands()
         {
-            using (CViComTsmeLoaderAcd loader = new CViComTsmeLoaderAcd())
+            using (CViComLoader<ACD.ICViComAcdInterface> loader = new CViComLoader<ACD.ICViComAcdInterface>(DeviceType.Tsme))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComAcdInterface acd = (ICViComAcdInterface)loader.GetInterface();
@@ -126,7 +126,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_RefusedSettingsAndAStartWithoutSettings()
         {
-            using (CViComTsmwLoaderAcd loader = new CViComTsmwLoaderAcd())
+            using (CViComLoader<ACD.ICViComAcdInterface> loader = new CViComLoader<ACD.ICViComAcdInterface>(DeviceType.Tsmw))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComAcdInterface acd = (ICViComAcdInterface)loader.GetInterface();

@@ -19,7 +19,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_IqBlocksOfTheAirThroughListenerAndGetResultAndSettingsReadBack()
         {
-            using (CViComTsmeLoaderBlockIq loader = new CViComTsmeLoaderBlockIq())
+            using (CViComLoader<BLOCKIQ.ICViComBlockIqInterface> loader = new CViComLoader<BLOCKIQ.ICViComBlockIqInterface>(DeviceType.Tsme))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComBlockIqInterface iq = (ICViComBlockIqInterface)loader.GetInterface();

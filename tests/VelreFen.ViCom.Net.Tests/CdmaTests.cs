@@ -64,7 +64,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_V7_PilotsSyncChannelDemodulatedMessageAndSettingsReadBack()
         {
-            using (CViComTsmwLoaderCdma loader = new CViComTsmwLoaderCdma())
+            using (CViComLoader<CDMA.ICViComCdmaInterface> loader = new CViComLoader<CDMA.ICViComCdmaInterface>(DeviceType.Tsmw))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComCdmaInterface cdma = (ICViComCdmaInterface)loader.GetInterface();
@@ -111,7 +111,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_RefusedSettingsKeepTheOldOnes()
         {
-            using (CViComTsmeLoaderCdma loader = new CViComTsmeLoaderCdma())
+            using (CViComLoader<CDMA.ICViComCdmaInterface> loader = new CViComLoader<CDMA.ICViComCdmaInterface>(DeviceType.Tsme))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComCdmaInterface cdma = (ICViComCdmaInterface)loader.GetInterface();

@@ -30,7 +30,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_ChannelPowersAndRatesThroughListenerAndGetResultAndSettingsReadBack()
         {
-            using (CViComTsmwLoaderCWScan loader = new CViComTsmwLoaderCWScan())
+            using (CViComLoader<CWScan.ICViComCWScanInterface> loader = new CViComLoader<CWScan.ICViComCWScanInterface>(DeviceType.Tsmw))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComCWScanInterface scan = (ICViComCWScanInterface)loader.GetInterface();

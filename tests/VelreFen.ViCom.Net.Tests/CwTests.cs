@@ -12,7 +12,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_TwoFrequenciesResultsThroughListenerAndGetResultAndSettingsReadBack()
         {
-            using (CViComTsmxLoaderCW loader = new CViComTsmxLoaderCW())
+            using (CViComLoader<CW.ICViComCWInterface> loader = new CViComLoader<CW.ICViComCWInterface>(DeviceType.Tsmx))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComCWInterface cw = (ICViComCWInterface)loader.GetInterface();
@@ -62,7 +62,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_RefusedSettingsKeepTheOldOnes()
         {
-            using (CViComTsmxLoaderCW loader = new CViComTsmxLoaderCW())
+            using (CViComLoader<CW.ICViComCWInterface> loader = new CViComLoader<CW.ICViComCWInterface>(DeviceType.Tsmx))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComCWInterface cw = (ICViComCWInterface)loader.GetInterface();

@@ -19,7 +19,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_BandScanDetectsChannelsSuggestsSettingsAndFeedsTheLteListener()
         {
-            using (CViComTsmeLoaderFastACD loader = new CViComTsmeLoaderFastACD())
+            using (CViComLoader<FastACD.IViComFastACDInterface> loader = new CViComLoader<FastACD.IViComFastACDInterface>(DeviceType.Tsme))
             {
                 loader.Connect(Cw.Address, null);
                 IViComFastACDInterface acd = (IViComFastACDInterface)loader.GetInterface();
@@ -80,7 +80,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_RefusedBandsAndAStartWithoutBands()
         {
-            using (CViComTsmwLoaderFastACD loader = new CViComTsmwLoaderFastACD())
+            using (CViComLoader<FastACD.IViComFastACDInterface> loader = new CViComLoader<FastACD.IViComFastACDInterface>(DeviceType.Tsmw))
             {
                 loader.Connect(Cw.Address, null);
                 IViComFastACDInterface acd = (IViComFastACDInterface)loader.GetInterface();

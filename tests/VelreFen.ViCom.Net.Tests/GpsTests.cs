@@ -25,7 +25,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_PositionSatellitesMessagesAndAidingThroughListenerAndGetResultAndSettingsReadBack()
         {
-            using (CViComTsmwLoaderGps loader = new CViComTsmwLoaderGps())
+            using (CViComLoader<GPS.ICViComGpsInterface> loader = new CViComLoader<GPS.ICViComGpsInterface>(DeviceType.Tsmw))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComGpsInterface gps = (ICViComGpsInterface)loader.GetInterface();

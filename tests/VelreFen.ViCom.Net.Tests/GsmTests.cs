@@ -54,7 +54,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_V7_PowerSchCellIdentityAndSystemInformationAndSettingsReadBack()
         {
-            using (CViComTsmxLoaderGsm loader = new CViComTsmxLoaderGsm())
+            using (CViComLoader<GSM.ICViComGsmInterface> loader = new CViComLoader<GSM.ICViComGsmInterface>(DeviceType.Tsmx))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComGsmInterface gsm = (ICViComGsmInterface)loader.GetInterface();
@@ -108,7 +108,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_RefusedSettingsKeepTheOldOnes()
         {
-            using (CViComTsmeLoaderGsm loader = new CViComTsmeLoaderGsm())
+            using (CViComLoader<GSM.ICViComGsmInterface> loader = new CViComLoader<GSM.ICViComGsmInterface>(DeviceType.Tsme))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComGsmInterface gsm = (ICViComGsmInterface)loader.GetInterface();

@@ -34,7 +34,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_NbIotCellSignalsChannelStateAndSettings()
         {
-            using (CViComTsmeLoaderIot loader = new CViComTsmeLoaderIot())
+            using (CViComLoader<IOT.ICViComIotInterface> loader = new CViComLoader<IOT.ICViComIotInterface>(DeviceType.Tsme))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComIotInterface iot = (ICViComIotInterface)loader.GetInterface();
@@ -77,7 +77,7 @@ namespace VelreFen.ViCom.Net.Tests
         /// <summary>The text of a SIB1 demodulated from the IOT cell at 800.1 MHz.</summary>
         internal static string DecodedSib1()
         {
-            using (CViComTsmeLoaderIot loader = new CViComTsmeLoaderIot())
+            using (CViComLoader<IOT.ICViComIotInterface> loader = new CViComLoader<IOT.ICViComIotInterface>(DeviceType.Tsme))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComIotInterface iot = (ICViComIotInterface)loader.GetInterface();

@@ -35,7 +35,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_CellsOfTheConfiguredChannelThroughListenerAndGetResultChannelStateAndSettings()
         {
-            using (CViComTsmeLoaderLte loader = new CViComTsmeLoaderLte())
+            using (CViComLoader<LTE.ICViComLteInterface> loader = new CViComLoader<LTE.ICViComLteInterface>(DeviceType.Tsme))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComLteInterface lte = (ICViComLteInterface)loader.GetInterface();
@@ -96,7 +96,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_RefusedSettingsAndChannelIndex()
         {
-            using (CViComTsmwLoaderLte loader = new CViComTsmwLoaderLte())
+            using (CViComLoader<LTE.ICViComLteInterface> loader = new CViComLoader<LTE.ICViComLteInterface>(DeviceType.Tsmw))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComLteInterface lte = (ICViComLteInterface)loader.GetInterface();
@@ -116,7 +116,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V7_DemodulatedPdusDecodeToText_LteNrIot()
         {
-            using (CViComTsmeLoaderLte loader = new CViComTsmeLoaderLte())
+            using (CViComLoader<LTE.ICViComLteInterface> loader = new CViComLoader<LTE.ICViComLteInterface>(DeviceType.Tsme))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComLteInterface lte = (ICViComLteInterface)loader.GetInterface();

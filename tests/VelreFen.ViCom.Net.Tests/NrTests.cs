@@ -27,7 +27,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_SsbBeamsOfTheConfiguredChannelChannelStateAndSettings()
         {
-            using (CViComTsmeLoaderNr loader = new CViComTsmeLoaderNr())
+            using (CViComLoader<NR.ICViComNrInterface> loader = new CViComLoader<NR.ICViComNrInterface>(DeviceType.Tsme))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComNrInterface nr = (ICViComNrInterface)loader.GetInterface();
@@ -76,7 +76,7 @@ namespace VelreFen.ViCom.Net.Tests
         /// <summary>The text of an MIB demodulated from the NR cell at 3650.4 MHz.</summary>
         internal static string DecodedMib()
         {
-            using (CViComTsmeLoaderNr loader = new CViComTsmeLoaderNr())
+            using (CViComLoader<NR.ICViComNrInterface> loader = new CViComLoader<NR.ICViComNrInterface>(DeviceType.Tsme))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComNrInterface nr = (ICViComNrInterface)loader.GetInterface();

@@ -30,7 +30,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_SweepWithMarkerAndThresholdThroughListenerAndGetResultAndSettingsReadBack()
         {
-            using (CViComTsmeLoaderRFPowerScan loader = new CViComTsmeLoaderRFPowerScan())
+            using (CViComLoader<RFPOWERSCAN.ICViComRFPowerScanInterface> loader = new CViComLoader<RFPOWERSCAN.ICViComRFPowerScanInterface>(DeviceType.Tsme))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComRFPowerScanInterface scan = (ICViComRFPowerScanInterface)loader.GetInterface();

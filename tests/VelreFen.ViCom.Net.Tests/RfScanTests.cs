@@ -36,7 +36,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_ChannelPowersOfARequestThroughListenerAndGetResultAndSettingsReadBack()
         {
-            using (CViComTsmxLoaderRFScan loader = new CViComTsmxLoaderRFScan())
+            using (CViComLoader<RFSCAN.ICViComRFScanInterface> loader = new CViComLoader<RFSCAN.ICViComRFScanInterface>(DeviceType.Tsmx))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComRFScanInterface scan = (ICViComRFScanInterface)loader.GetInterface();

@@ -25,7 +25,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_SentCharactersComeBackThroughListenerAndGetResultWithOverrunAndSettingsReadBack()
         {
-            using (CViComTsmxLoaderRS232 loader = new CViComTsmxLoaderRS232())
+            using (CViComLoader<RS232.ICViComRS232Interface> loader = new CViComLoader<RS232.ICViComRS232Interface>(DeviceType.Tsmx))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComRS232Interface rs232 = (ICViComRS232Interface)loader.GetInterface();

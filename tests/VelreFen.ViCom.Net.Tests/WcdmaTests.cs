@@ -58,7 +58,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_V7_CellsDemodulatedSib3AndSettingsReadBack()
         {
-            using (CViComTsmeLoaderWcdma loader = new CViComTsmeLoaderWcdma())
+            using (CViComLoader<WCDMA.ICViComWcdmaInterface> loader = new CViComLoader<WCDMA.ICViComWcdmaInterface>(DeviceType.Tsme))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComWcdmaInterface wcdma = (ICViComWcdmaInterface)loader.GetInterface();

@@ -56,7 +56,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_V7_PreamblesCinrDemodulatedDlMapAndSettingsReadBack()
         {
-            using (CViComTsmeLoaderWimax loader = new CViComTsmeLoaderWimax())
+            using (CViComLoader<WIMAX.ICViComWimaxInterface> loader = new CViComLoader<WIMAX.ICViComWimaxInterface>(DeviceType.Tsme))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComWimaxInterface wimax = (ICViComWimaxInterface)loader.GetInterface();
@@ -110,7 +110,7 @@ namespace VelreFen.ViCom.Net.Tests
         [Fact]
         public void V6_RefusedSettingsKeepTheOldOnes()
         {
-            using (CViComTsmwLoaderWimax loader = new CViComTsmwLoaderWimax())
+            using (CViComLoader<WIMAX.ICViComWimaxInterface> loader = new CViComLoader<WIMAX.ICViComWimaxInterface>(DeviceType.Tsmw))
             {
                 loader.Connect(Cw.Address, null);
                 ICViComWimaxInterface wimax = (ICViComWimaxInterface)loader.GetInterface();
