@@ -22,7 +22,7 @@ namespace VelreFen.ViCom.Net.Tests
             using (CViComLoader<BLOCKIQ.ICViComBlockIqInterface> loader = new CViComLoader<BLOCKIQ.ICViComBlockIqInterface>(DeviceType.Tsme))
             {
                 loader.Connect(Cw.Address, null);
-                ICViComBlockIqInterface iq = (ICViComBlockIqInterface)loader.GetInterface();
+                ICViComBlockIqInterface iq = loader.GetInterface();
                 ICViComBasicInterface basic = iq.GetBasicInterface();
                 Assert.Equal(20000000u, ((SRange<uint>)iq.GetBandwidthLimits()).maximum);
                 // the stand-in's -52 dBm carrier sits 100 kHz above the center

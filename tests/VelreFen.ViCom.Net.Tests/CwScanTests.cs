@@ -33,7 +33,7 @@ namespace VelreFen.ViCom.Net.Tests
             using (CViComLoader<CWScan.ICViComCWScanInterface> loader = new CViComLoader<CWScan.ICViComCWScanInterface>(DeviceType.Tsmw))
             {
                 loader.Connect(Cw.Address, null);
-                ICViComCWScanInterface scan = (ICViComCWScanInterface)loader.GetInterface();
+                ICViComCWScanInterface scan = loader.GetInterface();
                 ICViComBasicInterface basic = scan.GetBasicInterface();
                 SRange<uint> counts = (SRange<uint>)scan.GetChannelCountLimits();
                 Assert.Equal(1u, counts.minimum);

@@ -28,7 +28,7 @@ namespace VelreFen.ViCom.Net.Tests
             using (CViComLoader<GPS.ICViComGpsInterface> loader = new CViComLoader<GPS.ICViComGpsInterface>(DeviceType.Tsmw))
             {
                 loader.Connect(Cw.Address, null);
-                ICViComGpsInterface gps = (ICViComGpsInterface)loader.GetInterface();
+                ICViComGpsInterface gps = loader.GetInterface();
                 ICViComBasicInterface basic = gps.GetBasicInterface();
                 gps.SetConfiguration(new SGPSDeviceSettings { enGPSMessageFormat = GPSMessageFormat.Type.VICOM_GPS_FORMAT_UBLOX });
                 byte[] nmeaQuery = Encoding.ASCII.GetBytes("$EIGPQ,RMC*3A\r\n");

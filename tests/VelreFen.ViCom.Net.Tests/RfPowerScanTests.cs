@@ -33,7 +33,7 @@ namespace VelreFen.ViCom.Net.Tests
             using (CViComLoader<RFPOWERSCAN.ICViComRFPowerScanInterface> loader = new CViComLoader<RFPOWERSCAN.ICViComRFPowerScanInterface>(DeviceType.Tsme))
             {
                 loader.Connect(Cw.Address, null);
-                ICViComRFPowerScanInterface scan = (ICViComRFPowerScanInterface)loader.GetInterface();
+                ICViComRFPowerScanInterface scan = loader.GetInterface();
                 ICViComBasicInterface basic = scan.GetBasicInterface();
                 SSweepSettings sweep = Sweep();
                 sweep.sSpectrumSettings.fThresholdInDbm = -100;

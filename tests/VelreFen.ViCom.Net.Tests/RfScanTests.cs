@@ -39,7 +39,7 @@ namespace VelreFen.ViCom.Net.Tests
             using (CViComLoader<RFSCAN.ICViComRFScanInterface> loader = new CViComLoader<RFSCAN.ICViComRFScanInterface>(DeviceType.Tsmx))
             {
                 loader.Connect(Cw.Address, null);
-                ICViComRFScanInterface scan = (ICViComRFScanInterface)loader.GetInterface();
+                ICViComRFScanInterface scan = loader.GetInterface();
                 ICViComBasicInterface basic = scan.GetBasicInterface();
                 scan.SetRfSweepFrequencySpan(new SRfSweepRange { dMinFrequencyInHz = 930e6, dMaxFrequencyInHz = 940e6 });
                 scan.SetRfSweepRate(new SRfSweepRate { dwMaxCountOfRfSweepsPer1000Sec = 20000, dwRfSweepCollectionCount = 10 });

@@ -28,7 +28,7 @@ namespace VelreFen.ViCom.Net.Tests
             using (CViComLoader<RS232.ICViComRS232Interface> loader = new CViComLoader<RS232.ICViComRS232Interface>(DeviceType.Tsmx))
             {
                 loader.Connect(Cw.Address, null);
-                ICViComRS232Interface rs232 = (ICViComRS232Interface)loader.GetInterface();
+                ICViComRS232Interface rs232 = loader.GetInterface();
                 ICViComBasicInterface basic = rs232.GetBasicInterface();
                 rs232.SetBaudRate(etBAUDRATE.BAUDRATE_115200);
                 Assert.Equal(ViComErrorCode.RS232_BAUD_RATE, Cw.Code(() => rs232.SetBaudRate((etBAUDRATE)300)));
