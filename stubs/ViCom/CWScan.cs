@@ -331,6 +331,15 @@ namespace VelreFen.ViCom.CWScan
             return r;
         }
 
+        /// <summary>With the results, the tables kept from the settings go when the loader is released.</summary>
+        internal override void FreeAll()
+        {
+            base.FreeAll();
+            foreach (IntPtr o in m_owned)
+                NativeObject.Free((void*)o);
+            m_owned.Clear();
+        }
+
         public override void FreeResult(void* pResult)
         {
             NativeObject.Free(pResult);

@@ -496,6 +496,14 @@ namespace VelreFen.ViCom.RFSCAN
             }
         }
 
+        /// <summary>With the results, the pending request goes when the loader is released.</summary>
+        internal override void FreeAll()
+        {
+            base.FreeAll();
+            NativeObject.Free(m_request);
+            m_request = null;
+        }
+
         public override void FreeResult(void* pResult)
         {
             NativeObject.Free(pResult);
