@@ -104,7 +104,7 @@ namespace ELVINIX.Tests
         {
             Device.close();
             StandIn.Dispose();
-            File.Delete(ReplayFile);
+            // The replay file stays: the devices of other test runs may be opening it right now.
         }
 
         /// <summary>A capture file as the IQ measurement writes it (big-endian), with a ramp as samples.</summary>
@@ -136,8 +136,16 @@ namespace ELVINIX.Tests
             for (int i = 0; i < samples; i++)
                 put((ulong)i, 4);
             // Left as it is when it holds these bytes already: a device's replay source may hold it.
-            if (!File.Exists(path) || !File.ReadAllBytes(path).SequenceEqual(body))
-                File.WriteAllBytes(path, body.ToArray());
+            // Else written beside it and renamed over it, so a device of another test run opening it
+            // at the same time never reads it half written.
+            if (File.Exists(path) && File.ReadAllBytes(path).SequenceEqual(body))
+                return;
+            string part = path + "." + System.Diagnostics.Process.GetCurrentProcess().Id;
+            File.WriteAllBytes(part, body.ToArray());
+            if (File.Exists(path))
+                File.Replace(part, path, null);
+            else
+                File.Move(part, path);
         }
     }
 
