@@ -97,6 +97,9 @@ namespace ELVINIX.FireFly
             //handle data request messages
             Message.dataRequest += new Message.DataRequestHandler(messageDataRequest);
             _sendDataThread = new Thread(sendData);
+            // In the background: the thread and the static event keep this object alive, so the
+            // finalizer that stops the thread never runs and a foreground thread kept the host alive.
+            _sendDataThread.IsBackground = true;
             _sendDataThread.Start();
         }
         /// <summary>
