@@ -11,6 +11,41 @@ namespace SoltaRo.Tests
     /// </summary>
     public unsafe class DeviceTests
     {
+        /// <summary>
+        /// F1 on the skin the bridge authorized: one device a port, model 66 attaches GPS to the
+        /// device on its port, and the deletions. No device is opened, so none is needed.
+        /// </summary>
+        [Fact]
+        public void TheAuthorizedSkinKeepsOneDeviceAPortAndAttachesGps()
+        {
+            using (var host = new NativeHost())
+            {
+                host.Bridge->Initialize();
+                var skin = (ELVINIX.DragonFlySkin.DragonFlySkin)((System.Runtime.InteropServices.GCHandle)(IntPtr)(*((int*)host.Bridge + 1))).Target;
+                Func<int, bool> added = id =>
+                {
+                    try { skin.open(id); return true; }  // only GPS entries: they open nothing
+                    catch (InvalidOperationException e) when (e.Message.Contains("not added")) { return false; }
+                };
+                int device = host.AddDriver("127.0.0.1");
+                int second = host.AddDriver("127.0.0.1");
+                int gps = host.AddDriver("127.0.0.1", 66);
+                int lonelyGps = host.AddDriver("no-device-here", 66);
+                int spare = host.AddDriver("spare");
+                Assert.False(added(second));
+                Assert.True(added(gps));
+                Assert.False(added(lonelyGps));
+
+                host.Bridge->RemoveDriver(spare);
+                Assert.False(added(spare));
+                skin.deleteDriversOnPort("127.0.0.1");
+                Assert.False(added(device));
+                Assert.True(added(gps));
+                skin.deleteAll();
+                Assert.False(added(gps));
+            }
+        }
+
         [Fact]
         public void TheBridgeDrivesTheReceiverAndDeliversItsRecords()
         {

@@ -159,7 +159,7 @@ namespace ELVINIX.DragonFlySkin {
             // lookups find it; every forwarding method must allow for that null entry.
             if (model == 66) {
                 foreach (Device d in _deviceTable.Values) {
-                    if (d.port == port) {
+                    if (d != null && d.port == port) {
                         d.gpsEnabled = true;
                         Log.Info("addDriver: GPS Id: " + driverId + " enabled for device Id: " + d.deviceId);
                         // Hashtable.Add throws ArgumentException if driverId is already a key, so
@@ -175,7 +175,7 @@ namespace ELVINIX.DragonFlySkin {
                 // Only one non-GPS device may own a port. The comparison is an exact string match,
                 // so "COM3" and "com3" count as different ports.
                 foreach (Device d in _deviceTable.Values) {
-                    if (d.port == port) {
+                    if (d != null && d.port == port) {
                         Log.Error("addDriver: Device: " + d.deviceId + " already on that port!");
                         return;
                     }
