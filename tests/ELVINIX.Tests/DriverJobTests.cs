@@ -237,10 +237,10 @@ namespace ELVINIX.Tests
             Assert.InRange(sweeps(mark), 8, 12);
             Dev.stopMeasurement(id);
 
-            // GPS distance: the host sweeps each 5 m at the GPS speed of 10 m/s (the distance is
-            // set first: each setting in distance mode starts another sweep thread).
-            Dev.setParameter(id, 803, 0, 5.0);
+            // GPS distance: the host sweeps each 5 m at the GPS speed of 10 m/s, with one sweep
+            // thread however often the schedule is set in distance mode.
             Dev.setParameter(id, 812, 0, 0);
+            Dev.setParameter(id, 803, 0, 5.0);
             Assert.NotNull(Events.WaitFor(Events.Mark, x => x.Frame is GpsFrame, 3000));
             mark = Events.Mark;
             Thread.Sleep(2100);

@@ -313,8 +313,8 @@ namespace ELVINIX.Measurements
                  0);
 
                     // GPS mode: the device gets no time or pulse trigger; the thread below calls
-                    // singleSweep itself. Each new call adds another event handler and another
-                    // thread, since nothing is removed first.
+                    // singleSweep itself. One handler and one thread, which reads the distance
+                    // each pass, however often the schedule is set.
                     if (distance > 0)
                     {
                         Logger.Debug("Measure by GPS distance.");
@@ -323,10 +323,14 @@ namespace ELVINIX.Measurements
                               0.0,
                               (uint)MeasurementId,
                               0);
+                        DragonFlySkin.DragonFlySkin.setFrame -= dragonFlySkinSetFrame;
                         DragonFlySkin.DragonFlySkin.setFrame += dragonFlySkinSetFrame;
-                        _measByDistThread = new Thread(measByDistance);
                         _continueMeasByDistance = true;
-                        _measByDistThread.Start();
+                        if (_measByDistThread == null || !_measByDistThread.IsAlive)
+                        {
+                            _measByDistThread = new Thread(measByDistance);
+                            _measByDistThread.Start();
+                        }
                     }
                     else
                     {
@@ -446,9 +450,6 @@ namespace ELVINIX.Measurements
                 return;
             }
 
-            // A direct cast; it throws if the distance was stored as an int, because getDouble is
-            // not used here.
-            double distance = (double)MeasurementData[MEASUREMENT_DISTANCE_KEY];
             _velocity = 0.0;
             double dxPast = 0.0;
             DateTime timeLast = DateTime.Now;
@@ -461,7 +462,9 @@ namespace ELVINIX.Measurements
                 // Dead reckoning: at 15 m/s over 0.2 s the distance grows by 3 m each pass.
                 dxPast += (_velocity * (dt.TotalMilliseconds / 1000.0)); // Meters
 
-                // Sweep if necessary
+                // Sweep if necessary. A direct cast; it throws if the distance was stored as an
+                // int, because getDouble is not used here.
+                double distance = (double)MeasurementData[MEASUREMENT_DISTANCE_KEY];
                 if (dxPast > distance || (DateTime.Now - timeLast).TotalMilliseconds > 120 * 1000)
                 {
                     singleSweep();
