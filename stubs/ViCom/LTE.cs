@@ -268,6 +268,19 @@ namespace VelreFen.ViCom.StandIn
             return mode == 0 || mode == 1 || mode == 2 || mode == 3 || mode == 6;
         }
 
+        /// <summary>The enabled channels' rates added up, one result each channel's turn.</summary>
+        public override int CycleTimeMs
+        {
+            get
+            {
+                double hz = 0;
+                foreach (Channel c in Channels)
+                    if (c.bIsEnabled)
+                        hz += c.dRateInHz;
+                return hz <= 0 ? 100 : (int)Math.Max(10, Math.Min(1000, 1000 / hz));
+            }
+        }
+
         /// <summary>The next enabled channel in turn, or -1.</summary>
         protected int NextChannel()
         {
@@ -1179,18 +1192,6 @@ namespace VelreFen.ViCom.LTE
                 return Fail(pError, 17043, "no frequency table set");
             messages.Add(new KeyValuePair<SMessage.MessageType.Type, string>(SMessage.MessageType.Type.INFO, "LTE: " + Channels.Count + " channels, one result every " + CycleTimeMs + " ms"));
             return true;
-        }
-
-        public override int CycleTimeMs
-        {
-            get
-            {
-                double hz = 0;
-                foreach (Channel c in Channels)
-                    if (c.bIsEnabled)
-                        hz += c.dRateInHz;
-                return hz <= 0 ? 100 : (int)Math.Max(10, Math.Min(1000, 1000 / hz));
-            }
         }
 
         private static int ResourceBlocks(double bandwidthHz)

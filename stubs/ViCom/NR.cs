@@ -500,18 +500,6 @@ namespace VelreFen.ViCom.NR
             return true;
         }
 
-        public override int CycleTimeMs
-        {
-            get
-            {
-                double hz = 0;
-                foreach (Channel c in Channels)
-                    if (c.bIsEnabled)
-                        hz += c.dRateInHz;
-                return hz <= 0 ? 100 : (int)Math.Max(10, Math.Min(1000, 1000 / hz));
-            }
-        }
-
         public override void* Measure(ulong u64DeviceTimeIn40ns, uint dwPcTimeStampInMs)
         {
             int ch = NextChannel();
