@@ -567,12 +567,7 @@ namespace VelreFen.ViCom.CDMA
                 r->pDemodResult->dwStopTime = dwPcTimeStampInMs;
             }
             r->dwCountOfMeasurementRates = 1;
-            r->ListMeasurementRates = (SMeasurementRate*)a.Alloc(sizeof(SMeasurementRate));
-            r->ListMeasurementRates->eMeasRateType = SMeasurementRate.MeasRateType.Type.TOTAL;
-            r->ListMeasurementRates->dwCountOfMeasurements = m_count;
-            r->ListMeasurementRates->dStartTimeInSec = m_startSec;
-            r->ListMeasurementRates->dEndTimeInSec = sec;
-            r->ListMeasurementRates->dwMeasRateInMilliHz = sec > m_startSec ? (uint)((m_count - 1) * 1000 / (sec - m_startSec)) : 0;
+            r->ListMeasurementRates = a.TotalRate(m_count, m_startSec, sec);
             return a.Keep(r);
         }
 

@@ -651,12 +651,7 @@ namespace VelreFen.ViCom.GSM
                     m_identified.Add((uint)ch);
             }
             r->dwCountOfMeasurementRates = 1;
-            r->ListMeasurementRates = (SMeasurementRate*)a.Alloc(sizeof(SMeasurementRate));
-            r->ListMeasurementRates->eMeasRateType = SMeasurementRate.MeasRateType.Type.TOTAL;
-            r->ListMeasurementRates->dwCountOfMeasurements = m_scans;
-            r->ListMeasurementRates->dStartTimeInSec = m_startSec;
-            r->ListMeasurementRates->dEndTimeInSec = sec;
-            r->ListMeasurementRates->dwMeasRateInMilliHz = sec > m_startSec ? (uint)((m_scans - 1) * 1000 / (sec - m_startSec)) : 0;
+            r->ListMeasurementRates = a.TotalRate(m_scans, m_startSec, sec);
             return a.Keep(r);
         }
 

@@ -538,12 +538,7 @@ namespace VelreFen.ViCom.WCDMA
                 r->pDemodResult->SFN_Info.dwTimeOfLastSegInMs = dwPcTimeStampInMs;
             }
             r->dwCountOfMeasurementRates = 1;
-            r->ListMeasurementRates = (SMeasurementRate*)a.Alloc(sizeof(SMeasurementRate));
-            r->ListMeasurementRates->eMeasRateType = SMeasurementRate.MeasRateType.Type.TOTAL;
-            r->ListMeasurementRates->dwCountOfMeasurements = m_count;
-            r->ListMeasurementRates->dStartTimeInSec = m_startSec;
-            r->ListMeasurementRates->dEndTimeInSec = sec;
-            r->ListMeasurementRates->dwMeasRateInMilliHz = sec > m_startSec ? (uint)((m_count - 1) * 1000 / (sec - m_startSec)) : 0;
+            r->ListMeasurementRates = a.TotalRate(m_count, m_startSec, sec);
             return a.Keep(r);
         }
 
@@ -597,6 +592,18 @@ namespace VelreFen.ViCom.StandIn
             sbyte* p = NativeObject.String(s);
             m_blocks.Add((IntPtr)p);
             return p;
+        }
+
+        /// <summary>The measurement rate over all results since the start, count results in all.</summary>
+        public SMeasurementRate* TotalRate(uint count, double startSec, double endSec)
+        {
+            SMeasurementRate* rate = (SMeasurementRate*)Alloc(sizeof(SMeasurementRate));
+            rate->eMeasRateType = SMeasurementRate.MeasRateType.Type.TOTAL;
+            rate->dwCountOfMeasurements = count;
+            rate->dStartTimeInSec = startSec;
+            rate->dEndTimeInSec = endSec;
+            rate->dwMeasRateInMilliHz = endSec > startSec ? (uint)((count - 1) * 1000 / (endSec - startSec)) : 0;
+            return rate;
         }
 
         public void FreeAll()
