@@ -1,37 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using VelreFen.ViCom.Net.CDMA;
 using VelreFen.ViCom.StandIn;
 using Xunit;
 
 namespace VelreFen.ViCom.Net.Tests
 {
-    /// <summary>Keeps CDMA results; Wait blocks until one matches.</summary>
+    /// <summary>Keeps CDMA results in a Recorder.</summary>
     class RecordingCdmaProcessor : CdmaDataProcessor
     {
-        public readonly List<SMeasResult> Results = new List<SMeasResult>();
-
-        public override void RegisterScannerId(ushort id) { }
-        public override void RemoveScannerId(ushort id) { }
-        public override void OnScannerDataMeasured(SMeasResult pData) { lock (this) { Results.Add(pData); Monitor.PulseAll(this); } }
-
-        public SMeasResult Wait(Func<SMeasResult, bool> match, int timeoutMs)
-        {
-            DateTime end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
-            lock (this)
-            {
-                while (true)
-                {
-                    SMeasResult r = Results.FirstOrDefault(match);
-                    int left = (int)(end - DateTime.UtcNow).TotalMilliseconds;
-                    if (r != null || left <= 0)
-                        return r;
-                    Monitor.Wait(this, left);
-                }
-            }
-        }
+        public readonly Recorder<SMeasResult> R = new Recorder<SMeasResult>();
+        public override void RegisterScannerId(ushort id) { R.Register(id); }
+        public override void RemoveScannerId(ushort id) { R.Remove(id); }
+        public override void OnScannerDataMeasured(SMeasResult pData) { R.Add(pData); }
     }
 
     /// <summary>V6/V7 CDMA/EVDO through CViComTsmwLoaderCdma against the stand-in, with a CDMA cell on the air.</summary>
@@ -77,8 +59,8 @@ namespace VelreFen.ViCom.Net.Tests
                 RecordingCdmaProcessor processor = new RecordingCdmaProcessor();
                 cdma.RegisterResultDataListener(processor);
                 basic.StartMeasurement();
-                SMeasResult demodulated = processor.Wait(r => r.pDemodResult != null, 5000);
-                Assert.NotNull(processor.Wait(r => r.dwChannelIndex == 0 && processor.Results.Count >= 4, 5000));
+                SMeasResult demodulated = processor.R.Wait(r => r.pDemodResult != null, 5000);
+                Assert.NotNull(processor.R.Wait(r => r.dwChannelIndex == 0 && processor.R.Results.Count >= 4, 5000));
                 SMeasResult polled = cdma.GetResult(2000);
                 basic.StopMeasurement();
                 Assert.True(basic.HasMeasurementStopped(2000));
@@ -88,9 +70,9 @@ namespace VelreFen.ViCom.Net.Tests
                 Assert.Equal(368, pilot.ExtendedPNOffset.wPNOffset);
                 Assert.InRange(pilot.sRSCPInDBm100, -6800, -6600);
                 // ONCE: the sync channel is demodulated in one result only
-                SMeasResult.SSyncChannelDemodulationResult sync = processor.Results.Where(r => r.pSyncChannelDemodulationResult != null).Single().pSyncChannelDemodulationResult;
+                SMeasResult.SSyncChannelDemodulationResult sync = processor.R.Results.Where(r => r.pSyncChannelDemodulationResult != null).Single().pSyncChannelDemodulationResult;
                 Assert.Equal(368, sync.wPILOT_PN);
-                Assert.Equal(processor.Results[0].u64DeviceTimeInNs, polled.u64DeviceTimeInNs);
+                Assert.Equal(processor.R.Results[0].u64DeviceTimeInNs, polled.u64DeviceTimeInNs);
 
                 // V7: the demodulated message decodes to the identity the sync channel reported
                 Assert.Equal(Pdu.Type.SYS_PARAMS, demodulated.pDemodResult.PduSpec.ePDU);

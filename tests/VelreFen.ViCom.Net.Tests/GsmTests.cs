@@ -1,36 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using VelreFen.ViCom.Net.GSM;
 using Xunit;
 
 namespace VelreFen.ViCom.Net.Tests
 {
-    /// <summary>Keeps GSM results; Wait blocks until one matches.</summary>
+    /// <summary>Keeps GSM results in a Recorder.</summary>
     class RecordingGsmProcessor : ResultDataProcessor
     {
-        public readonly List<SMeasResult> Results = new List<SMeasResult>();
-
-        public override void RegisterScannerId(ushort id) { }
-        public override void RemoveScannerId(ushort id) { }
-        public override void OnScannerDataMeasured(SMeasResult pData) { lock (this) { Results.Add(pData); Monitor.PulseAll(this); } }
-
-        public SMeasResult Wait(Func<SMeasResult, bool> match, int timeoutMs)
-        {
-            DateTime end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
-            lock (this)
-            {
-                while (true)
-                {
-                    SMeasResult r = Results.FirstOrDefault(match);
-                    int left = (int)(end - DateTime.UtcNow).TotalMilliseconds;
-                    if (r != null || left <= 0)
-                        return r;
-                    Monitor.Wait(this, left);
-                }
-            }
-        }
+        public readonly Recorder<SMeasResult> R = new Recorder<SMeasResult>();
+        public override void RegisterScannerId(ushort id) { R.Register(id); }
+        public override void RemoveScannerId(ushort id) { R.Remove(id); }
+        public override void OnScannerDataMeasured(SMeasResult pData) { R.Add(pData); }
     }
 
     /// <summary>V6/V7 GSM through CViComTsmxLoaderGsm against the stand-in.</summary>
@@ -70,14 +52,14 @@ namespace VelreFen.ViCom.Net.Tests
                 RecordingGsmProcessor processor = new RecordingGsmProcessor();
                 gsm.RegisterResultDataListener(processor);
                 basic.StartMeasurement();
-                SMeasResult demodulated = processor.Wait(r => r.pDemodResult != null, 5000);
-                SMeasResult identified = processor.Wait(r => r.ListCellIdentResults.Count > 0, 5000);
+                SMeasResult demodulated = processor.R.Wait(r => r.pDemodResult != null, 5000);
+                SMeasResult identified = processor.R.Wait(r => r.ListCellIdentResults.Count > 0, 5000);
                 SMeasResult polled = gsm.GetResult(2000);
                 basic.StopMeasurement();
                 Assert.True(basic.HasMeasurementStopped(2000));
                 gsm.UnregisterResultDataListener(processor);
 
-                SMeasResult first = processor.Results[0];
+                SMeasResult first = processor.R.Results[0];
                 SMeasResult.SPowerResult power = first.ListPowerResults.Single(p => p.dwFrequencyIndex == 0 && p.eMeasType == SMeasResult.SPowerResult.etMeasType.MEASTYPE_POWCH);
                 Assert.InRange(power.sPowerInDBm100, -5300, -5100);
                 SMeasResult.SPowerResult sch = first.ListPowerResults.Single(p => p.eMeasType == SMeasResult.SPowerResult.etMeasType.MEASTYPE_POWSCH);

@@ -1,37 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using VelreFen.ViCom.Net.WCDMA;
 using Xunit;
 
 namespace VelreFen.ViCom.Net.Tests
 {
-    /// <summary>Keeps WCDMA results; Wait blocks until one matches.</summary>
+    /// <summary>Keeps WCDMA results in a Recorder.</summary>
     class RecordingWcdmaProcessor : ScannerDataProcessor6
     {
-        public readonly List<ushort> Registered = new List<ushort>();
-        public readonly List<SMeasResult> Results = new List<SMeasResult>();
-
-        public override void RegisterScannerId(ushort id) { lock (this) Registered.Add(id); }
-        public override void RemoveScannerId(ushort id) { }
-        public override void OnScannerDataMeasured(SMeasResult pData) { lock (this) { Results.Add(pData); Monitor.PulseAll(this); } }
-
-        public SMeasResult Wait(Func<SMeasResult, bool> match, int timeoutMs)
-        {
-            DateTime end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
-            lock (this)
-            {
-                while (true)
-                {
-                    SMeasResult r = Results.FirstOrDefault(match);
-                    int left = (int)(end - DateTime.UtcNow).TotalMilliseconds;
-                    if (r != null || left <= 0)
-                        return r;
-                    Monitor.Wait(this, left);
-                }
-            }
-        }
+        public readonly Recorder<SMeasResult> R = new Recorder<SMeasResult>();
+        public override void RegisterScannerId(ushort id) { R.Register(id); }
+        public override void RemoveScannerId(ushort id) { R.Remove(id); }
+        public override void OnScannerDataMeasured(SMeasResult pData) { R.Add(pData); }
     }
 
     /// <summary>V6/V7 WCDMA through CViComTsmeLoaderWcdma against the stand-in.</summary>
@@ -73,15 +54,15 @@ namespace VelreFen.ViCom.Net.Tests
                 RecordingWcdmaProcessor processor = new RecordingWcdmaProcessor();
                 wcdma.RegisterResultDataListener(processor);
                 basic.StartMeasurement();
-                SMeasResult demodulated = processor.Wait(r => r.pDemodResult != null, 5000);
-                SMeasResult quiet = processor.Wait(r => r.dwChannelIndex == 1, 5000);
+                SMeasResult demodulated = processor.R.Wait(r => r.pDemodResult != null, 5000);
+                SMeasResult quiet = processor.R.Wait(r => r.dwChannelIndex == 1, 5000);
                 SMeasResult polled = wcdma.GetResult(2000);
                 basic.StopMeasurement();
                 Assert.True(basic.HasMeasurementStopped(2000));
                 wcdma.UnregisterResultDataListener(processor);
 
-                Assert.Single(processor.Registered);
-                Assert.DoesNotContain(processor.Results, r => r.dwChannelIndex == 2);
+                Assert.Single(processor.R.Registered);
+                Assert.DoesNotContain(processor.R.Results, r => r.dwChannelIndex == 2);
                 Assert.Equal(0u, demodulated.dwChannelIndex);
                 SMeasResult.SCPichCir cell = demodulated.ListOfCPichCirs.Single();
                 Assert.Equal(2140000 % 512, cell.ExtendedSC.wSC);
@@ -91,7 +72,7 @@ namespace VelreFen.ViCom.Net.Tests
                 Assert.Empty(quiet.ListOfCPichCirs);
                 Assert.True(quiet.psAverageInbandPowerInDBm100 < -9000);
                 Assert.Equal(SMeasurementRate.MeasRateType.Type.TOTAL, quiet.ListMeasurementRates.Single().eMeasRateType);
-                Assert.Equal(processor.Results[0].u64DeviceTimeInNs, polled.u64DeviceTimeInNs);
+                Assert.Equal(processor.R.Results[0].u64DeviceTimeInNs, polled.u64DeviceTimeInNs);
 
                 // V7: the demodulated SIB3 decodes to the identity the cell reported
                 Assert.Equal(Pdu.Type.SIB3, demodulated.pDemodResult.ePDU);

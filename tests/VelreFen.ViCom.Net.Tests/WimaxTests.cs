@@ -1,37 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using VelreFen.ViCom.Net.WIMAX;
 using VelreFen.ViCom.StandIn;
 using Xunit;
 
 namespace VelreFen.ViCom.Net.Tests
 {
-    /// <summary>Keeps WIMAX results; Wait blocks until one matches.</summary>
+    /// <summary>Keeps WIMAX results in a Recorder.</summary>
     class RecordingWimaxProcessor : WimaxDataProcessor
     {
-        public readonly List<SMeasResult> Results = new List<SMeasResult>();
-
-        public override void RegisterScannerId(ushort id) { }
-        public override void RemoveScannerId(ushort id) { }
-        public override void OnScannerDataMeasured(SMeasResult pData) { lock (this) { Results.Add(pData); Monitor.PulseAll(this); } }
-
-        public SMeasResult Wait(Func<SMeasResult, bool> match, int timeoutMs)
-        {
-            DateTime end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
-            lock (this)
-            {
-                while (true)
-                {
-                    SMeasResult r = Results.FirstOrDefault(match);
-                    int left = (int)(end - DateTime.UtcNow).TotalMilliseconds;
-                    if (r != null || left <= 0)
-                        return r;
-                    Monitor.Wait(this, left);
-                }
-            }
-        }
+        public readonly Recorder<SMeasResult> R = new Recorder<SMeasResult>();
+        public override void RegisterScannerId(ushort id) { R.Register(id); }
+        public override void RemoveScannerId(ushort id) { R.Remove(id); }
+        public override void OnScannerDataMeasured(SMeasResult pData) { R.Add(pData); }
     }
 
     /// <summary>V6/V7 WIMAX through CViComTsmeLoaderWimax against the stand-in, with a base station on the air.</summary>
@@ -72,8 +54,8 @@ namespace VelreFen.ViCom.Net.Tests
                 RecordingWimaxProcessor processor = new RecordingWimaxProcessor();
                 wimax.RegisterResultDataListener(processor);
                 basic.StartMeasurement();
-                SMeasResult demodulated = processor.Wait(r => r.pDemodResult != null, 5000);
-                SMeasResult other = processor.Wait(r => r.dwChannelIndex == 1, 5000);
+                SMeasResult demodulated = processor.R.Wait(r => r.pDemodResult != null, 5000);
+                SMeasResult other = processor.R.Wait(r => r.dwChannelIndex == 1, 5000);
                 SMeasResult polled = wimax.GetResult(2000);
                 basic.StopMeasurement();
                 Assert.True(basic.HasMeasurementStopped(2000));
@@ -85,7 +67,7 @@ namespace VelreFen.ViCom.Net.Tests
                 Assert.NotNull(demodulated.pDlfp);
                 Assert.Empty(other.ListOfSegmentMeas);
                 Assert.Null(other.pDlfp);
-                Assert.Equal(processor.Results[0].dwPcTimeStampInMs, polled.dwPcTimeStampInMs);
+                Assert.Equal(processor.R.Results[0].dwPcTimeStampInMs, polled.dwPcTimeStampInMs);
 
                 // V7: the DL-MAP decodes to text and to its structure
                 SMeasResult.SDemodResult d = demodulated.pDemodResult;
