@@ -33,7 +33,7 @@ namespace Host
             combo.setRegistry(key, "Combo");
             check.setRegistry(key, "Check");
 
-            text.Changed += (s, e) => log.Text = "text: " + text.Text;
+            text.Entered += (s, e) => log.Text = "text: " + text.Text;
             intBox.Changed += (s, e) => log.Text = "int: " + intBox.Int + ", bits 4-7: " + field.Int;
             floatBox.Entered += (s, e) => log.Text = "float: " + floatBox.Float;
             stepButton.Click += (s, e) =>

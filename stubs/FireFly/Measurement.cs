@@ -369,10 +369,12 @@ namespace FireFlyStandIn
             add(0xD, header);
             double fs = bw > 0 ? bw * 1.28 : 1.28e6;
             var block = new List<uint>();
+            uint sum = 0;
             for (int k = 0; k < samples; k++)
             {
                 double phase = 2 * Math.PI * 1e5 * k / fs;
                 block.Add((ushort)(short)(8000 * Math.Cos(phase)) | (uint)(ushort)(short)(8000 * Math.Sin(phase)) << 16);
+                sum += block[block.Count - 1];
                 if (block.Count == 256 || k == samples - 1)
                 {
                     add(0xE, block);
@@ -380,6 +382,7 @@ namespace FireFlyStandIn
                 }
             }
             add(0xF, new List<uint> { i(samples) });
+            Console.WriteLine("FireFly: iq capture " + samples + " samples, sum 0x" + sum.ToString("X"));
         }
     }
 }

@@ -45,6 +45,8 @@ namespace FireFlyStandIn
         private int _dac = 2048;
         private int _sendDataBlocks;
         private int _sendDataWords;
+        private uint _sendDataSum;
+        private double _sendDataCenter;
 
         internal Receiver(TcpClient client, Options options)
         {
@@ -151,14 +153,20 @@ namespace FireFlyStandIn
                     break;
                 case 3: // SET_MEASUREMENT_PARAMETER: id, 3, paramId, index, ptype, value...
                     if (m != null)
+                    {
                         m.setParameter(d[2], (int)d[3], d[4], d, 5);
+                        // The schedule the host told the device: time period (s) and wheel pulses.
+                        if (d[2] == 43 || d[2] == 699)
+                            Console.WriteLine("FireFly: measurement " + id + " parameter " + d[2] + " = " + m.number(d[2]));
+                    }
                     break;
                 case 5: // SINGLE_STEP
                     if (m != null)
                         sweep(m);
                     break;
                 case 6: // DESTROY
-                    _measurements.Remove(id);
+                    if (_measurements.Remove(id))
+                        Console.WriteLine("FireFly: deleted measurement " + id);
                     break;
                 case 8: // SET_FRAME_MASK
                     if (m != null)
@@ -285,17 +293,23 @@ namespace FireFlyStandIn
                 case 18: // SEND_ONE_PPS_TIME: timestamp, seconds since 1980-01-06 (double)
                     _gps.onePpsTime(d[1], BitConverter.Int64BitsToDouble((long)((ulong)d[3] << 32 | d[2])));
                     break;
-                case 19: // SET_FLASH_PERIOD
+                case 19: // SET_FLASH_PERIOD: seconds (float)
+                    Console.WriteLine("FireFly: flash period = 0x" + d[1].ToString("X"));
                     break;
-                case 58: // SEND_DATA_HEADER
+                case 58: // SEND_DATA_HEADER: center frequency, sample rate, gain, time stamp (doubles)
                     _sendDataBlocks = 0;
                     _sendDataWords = 0;
+                    _sendDataSum = 0;
+                    _sendDataCenter = BitConverter.Int64BitsToDouble((long)((ulong)d[2] << 32 | d[1]));
                     break;
                 case 59: // SEND_DATA: block, words; an empty block ends the transfer
                     if (d.Count <= 2)
-                        Console.WriteLine("FireFly: replay data " + _sendDataWords + " samples in " + _sendDataBlocks + " blocks");
+                        Console.WriteLine("FireFly: replay data " + _sendDataWords + " samples in " + _sendDataBlocks + " blocks at "
+                                          + _sendDataCenter / 1e6 + " MHz, sum 0x" + _sendDataSum.ToString("X"));
                     _sendDataBlocks++;
                     _sendDataWords += d.Count - 2;
+                    for (int i = 2; i < d.Count; i++)
+                        _sendDataSum += d[i];
                     break;
                 default:
                     Console.WriteLine("FireFly: driver command not known: " + d[0]);

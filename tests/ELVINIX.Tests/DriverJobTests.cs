@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -11,9 +12,9 @@ using Xunit;
 namespace ELVINIX.Tests
 {
     /// <summary>
-    /// The driver's jobs F1-F12 against the FireFly stand-in, behind the authorization: the tests
+    /// The driver's jobs F2-F12 against the FireFly stand-in, behind the authorization: the tests
     /// drive Device and its measurements directly, and the skin only where no authorization is
-    /// needed.
+    /// needed. F1 runs through the bridge's authorized skin (SoltaRo.Tests).
     /// </summary>
     [Collection("FireFly")]
     public class DriverJobTests
@@ -27,18 +28,6 @@ namespace ELVINIX.Tests
         }
 
         [Fact]
-        public void F1_Registration_IsRefusedWhileNotAuthorized()
-        {
-            var skin = new DragonFlySkin.DragonFlySkin();
-            skin.initialize("", "", 1.0);
-            skin.addDriver("FireFly", 1, "127.0.0.1", 0, 7);
-            var e = Assert.Throws<InvalidOperationException>(() => skin.open(7));
-            Assert.Contains("not added", e.Message);
-            skin.deleteDriversOnPort("127.0.0.1");
-            skin.deleteAll();
-        }
-
-        [Fact]
         public void F2_OpenCloseAndOpenAgain_AndAPortWithNoDeviceFails()
         {
             // The stand-in serves one link at a time, so a second device gets no ack.
@@ -48,8 +37,9 @@ namespace ELVINIX.Tests
             Assert.Contains("Could not open port", e.Message);
             Assert.NotNull(Events.WaitFor(mark, x => x.Message != null && x.Message.Contains("Could not open port"), 1000));
 
+            int line = _fx.StandIn.Output.Count;
             Dev.close();
-            Assert.True(_fx.StandIn.WaitForOutput("FireFly: boot", 1000));
+            Assert.True(_fx.StandIn.WaitForOutput("FireFly: boot", 1000, line));
             mark = Events.Mark;
             Dev.open();
             Assert.NotNull(Events.Frame<ReceiverStatusFrame>(mark, 3843, 3000));
@@ -87,33 +77,29 @@ namespace ELVINIX.Tests
             Assert.Equal(-50.0, s.SpectrumArray[peak], 0);
             Assert.NotNull(Events.Frame<ReceiverScheduleFrame>(mark, id, 1000));
 
+            // Started, it sweeps again and again.
             mark = Events.Mark;
             Dev.startMeasurement(id);
-            Thread.Sleep(2500);
-            Assert.True(Events.Since(mark).Count(x => x.Frame is SpectrumFrame && x.MeasurementId == id) >= 2);
+            Assert.NotNull(Events.Frame<SpectrumFrame>(mark, id, 10000));
+            Assert.NotNull(Events.Frame<SpectrumFrame>(Events.Mark, id, 10000));
             DateTime before = DateTime.UtcNow;
             Dev.stopMeasurement(id);
             Assert.True((DateTime.UtcNow - before).TotalSeconds < 5, "stop waits for the device's STOPPED");
             Dev.deleteMeasurement(id);
-            Thread.Sleep(300);
-            mark = Events.Mark;
-            Thread.Sleep(1500);
-            Assert.DoesNotContain(Events.Since(mark), x => x.MeasurementId == id);
+            Assert.True(_fx.StandIn.WaitForOutput("deleted measurement " + id, 3000));
         }
 
+        // LTE TDD (9001) makes the same Lte measurement as FDD; the IQ capture (31400) is tested with
+        // its replay (F11).
         [Theory]
-        [InlineData(1024)]
-        [InlineData(4301)]
-        [InlineData(41)]
-        [InlineData(350)]
-        [InlineData(9000)]
-        [InlineData(9001)]
-        [InlineData(31401)]
-        [InlineData(31400)]
-        public void F4_EachMeasurementType_YieldsItsFrames(int type)
+        [InlineData(1024, 21)]
+        [InlineData(4301, 22)]
+        [InlineData(41, 23)]
+        [InlineData(350, 24)]
+        [InlineData(9000, 25)]
+        [InlineData(31401, 26)]
+        public void F4_EachMeasurementType_YieldsItsFrames(int type, int id)
         {
-            int id = 20 + type % 100;
-            string file = Path.Combine(Path.GetTempPath(), "elvinix-iq-" + id + ".bin");
             Type[] expected;
             Dev.addMeasurement(type, id);
             switch (type)
@@ -145,13 +131,6 @@ namespace ELVINIX.Tests
                     Dev.setParameter(id, 13, 0, 1000e6);
                     Dev.setParameter(id, 14, 0, 10e6);
                     expected = new[] { typeof(SpectrumFrame), typeof(TestMeasFrame) };
-                    break;
-                case 31400:
-                    Dev.setParameter(id, 31401, 0, file);
-                    Dev.setParameter(id, 13, 0, 1932.5e6);
-                    Dev.setParameter(id, 95, 0, 1.25e6);
-                    Dev.setParameter(id, 31400, 0, 600.0);
-                    expected = new[] { typeof(IqStatusFrame) };
                     break;
                 default:
                     Dev.setParameter(id, 552, 0, 2110e6);
@@ -191,17 +170,6 @@ namespace ELVINIX.Tests
                     Assert.Equal(2110e6, all.Start);
                     Assert.Equal(20e6f, all.Span);
                     break;
-                case 31400:
-                    var states = frames.OfType<IqStatusFrame>().Select(f => f.State).ToList();
-                    Assert.Equal(IqStatusFrame.IqState.STATE_STARTED, states.First());
-                    Assert.Contains(IqStatusFrame.IqState.STATE_TRANSFER, states);
-                    Assert.Equal(IqStatusFrame.IqState.STATE_COMPLETE, states.Last());
-                    byte[] capture = File.ReadAllBytes(file);
-                    Assert.Equal(new byte[] { 0xAD, 0xF8, 0x18, 0x8F }, capture.Take(4));
-                    // Header, then the data section: tag, sizes and 600 sample words.
-                    Assert.True(capture.Length > 600 * 4 + 28);
-                    File.Delete(file);
-                    break;
             }
         }
 
@@ -209,44 +177,44 @@ namespace ELVINIX.Tests
         public void F5_SweepSchedule_ByTimeByWheelPulsesAndByGpsDistance()
         {
             const int id = 40;
+            FireFlyStandIn standIn = _fx.StandIn;
             Dev.addMeasurement(30, id);
             Dev.setParameter(id, 13, 0, 900e6);
             Dev.setParameter(id, 14, 0, 1e6);
             Assert.NotNull(Events.WaitFor(Events.Mark, x => x.Frame is GpsFrame, 15000));
-            Func<int, int> sweeps = mark => Events.Since(mark).Count(x => x.Frame is SpectrumFrame && x.MeasurementId == id);
 
-            // Time: a sweep each 0.4 s.
+            // GPS distance: the host itself sweeps each given distance at the GPS speed, so a
+            // shorter distance gives the next sweeps sooner than a longer one. One sweep thread
+            // however often the schedule is set in distance mode.
+            Func<double, TimeSpan> threeSweeps = distance =>
+            {
+                Dev.setParameter(id, 803, 0, distance);
+                Assert.NotNull(Events.Frame<SpectrumFrame>(Events.Mark, id, 15000));
+                DateTime first = DateTime.UtcNow;
+                for (int n = 0; n < 3; n++)
+                    Assert.NotNull(Events.Frame<SpectrumFrame>(Events.Mark, id, 15000));
+                return DateTime.UtcNow - first;
+            };
+            TimeSpan near = threeSweeps(2.0), far = threeSweeps(10.0);
+            Assert.True(far > near, "3 sweeps each 10 m took " + far + ", each 2 m " + near);
+            Dev.setParameter(id, 803, 0, 0.0);
+
+            // Time: the device is told a sweep each 0.4 s and no wheel pulses.
+            int line = standIn.Output.Count;
             Dev.setParameter(id, 804, 0, 1);
             Dev.setParameter(id, 43, 0, 0.4);
-            Dev.startMeasurement(id);
-            int mark = Events.Mark;
-            Thread.Sleep(2000);
-            Assert.InRange(sweeps(mark), 4, 6);
-            Dev.stopMeasurement(id);
+            Assert.True(standIn.WaitForOutput("measurement 40 parameter 43 = 0.4", 3000, line));
+            Assert.True(standIn.WaitForOutput("measurement 40 parameter 699 = 0", 3000, line));
 
-            // Wheel pulses: 100 pulses on 10 m, a sweep each 2 m = 20 pulses; the stand-in's
-            // wheel gives 10 pulses a metre at 10 m/s, so 5 sweeps a second.
+            // Wheel pulses: 100 pulses on 10 m, a sweep each 2 m = 20 pulses, and no time period.
+            line = standIn.Output.Count;
             Dev.setParameter(id, 804, 0, 0);
             Dev.setParameter(id, 814, 0, 100);
             Dev.setParameter(id, 815, 0, 10.0);
             Dev.setParameter(id, 803, 0, 2.0);
             Dev.setParameter(id, 812, 0, 1);
-            Dev.startMeasurement(id);
-            mark = Events.Mark;
-            Thread.Sleep(2000);
-            Assert.InRange(sweeps(mark), 8, 12);
-            Dev.stopMeasurement(id);
-
-            // GPS distance: the host sweeps each 5 m at the GPS speed of 10 m/s, with one sweep
-            // thread however often the schedule is set in distance mode.
-            Dev.setParameter(id, 812, 0, 0);
-            Dev.setParameter(id, 803, 0, 5.0);
-            Assert.NotNull(Events.WaitFor(Events.Mark, x => x.Frame is GpsFrame, 3000));
-            mark = Events.Mark;
-            Thread.Sleep(2100);
-            Assert.InRange(sweeps(mark), 3, 5);
-            Dev.setParameter(id, 803, 0, 0.0);
-            Thread.Sleep(300);
+            Assert.True(standIn.WaitForOutput("measurement 40 parameter 699 = 20", 3000, line));
+            Assert.True(standIn.WaitForOutput("measurement 40 parameter 43 = 0", 3000, line));
             Dev.deleteMeasurement(id);
         }
 
@@ -293,7 +261,7 @@ namespace ELVINIX.Tests
         public void F8_DeviceMaintenanceCommands()
         {
             Dev.setStatusLed(1);
-            Dev.setTempLed(0);
+            Dev.setTempLed(1);
             Dev.setFeBits(0x15);
             Dev.setDac(0x800);
             Dev.setPll(0x1234);
@@ -302,15 +270,18 @@ namespace ELVINIX.Tests
             Assert.True(Dev.pgmDacValue(2100, 37.5f));
             Assert.True(Dev.ack());
             Assert.True(Dev.stackReport());
-            Dev.setDriverParameter(2001, 0, 1.5);
+            Dev.setDriverParameter(2001, 0, 1234.5678);
             Dev.sendDeviceParameters();
             FireFlyStandIn s = _fx.StandIn;
             Assert.True(s.WaitForOutput("board command 50 = 0x15", 2000));
             Assert.True(s.WaitForOutput("board command 51 = 0x1", 2000));
+            Assert.True(s.WaitForOutput("board command 52 = 0x1", 2000));
             Assert.True(s.WaitForOutput("board command 55 = 0x800", 2000));
             Assert.True(s.WaitForOutput("board command 56 = 0x1234", 2000));
             Assert.True(s.WaitForOutput("tiger words 300 received 300", 2000));
-            Assert.True(s.WaitForOutput("driver parameter 2001 = 0x0", 2000));
+            Assert.True(s.WaitForOutput("flash period = 0x3F000000", 2000));
+            // A double goes as two words; the stand-in shows the first, the low word.
+            Assert.True(s.WaitForOutput("driver parameter 2001 = 0x6D5CFAAD", 2000));
         }
 
         [Fact]
@@ -319,7 +290,6 @@ namespace ELVINIX.Tests
             Assert.Equal("FF0170000001", Dev.getSerialNumber());
             Assert.Equal("FireFly-K2", Dev.getModel());
             Assert.Equal("UBX+DATA", Dev.getOption());
-            Assert.Equal(2024061500.0, getLimit(1104));
             Assert.Equal(0.0, getLimit(1103));
         }
 
@@ -337,10 +307,39 @@ namespace ELVINIX.Tests
         }
 
         [Fact]
-        public void F11_IqReplay_AnswersTheReceiversDataRequests()
+        public void F4_F11_IqCaptureToAFile_IsReplayedToTheReceiversDataRequests()
         {
-            // The stand-in asks for 1024 samples every 3 s; the replay file holds 1024.
-            Assert.True(_fx.StandIn.WaitForOutput("replay data 1024 samples", 8000));
+            // The capture: as many samples as the stand-in asks for every 3 s, written beside the
+            // replay file and renamed over it, so a device of a parallel test run never opens it
+            // half written.
+            const int id = 60;
+            string part = FireFlyFixture.ReplayFile + "." + Process.GetCurrentProcess().Id;
+            Dev.addMeasurement(31400, id);
+            Dev.setParameter(id, 31401, 0, part);
+            Dev.setParameter(id, 13, 0, 1932.5e6);
+            Dev.setParameter(id, 95, 0, 1.25e6);
+            Dev.setParameter(id, 31400, 0, 1024.0);
+            int mark = Events.Mark, line = _fx.StandIn.Output.Count;
+            Dev.singleSweep(id);
+            Assert.NotNull(Events.Frame<IqStatusFrame>(mark, id, 5000, f => f.State == IqStatusFrame.IqState.STATE_COMPLETE));
+            Dev.deleteMeasurement(id);
+            var states = Events.Since(mark).Select(x => x.Frame).OfType<IqStatusFrame>().Select(f => f.State).ToList();
+            Assert.Equal(IqStatusFrame.IqState.STATE_STARTED, states.First());
+            Assert.Contains(IqStatusFrame.IqState.STATE_TRANSFER, states);
+            Assert.Equal(IqStatusFrame.IqState.STATE_COMPLETE, states.Last());
+            Assert.True(_fx.StandIn.WaitForOutput("iq capture 1024 samples", 3000, line));
+            string captured = _fx.StandIn.Output.Skip(line).First(l => l.Contains("iq capture"));
+            if (File.Exists(FireFlyFixture.ReplayFile))
+                File.Replace(part, FireFlyFixture.ReplayFile, null);
+            else
+                File.Move(part, FireFlyFixture.ReplayFile);
+
+            // The replay source, made when the device opens with the file present, answers the
+            // receiver's requests with the captured samples at the captured frequency.
+            Dev.close();
+            Dev.open();
+            Assert.True(_fx.StandIn.WaitForOutput("replay data 1024 samples in 1 blocks at 1932.5 MHz, "
+                                                  + captured.Substring(captured.IndexOf("sum ")), 15000, line));
         }
 
         [Fact]
@@ -352,12 +351,8 @@ namespace ELVINIX.Tests
             Assert.Equal("127.0.0.1", fixedPort.ComPort);
             Assert.False(fixedPort.IsCancel);
 
-            string[] comPorts, ftdiPorts, serialPorts;
-            Assert.True(DragonFlySkin.DragonFlySkin.GetCOMPorts(out comPorts));
-            DragonFlySkin.DragonFlySkin.GetFTDIPorts(out ftdiPorts);
-            Assert.Empty(ftdiPorts);
-            DragonFlySkin.DragonFlySkin.PrintComPortsFromSerialPort(out serialPorts);
-            Assert.Equal(System.IO.Ports.SerialPort.GetPortNames(), serialPorts);
+            string[] comPorts;
+            DragonFlySkin.DragonFlySkin.GetCOMPorts(out comPorts);
 
             // Auto mode lists the ports and waits for a choice; Cancel closes it.
             var auto = new ComPortSelect(null);

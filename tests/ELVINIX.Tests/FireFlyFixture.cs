@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using ELVINIX.FireFly;
 using ELVINIX.Frames;
@@ -82,8 +81,8 @@ namespace ELVINIX.Tests
 
     /// <summary>
     /// The stand-in and one open device, shared by the tests of the "FireFly" collection (open and
-    /// close take seconds). The IQ replay file the driver looks for is written first, so the
-    /// device's replay source answers the stand-in's data requests.
+    /// close take seconds). The stand-in asks for 1024 IQ samples every 3 s, which the device's
+    /// replay source answers from the driver's replay file once a capture is put there (F11).
     /// </summary>
     public sealed class FireFlyFixture : IDisposable
     {
@@ -94,7 +93,6 @@ namespace ELVINIX.Tests
 
         public FireFlyFixture()
         {
-            writeReplayFile(ReplayFile, 1024);
             StandIn = FireFlyStandIn.Start("48.1374", "11.5755", "10", "--send-data", "1024");
             Device = new Device(DeviceId, "127.0.0.1");
             Device.open();
@@ -105,47 +103,6 @@ namespace ELVINIX.Tests
             Device.close();
             StandIn.Dispose();
             // The replay file stays: the devices of other test runs may be opening it right now.
-        }
-
-        /// <summary>A capture file as the IQ measurement writes it (big-endian), with a ramp as samples.</summary>
-        private static void writeReplayFile(string path, int samples)
-        {
-            var body = new List<byte>();
-            Action<ulong, int> put = (v, n) => { for (int i = n - 1; i >= 0; i--) body.Add((byte)(v >> (8 * i))); };
-            Action<double> putDouble = v => put((ulong)BitConverter.DoubleToInt64Bits(v), 8);
-            put(0xADF8188F, 4);
-            put(0x089DC0DA, 4);
-            put(16, 8);
-            body.AddRange(Encoding.ASCII.GetBytes("replay test\0\0\0\0\0"));
-            put(0xCC14BB9B, 4);
-            put(216, 8);
-            putDouble(1932.5e6);
-            putDouble(1.2288e6);
-            putDouble(1.2288e6);
-            put(BitConverter.ToUInt32(BitConverter.GetBytes(0.5f), 0), 4);
-            put(BitConverter.ToUInt32(BitConverter.GetBytes(20f), 0), 4);
-            putDouble(48.1);
-            putDouble(11.5);
-            put(0, 4);
-            put(0, 4);
-            body.AddRange(new byte[16 + 16 + 128]);
-            put(0xAD0092CE, 4);
-            put((ulong)samples * 4 + 12, 8);
-            put(1, 4);
-            put((ulong)samples * 4, 8);
-            for (int i = 0; i < samples; i++)
-                put((ulong)i, 4);
-            // Left as it is when it holds these bytes already: a device's replay source may hold it.
-            // Else written beside it and renamed over it, so a device of another test run opening it
-            // at the same time never reads it half written.
-            if (File.Exists(path) && File.ReadAllBytes(path).SequenceEqual(body))
-                return;
-            string part = path + "." + System.Diagnostics.Process.GetCurrentProcess().Id;
-            File.WriteAllBytes(part, body.ToArray());
-            if (File.Exists(path))
-                File.Replace(part, path, null);
-            else
-                File.Move(part, path);
         }
     }
 

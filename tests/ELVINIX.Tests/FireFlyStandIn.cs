@@ -97,16 +97,16 @@ namespace ELVINIX.Tests
             get { lock (_output) return new List<string>(_output); }
         }
 
-        /// <summary>Waits until the stand-in prints a line containing the text.</summary>
-        internal bool WaitForOutput(string text, int timeoutMs)
+        /// <summary>Waits until the stand-in prints a line containing the text, from line <paramref name="from"/> on.</summary>
+        internal bool WaitForOutput(string text, int timeoutMs, int from = 0)
         {
             DateTime end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
             lock (_output)
             {
                 while (true)
                 {
-                    foreach (string line in _output)
-                        if (line.Contains(text))
+                    for (int i = from; i < _output.Count; i++)
+                        if (_output[i].Contains(text))
                             return true;
                     int left = (int)(end - DateTime.UtcNow).TotalMilliseconds;
                     if (left <= 0)
