@@ -50,7 +50,7 @@ namespace VelreFen.ViCom.Net.WCDMA
     /// </summary>
     unsafe public void CleanUp(VelreFen.ViCom.WCDMA.SL3DecoderRequest *returnValue, SL3DecoderRequest inputValue)
     {
-      NativeHeap.Free(returnValue->pbBitStream);
+      CVcIfcMarshalling.ViComFree(returnValue->pbBitStream);
     }
     unsafe public void CleanUp(VelreFen.ViCom.WCDMA.SDemodRequests *returnValue, SDemodRequests inputValue)
     {
@@ -59,7 +59,7 @@ namespace VelreFen.ViCom.Net.WCDMA
       uint count = returnValue->dwCountOfRequests;
       if (count != 0)
       {
-        NativeHeap.Free(returnValue->pDemodRequests);
+        CVcIfcMarshalling.ViComFree(returnValue->pDemodRequests);
       }
     }
     unsafe public void CleanUp(VelreFen.ViCom.WCDMA.SChannelState *returnValue, SChannelState inputValue)
@@ -71,7 +71,7 @@ namespace VelreFen.ViCom.Net.WCDMA
       uint count = returnValue->sStartMeasurementRequests.dwCountOfRequests;
       if (count != 0)
       {
-        NativeHeap.Free(returnValue->sStartMeasurementRequests.pDemodRequests);
+        CVcIfcMarshalling.ViComFree(returnValue->sStartMeasurementRequests.pDemodRequests);
       }
     }
     unsafe public void CleanUp(VelreFen.ViCom.WCDMA.SChannelSettings *returnValue, SChannelSettings inputValue)
@@ -81,7 +81,7 @@ namespace VelreFen.ViCom.Net.WCDMA
       uint count = returnValue->dwCount;
       if (count != 0)
       {
-        NativeHeap.Free(returnValue->pTableOfFrequencySetting);
+        CVcIfcMarshalling.ViComFree(returnValue->pTableOfFrequencySetting);
       }
     }
     public Technology.Type Convert2M(VelreFen.ViCom.Technology.Type inputValue)
@@ -169,6 +169,74 @@ namespace VelreFen.ViCom.Net.WCDMA
     {
       this.Dispose(true);
       System.GC.SuppressFinalize(this);
+    }
+  }
+}
+namespace VelreFen.ViCom.Net
+{
+  public partial class CViComTsmwLoaderWimax : CViComLoaderHelper
+  {
+    unsafe private ub *m_loader;
+    private readonly CViComReceiverListenerConverter listenerConverter;
+    [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptionsAttribute()]
+    protected override void Dispose([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    {
+      if (A_0)
+      {
+        try
+        {
+          {
+            cht();
+          }
+        }
+        finally
+        {
+          try
+          {
+            base.Dispose(true);
+          }
+          finally
+          {
+            listenerConverter.Dispose();
+          }
+        }
+      }
+      else
+        base.Dispose(false);
+    }
+  }
+}
+namespace VelreFen.ViCom.Net
+{
+  public partial class CViComTsmeLoaderWimax : CViComLoaderHelper
+  {
+    unsafe private ub *m_loader;
+    private readonly CViComReceiverListenerConverter listenerConverter;
+    [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptionsAttribute()]
+    protected override void Dispose([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    {
+      if (A_0)
+      {
+        try
+        {
+          {
+            chu();
+          }
+        }
+        finally
+        {
+          try
+          {
+            base.Dispose(true);
+          }
+          finally
+          {
+            listenerConverter.Dispose();
+          }
+        }
+      }
+      else
+        base.Dispose(false);
     }
   }
 }

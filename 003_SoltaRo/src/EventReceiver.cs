@@ -9,6 +9,8 @@ namespace SoltaRo
     /// </summary>
     internal partial class EventReceiver
     {
+        private unsafe void* _evp;
+
         private unsafe ReceiverStatus* receiverStatus;
         private unsafe Gps* gps;
         private unsafe Spectrum* spectrum;

@@ -293,8 +293,8 @@ namespace VelreFen.ViCom.FastACD
             f->cellDefiningSSB.enFrameStructureType = high ? NR.SFrequencySetting.CellDefiningSSB.FrameStructureType.Type.TDD : NR.SFrequencySetting.CellDefiningSSB.FrameStructureType.Type.FDD;
             f->cellDefiningSSB.bSSBPeriodicityMask = 4;
             f->cellDefiningSSB.advancedSettings.enSSBMapping = high ? NR.SFrequencySetting.CellDefiningSSB.AdvancedSettings.SSBMapping.Type.ABOVE_3_GHZ : NR.SFrequencySetting.CellDefiningSSB.AdvancedSettings.SSBMapping.Type.BELOW_3_GHZ;
-            f->cellDefiningSSB.advancedSettings.bPSStoSSS0dBPowerRatio = true;
-            f->cellDefiningSSB.advancedSettings.bPSStoSSS3dBPowerRatio = true;
+            f->cellDefiningSSB.advancedSettings.bPSStoSSS0dBPowerRatio = 1;
+            f->cellDefiningSSB.advancedSettings.bPSStoSSS3dBPowerRatio = 1;
             return f;
         }
 

@@ -57,7 +57,7 @@ namespace VelreFen.ViCom.IOT
         public uint dwAvgBlockCountPer1000Sec;
         public global::VelreFen.ViCom.IOT.SFrequencySetting.OperationMode.Type enOperationMode;
         public uint dwFrontEndSelectionMask;
-        public bool bStopMeasAfterFirstBts;
+        public byte bStopMeasAfterFirstBts;
     }
     public unsafe partial struct SL3DecoderRequest
     {
@@ -342,7 +342,7 @@ namespace VelreFen.ViCom.IOT
             Channel channel = Channels[ch];
             List<Cell> cells = Cells.At(ViCom.Technology.Type.IOT, channel.dFrequencyInHz, 10e3);
             cells.Sort((a, b) => b.dPowerInDBm.CompareTo(a.dPowerInDBm));
-            bool stopAfterFirst = ch < m_freqs.Length && m_freqs[ch].bStopMeasAfterFirstBts;
+            bool stopAfterFirst = ch < m_freqs.Length && m_freqs[ch].bStopMeasAfterFirstBts != 0;
             if (stopAfterFirst && cells.Count > 1)
                 cells.RemoveRange(1, cells.Count - 1);
             BeginResult();

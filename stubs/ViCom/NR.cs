@@ -86,13 +86,13 @@ namespace VelreFen.ViCom.NR
                     public enum Type { FRAME_COUNT_3GPP = 0, FRAME_COUNT_1 = 1, FRAME_COUNT_2 = 2, FRAME_COUNT_4 = 4, FRAME_COUNT_8 = 8, FRAME_COUNT_16 = 16, FRAME_COUNT_32 = 32, FRAME_COUNT_64 = 64, FRAME_COUNT_128 = 128, FRAME_COUNT_256 = 256, FRAME_COUNT_512 = 512, FRAME_COUNT_1024 = 1024 }
                 }
                 public global::VelreFen.ViCom.NR.SFrequencySetting.CellDefiningSSB.AdvancedSettings.SSBMapping.Type enSSBMapping;
-                public bool bSychronizedNetwork;
-                public bool bPSStoSSS0dBPowerRatio;
-                public bool bPSStoSSS3dBPowerRatio;
+                public byte bSychronizedNetwork;
+                public byte bPSStoSSS0dBPowerRatio;
+                public byte bPSStoSSS3dBPowerRatio;
                 public global::VelreFen.ViCom.NR.SFrequencySetting.CellDefiningSSB.AdvancedSettings.SfnRepetitionPeriod.Type enSfnRepetitionPeriod;
                 public uint dwSyncRatePer1000Sec;
                 public uint dwTraceRatePer1000Sec;
-                public bool bHighEfficiencyMode;
+                public byte bHighEfficiencyMode;
             }
             public unsafe partial struct FrameStructureType
             {

@@ -96,14 +96,14 @@ namespace VelreFen.ViCom.Net.FastACD
             countOfConvertedValues.cellDefiningSSB.enFrameStructureType = (Net.NR.SFrequencySetting.CellDefiningSSB.FrameStructureType.Type)inputValue->cellDefiningSSB.enFrameStructureType;
             countOfConvertedValues.cellDefiningSSB.advancedSettings = new Net.NR.SFrequencySetting.CellDefiningSSB.AdvancedSettings();
             // Native flags are stored as bytes; Convert.ToBoolean makes any nonzero value true.
-            countOfConvertedValues.cellDefiningSSB.advancedSettings.bSychronizedNetwork = Convert.ToBoolean(inputValue->cellDefiningSSB.advancedSettings.bSychronizedNetwork);
-            countOfConvertedValues.cellDefiningSSB.advancedSettings.bPSStoSSS0dBPowerRatio = Convert.ToBoolean(inputValue->cellDefiningSSB.advancedSettings.bPSStoSSS0dBPowerRatio);
-            countOfConvertedValues.cellDefiningSSB.advancedSettings.bPSStoSSS3dBPowerRatio = Convert.ToBoolean(inputValue->cellDefiningSSB.advancedSettings.bPSStoSSS3dBPowerRatio);
+            countOfConvertedValues.cellDefiningSSB.advancedSettings.bSychronizedNetwork = Convert.ToBoolean((byte)inputValue->cellDefiningSSB.advancedSettings.bSychronizedNetwork);
+            countOfConvertedValues.cellDefiningSSB.advancedSettings.bPSStoSSS0dBPowerRatio = Convert.ToBoolean((byte)inputValue->cellDefiningSSB.advancedSettings.bPSStoSSS0dBPowerRatio);
+            countOfConvertedValues.cellDefiningSSB.advancedSettings.bPSStoSSS3dBPowerRatio = Convert.ToBoolean((byte)inputValue->cellDefiningSSB.advancedSettings.bPSStoSSS3dBPowerRatio);
             countOfConvertedValues.cellDefiningSSB.advancedSettings.enSSBMapping = (Net.NR.SFrequencySetting.CellDefiningSSB.AdvancedSettings.SSBMapping.Type)inputValue->cellDefiningSSB.advancedSettings.enSSBMapping;
             countOfConvertedValues.cellDefiningSSB.advancedSettings.enSfnRepetitionPeriod = (Net.NR.SFrequencySetting.CellDefiningSSB.AdvancedSettings.SfnRepetitionPeriod.Type)inputValue->cellDefiningSSB.advancedSettings.enSfnRepetitionPeriod;
             countOfConvertedValues.cellDefiningSSB.advancedSettings.dwSyncRatePer1000Sec = (uint)inputValue->cellDefiningSSB.advancedSettings.dwSyncRatePer1000Sec;
             countOfConvertedValues.cellDefiningSSB.advancedSettings.dwTraceRatePer1000Sec = (uint)inputValue->cellDefiningSSB.advancedSettings.dwTraceRatePer1000Sec;
-            countOfConvertedValues.cellDefiningSSB.advancedSettings.bHighEfficiencyMode = Convert.ToBoolean(inputValue->cellDefiningSSB.advancedSettings.bHighEfficiencyMode);
+            countOfConvertedValues.cellDefiningSSB.advancedSettings.bHighEfficiencyMode = Convert.ToBoolean((byte)inputValue->cellDefiningSSB.advancedSettings.bHighEfficiencyMode);
         
             return countOfConvertedValues;
         }
@@ -128,7 +128,7 @@ namespace VelreFen.ViCom.Net.FastACD
             countOfConvertedValues.enOperationMode = (Net.IOT.SFrequencySetting.OperationMode.Type)inputValue->enOperationMode;
             countOfConvertedValues.dwFrontEndSelectionMask = (uint)inputValue->dwFrontEndSelectionMask;
             // Any nonzero byte counts as true.
-            countOfConvertedValues.bStopMeasAfterFirstBts = Convert.ToBoolean(inputValue->bStopMeasAfterFirstBts);
+            countOfConvertedValues.bStopMeasAfterFirstBts = Convert.ToBoolean((byte)inputValue->bStopMeasAfterFirstBts);
         
             return countOfConvertedValues;
         }

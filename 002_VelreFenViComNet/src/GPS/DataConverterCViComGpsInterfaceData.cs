@@ -64,6 +64,11 @@ namespace VelreFen.ViCom.Net.GPS
             NativeHeap.Free(returnValue->pbMessageText);
         }
 
+        /// <summary>
+        /// Frees the memory allocated while calling Convert2Cpp.
+        /// </summary>
+        /// <param name="returnValue">Object returned from Convert2Cpp.</param>
+        /// <param name="inputValue">Object passed while calling Convert2Cpp.</param>
         public unsafe void CleanUp(ViCom.GPS.SGPSDeviceSettings* returnValue, SGPSDeviceSettings inputValue)
         {
         }

@@ -127,7 +127,7 @@ namespace VelreFen.ViCom.Net.IOT
       returnValue.dwAvgBlockCountPer1000Sec = (uint)inputValue->dwAvgBlockCountPer1000Sec;
       returnValue.enOperationMode = (global::VelreFen.ViCom.Net.IOT.SFrequencySetting.OperationMode.Type)inputValue->enOperationMode;
       returnValue.dwFrontEndSelectionMask = (uint)inputValue->dwFrontEndSelectionMask;
-      returnValue.bStopMeasAfterFirstBts = (bool)inputValue->bStopMeasAfterFirstBts;
+      returnValue.bStopMeasAfterFirstBts = (bool)(inputValue->bStopMeasAfterFirstBts != 0);
       return returnValue;
     }
 
@@ -139,7 +139,7 @@ namespace VelreFen.ViCom.Net.IOT
       returnValue->dwAvgBlockCountPer1000Sec = (uint)inputValue.dwAvgBlockCountPer1000Sec;
       returnValue->enOperationMode = (global::VelreFen.ViCom.IOT.SFrequencySetting.OperationMode.Type)inputValue.enOperationMode;
       returnValue->dwFrontEndSelectionMask = (uint)inputValue.dwFrontEndSelectionMask;
-      returnValue->bStopMeasAfterFirstBts = (bool)inputValue.bStopMeasAfterFirstBts;
+      returnValue->bStopMeasAfterFirstBts = (byte)(inputValue.bStopMeasAfterFirstBts ? 1 : 0);
     }
 
     unsafe public global::VelreFen.ViCom.Net.IOT.SL3DecoderRequest Convert2M(global::VelreFen.ViCom.IOT.SL3DecoderRequest* inputValue)

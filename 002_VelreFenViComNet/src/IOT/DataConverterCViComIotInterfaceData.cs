@@ -52,18 +52,18 @@ namespace VelreFen.ViCom.Net.IOT
 
         public unsafe void CleanUp(VelreFen.ViCom.IOT.SL3DecoderRequest* returnValue, SL3DecoderRequest inputValue)
         {
-            if (inputValue == null)
-                return;
-            NativeHeap.Free(returnValue->pbBitStream);
-            returnValue->pbBitStream = null;
+            // The bit stream buffer is assumed to come from the global heap. It is freed with no
+            // null check.
+            Marshal.FreeHGlobal((IntPtr)returnValue->pbBitStream);
         }
 
         public unsafe void CleanUp(VelreFen.ViCom.IOT.SDemodRequests* returnValue, SDemodRequests inputValue)
         {
-            if (inputValue == null)
-                return;
-            NativeHeap.Free(returnValue->pDemodRequests);
-            returnValue->pDemodRequests = null;
+            // The request list is freed only if it was allocated.
+            if (returnValue->pDemodRequests != null)
+            {
+                Marshal.FreeHGlobal((IntPtr)returnValue->pDemodRequests);
+            }
         }
 
         /// <summary>
@@ -71,23 +71,22 @@ namespace VelreFen.ViCom.Net.IOT
         /// </summary>
         public unsafe void CleanUp(VelreFen.ViCom.IOT.SChannelState* returnValue, SChannelState inputValue)
         {
-            if (inputValue == null)
-                return;
         }
 
         public unsafe void CleanUp(VelreFen.ViCom.IOT.SDemodulationSettings* returnValue, SDemodulationSettings inputValue)
         {
-            if (inputValue == null)
-                return;
-            CleanUp(&returnValue->sStartMeasurementRequests, inputValue.sStartMeasurementRequests);
+            if (returnValue->sStartMeasurementRequests.pDemodRequests != null)
+            {
+                Marshal.FreeHGlobal((IntPtr)returnValue->sStartMeasurementRequests.pDemodRequests);
+            }
         }
 
         public unsafe void CleanUp(VelreFen.ViCom.IOT.SChannelSettings* returnValue, SChannelSettings inputValue)
         {
-            if (inputValue == null)
-                return;
-            NativeHeap.Free(returnValue->pTableOfFrequencySetting);
-            returnValue->pTableOfFrequencySetting = null;
+            if (returnValue->pTableOfFrequencySetting != null)
+            {
+                Marshal.FreeHGlobal((IntPtr)returnValue->pTableOfFrequencySetting);
+            }
         }
 
         public Technology.Type Convert2M(VelreFen.ViCom.Technology.Type inputValue)

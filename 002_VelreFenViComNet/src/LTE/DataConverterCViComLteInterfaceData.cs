@@ -56,18 +56,18 @@ namespace VelreFen.ViCom.Net.LTE
         /// </summary>
         unsafe public void CleanUp(VelreFen.ViCom.LTE.SL3DecoderRequest* returnValue, SL3DecoderRequest inputValue)
         {
-            if (inputValue == null)
-                return;
-            NativeHeap.Free(returnValue->pbBitStream);
-            returnValue->pbBitStream = null;
+            DotNetToCpp.CleanUp(returnValue->pbBitStream);
         }
 
         unsafe public void CleanUp(VelreFen.ViCom.LTE.SDemodRequests* returnValue, SDemodRequests inputValue)
         {
-            if (inputValue == null)
-                return;
-            NativeHeap.Free(returnValue->pDemodRequests);
-            returnValue->pDemodRequests = null;
+            var pDemodRequestsValue = returnValue->pDemodRequests;
+            // The buffer is freed only when it was allocated, so an empty request list is
+            // skipped.
+            if (pDemodRequestsValue != null)
+            {
+                DotNetToCpp.CleanUp(pDemodRequestsValue);
+            }
         }
 
         /// <summary>
@@ -76,25 +76,26 @@ namespace VelreFen.ViCom.Net.LTE
         /// </summary>
         unsafe public void CleanUp(VelreFen.ViCom.LTE.SChannelState* returnValue, SChannelState inputValue)
         {
-            if (inputValue == null)
-                return;
         }
 
         unsafe public void CleanUp(VelreFen.ViCom.LTE.SDemodulationSettings* returnValue, SDemodulationSettings inputValue)
         {
-            if (inputValue == null)
-                return;
-            CleanUp(&returnValue->sStartMeasurementRequests, inputValue.sStartMeasurementRequests);
+            var pDemodRequestsValue = returnValue->sStartMeasurementRequests.pDemodRequests;
+            if (pDemodRequestsValue != null)
+            {
+                DotNetToCpp.CleanUp(pDemodRequestsValue);
+            }
         }
 
         unsafe public void CleanUp(VelreFen.ViCom.LTE.SChannelSettings* returnValue, SChannelSettings inputValue)
         {
-            if (inputValue == null)
-                return;
-            for (int i = 0; returnValue->pTableOfFrequencySetting != null && i < inputValue.pTableOfFrequencySetting.Length; i++)
-                CleanUp(&returnValue->pTableOfFrequencySetting[i], inputValue.pTableOfFrequencySetting[i]);
-            NativeHeap.Free(returnValue->pTableOfFrequencySetting);
-            returnValue->pTableOfFrequencySetting = null;
+            var pTableOfFrequencySettingValue = returnValue->pTableOfFrequencySetting;
+            if (pTableOfFrequencySettingValue != null)
+            {
+                for (int i = 0; i < inputValue.pTableOfFrequencySetting.Length; i++)
+                    CleanUp(&pTableOfFrequencySettingValue[i], inputValue.pTableOfFrequencySetting[i]);
+                DotNetToCpp.CleanUp(pTableOfFrequencySettingValue);
+            }
         }
 
         /// <summary>

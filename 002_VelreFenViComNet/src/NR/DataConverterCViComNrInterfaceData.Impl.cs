@@ -220,13 +220,13 @@ namespace VelreFen.ViCom.Net.NR
         return null;
       global::VelreFen.ViCom.Net.NR.SFrequencySetting.CellDefiningSSB.AdvancedSettings returnValue = new global::VelreFen.ViCom.Net.NR.SFrequencySetting.CellDefiningSSB.AdvancedSettings();
       returnValue.enSSBMapping = (global::VelreFen.ViCom.Net.NR.SFrequencySetting.CellDefiningSSB.AdvancedSettings.SSBMapping.Type)inputValue->enSSBMapping;
-      returnValue.bSychronizedNetwork = (bool)inputValue->bSychronizedNetwork;
-      returnValue.bPSStoSSS0dBPowerRatio = (bool)inputValue->bPSStoSSS0dBPowerRatio;
-      returnValue.bPSStoSSS3dBPowerRatio = (bool)inputValue->bPSStoSSS3dBPowerRatio;
+      returnValue.bSychronizedNetwork = (bool)(inputValue->bSychronizedNetwork != 0);
+      returnValue.bPSStoSSS0dBPowerRatio = (bool)(inputValue->bPSStoSSS0dBPowerRatio != 0);
+      returnValue.bPSStoSSS3dBPowerRatio = (bool)(inputValue->bPSStoSSS3dBPowerRatio != 0);
       returnValue.enSfnRepetitionPeriod = (global::VelreFen.ViCom.Net.NR.SFrequencySetting.CellDefiningSSB.AdvancedSettings.SfnRepetitionPeriod.Type)inputValue->enSfnRepetitionPeriod;
       returnValue.dwSyncRatePer1000Sec = (uint)inputValue->dwSyncRatePer1000Sec;
       returnValue.dwTraceRatePer1000Sec = (uint)inputValue->dwTraceRatePer1000Sec;
-      returnValue.bHighEfficiencyMode = (bool)inputValue->bHighEfficiencyMode;
+      returnValue.bHighEfficiencyMode = (bool)(inputValue->bHighEfficiencyMode != 0);
       return returnValue;
     }
 
@@ -235,13 +235,13 @@ namespace VelreFen.ViCom.Net.NR
       if (inputValue == null)
         return;
       returnValue->enSSBMapping = (global::VelreFen.ViCom.NR.SFrequencySetting.CellDefiningSSB.AdvancedSettings.SSBMapping.Type)inputValue.enSSBMapping;
-      returnValue->bSychronizedNetwork = (bool)inputValue.bSychronizedNetwork;
-      returnValue->bPSStoSSS0dBPowerRatio = (bool)inputValue.bPSStoSSS0dBPowerRatio;
-      returnValue->bPSStoSSS3dBPowerRatio = (bool)inputValue.bPSStoSSS3dBPowerRatio;
+      returnValue->bSychronizedNetwork = (byte)(inputValue.bSychronizedNetwork ? 1 : 0);
+      returnValue->bPSStoSSS0dBPowerRatio = (byte)(inputValue.bPSStoSSS0dBPowerRatio ? 1 : 0);
+      returnValue->bPSStoSSS3dBPowerRatio = (byte)(inputValue.bPSStoSSS3dBPowerRatio ? 1 : 0);
       returnValue->enSfnRepetitionPeriod = (global::VelreFen.ViCom.NR.SFrequencySetting.CellDefiningSSB.AdvancedSettings.SfnRepetitionPeriod.Type)inputValue.enSfnRepetitionPeriod;
       returnValue->dwSyncRatePer1000Sec = (uint)inputValue.dwSyncRatePer1000Sec;
       returnValue->dwTraceRatePer1000Sec = (uint)inputValue.dwTraceRatePer1000Sec;
-      returnValue->bHighEfficiencyMode = (bool)inputValue.bHighEfficiencyMode;
+      returnValue->bHighEfficiencyMode = (byte)(inputValue.bHighEfficiencyMode ? 1 : 0);
     }
 
     unsafe public global::VelreFen.ViCom.Net.NR.SL3DecoderRequest Convert2M(global::VelreFen.ViCom.NR.SL3DecoderRequest* inputValue)

@@ -50,10 +50,11 @@ namespace VelreFen.ViCom.Net.NR
         /// </summary>
         public unsafe void CleanUp(VelreFen.ViCom.NR.SL3DecoderRequest* returnValue, VelreFen.ViCom.Net.NR.SL3DecoderRequest inputValue)
         {
-            if (inputValue == null)
-                return;
-            NativeHeap.Free(returnValue->pbBitStream);
-            returnValue->pbBitStream = null;
+            void* ptr = returnValue->pbBitStream;
+            if(ptr != null)
+            {
+                NRFreeMem(new IntPtr(ptr));
+            }
         }
         
         /// <summary>
@@ -61,10 +62,11 @@ namespace VelreFen.ViCom.Net.NR
         /// </summary>
         public unsafe void CleanUp(VelreFen.ViCom.NR.SDemodRequests* returnValue, VelreFen.ViCom.Net.NR.SDemodRequests inputValue)
         {
-            if (inputValue == null)
-                return;
-            NativeHeap.Free(returnValue->pDemodRequests);
-            returnValue->pDemodRequests = null;
+            void* ptr = returnValue->pDemodRequests;
+            if(ptr != null)
+            {
+                NRFreeMem(new IntPtr(ptr));
+            }
         }
 
         /// <summary>
@@ -72,19 +74,19 @@ namespace VelreFen.ViCom.Net.NR
         /// </summary>
         public unsafe void CleanUp(VelreFen.ViCom.NR.SChannelState* returnValue, VelreFen.ViCom.Net.NR.SChannelState inputValue)
         {
-            if (inputValue == null)
-                return;
         }
 
         /// <summary>
-        /// Frees only the top-level request array pointer held directly in the demodulation
+        /// Frees only the request array of sStartMeasurementRequests held in the demodulation
         /// settings.
         /// </summary>
         public unsafe void CleanUp(VelreFen.ViCom.NR.SDemodulationSettings* returnValue, VelreFen.ViCom.Net.NR.SDemodulationSettings inputValue)
         {
-            if (inputValue == null)
-                return;
-            CleanUp(&returnValue->sStartMeasurementRequests, inputValue.sStartMeasurementRequests);
+            void* ptr = returnValue->sStartMeasurementRequests.pDemodRequests;
+            if(ptr != null)
+            {
+                NRFreeMem(new IntPtr(ptr));
+            }
         }
 
         /// <summary>
@@ -92,10 +94,11 @@ namespace VelreFen.ViCom.Net.NR
         /// </summary>
         public unsafe void CleanUp(VelreFen.ViCom.NR.SChannelSettings* returnValue, VelreFen.ViCom.Net.NR.SChannelSettings inputValue)
         {
-            if (inputValue == null)
-                return;
-            NativeHeap.Free(returnValue->pTableOfFrequencySetting);
-            returnValue->pTableOfFrequencySetting = null;
+            void* ptr = returnValue->pTableOfFrequencySetting;
+            if(ptr != null)
+            {
+                NRFreeMem(new IntPtr(ptr));
+            }
         }
 
         public VelreFen.ViCom.Net.Technology.Type Convert2M(VelreFen.ViCom.Technology.Type inputValue)

@@ -50,6 +50,28 @@ namespace VelreFen.ViCom.Net
   }
 
   /// <summary>
+  /// The WCDMA converter's name for NativeHeap.Free.
+  /// </summary>
+  public static unsafe class CVcIfcMarshalling
+  {
+    public static void ViComFree(void* p)
+    {
+      NativeHeap.Free(p);
+    }
+  }
+
+  /// <summary>
+  /// The LTE converter's name for NativeHeap.Free.
+  /// </summary>
+  public static unsafe class DotNetToCpp
+  {
+    public static void CleanUp(void* p)
+    {
+      NativeHeap.Free(p);
+    }
+  }
+
+  /// <summary>
   /// The native receiver listener, slots in the order of VelreFen.ViCom.CViComReceiverListener.
   /// </summary>
   internal struct NativeReceiverListenerImpl
@@ -115,5 +137,18 @@ namespace VelreFen.ViCom.Net
 
     public SLinkedObject* pFirstElement;
     public uint dwCountOfElements;
+  }
+}
+namespace VelreFen.ViCom.Net.NR
+{
+  public partial class DataConverterCViComNrInterfaceData
+  {
+    /// <summary>
+    /// The NR converter's name for NativeHeap.Free.
+    /// </summary>
+    unsafe private static void NRFreeMem(IntPtr p)
+    {
+      NativeHeap.Free((void*)p);
+    }
   }
 }
