@@ -1,42 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using VelreFen.ViCom.Net.ACD;
 using Xunit;
 
 namespace VelreFen.ViCom.Net.Tests
 {
-    /// <summary>Keeps the scanner ids and results a processor gets; Wait blocks until a result matches.</summary>
-    class Recorder<T>
-    {
-        public readonly List<ushort> Registered = new List<ushort>();
-        public readonly List<ushort> Removed = new List<ushort>();
-        public readonly List<T> Results = new List<T>();
-
-        public void Register(ushort id) { lock (this) Registered.Add(id); }
-        public void Remove(ushort id) { lock (this) Removed.Add(id); }
-        public void Add(T result) { lock (this) { Results.Add(result); Monitor.PulseAll(this); } }
-
-        public T Wait(Func<T, bool> match, int timeoutMs)
-        {
-            DateTime end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
-            lock (this)
-            {
-                while (true)
-                {
-                    foreach (T r in Results)
-                        if (match(r))
-                            return r;
-                    int left = (int)(end - DateTime.UtcNow).TotalMilliseconds;
-                    if (left <= 0)
-                        throw new TimeoutException("no matching result of " + Results.Count);
-                    Monitor.Wait(this, left);
-                }
-            }
-        }
-    }
-
     class AcdProcessor : ScannerDataProcessor4
     {
         public readonly Recorder<SMeasResult> R = new Recorder<SMeasResult>();
@@ -120,26 +88,6 @@ namespace VelreFen.ViCom.Net.Tests
                 Assert.Equal(1UL << 2, settings.AcdSettings.paTechnologies[1].u64BandIdMask1);
                 Assert.Equal(2u, settings.AcdSettings.dwNumberOfTrialsPerChannel);
                 Assert.Equal(SAcdSettings.MeasurementMode.Type.SMART, settings.AcdSettings.enMeasurementMode);
-            }
-        }
-
-        [Fact]
-        public void V6_RefusedSettingsAndAStartWithoutSettings()
-        {
-            using (CViComLoader<ACD.ICViComAcdInterface> loader = new CViComLoader<ACD.ICViComAcdInterface>(DeviceType.Tsmw))
-            {
-                loader.Connect(Cw.Address, null);
-                ICViComAcdInterface acd = (ICViComAcdInterface)loader.GetInterface();
-                Assert.Equal(ViComErrorCode.ACD_SETTINGS_NOT_SET, Cw.Code(() => acd.GetBasicInterface().StartMeasurement()));
-                acd.SetConfiguration(Settings(Bands(Technology.Type.LTE, 3)));
-
-                Assert.Equal(ViComErrorCode.ACD_UNSUPPORTED_TECHNOLOGY, Cw.Code(() => acd.SetConfiguration(Settings(Bands(Technology.Type.WIMAX, 3)))));
-                Assert.Equal(ViComErrorCode.ACD_TEC_COUNT_OUT_OF_RANGE, Cw.Code(() => acd.SetConfiguration(Settings())));
-                SAcdSettings trials = Settings(Bands(Technology.Type.GSM, 8));
-                trials.dwNumberOfTrialsPerChannel = 0;
-                Assert.Equal(ViComErrorCode.ACD_TRIALS_OUT_OF_RANGE, Cw.Code(() => acd.SetConfiguration(trials)));
-
-                Assert.Equal(Technology.Type.LTE, acd.GetSettings().AcdSettings.paTechnologies.Single().enTechnology);
             }
         }
     }

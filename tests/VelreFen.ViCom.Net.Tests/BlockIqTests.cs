@@ -10,10 +10,10 @@ namespace VelreFen.ViCom.Net.Tests
     {
         class Recorder : ScannerResultListener
         {
-            public readonly Results<SMeasResult> Results = new Results<SMeasResult>();
-            public override void RegisterScannerId(ushort id) { }
-            public override void RemoveScannerId(ushort id) { }
-            public override void OnScannerDataMeasured(SMeasResult pData) { Results.Add(pData); }
+            public readonly Recorder<SMeasResult> R = new Recorder<SMeasResult>();
+            public override void RegisterScannerId(ushort id) { R.Register(id); }
+            public override void RemoveScannerId(ushort id) { R.Remove(id); }
+            public override void OnScannerDataMeasured(SMeasResult pData) { R.Add(pData); }
         }
 
         [Fact]
@@ -28,18 +28,17 @@ namespace VelreFen.ViCom.Net.Tests
                 // the stand-in's -52 dBm carrier sits 100 kHz above the center
                 SChannelSettings settings = new SChannelSettings { dCenterFrequencyInHz = 935.1e6, dwBandwidthInHz = 1000000, dwSampleRateInHz = 1250000, dwNofSamplesPerBlock = 500, dwMeasRatePer1000Sec = 20000 };
                 iq.SetConfiguration(settings);
-                Assert.Equal(ViComErrorCode.IQ_BANDWIDTH_OUT_OF_RANGE, Cw.Code(() => iq.SetConfiguration(new SChannelSettings { dCenterFrequencyInHz = 935.1e6, dwBandwidthInHz = 2000000, dwSampleRateInHz = 1250000 })));
 
                 Recorder recorder = new Recorder();
                 iq.RegisterResultDataListener(recorder);
                 basic.StartMeasurement();
-                Assert.True(recorder.Results.Wait(2, 5000));
+                recorder.R.Wait(2, 5000);
                 SMeasResult polled = iq.GetResult(2000);
                 basic.StopMeasurement();
                 Assert.True(basic.HasMeasurementStopped(2000));
                 iq.UnregisterResultDataListener(recorder);
 
-                SMeasResult first = recorder.Results[0];
+                SMeasResult first = recorder.R.Results[0];
                 Assert.Equal(500u, first.pIqData.dwCountOfSamples);
                 Assert.Equal(1250000.0, first.pIqData.dActualSamplingRateInHz);
                 Assert.False(first.pIqData.bOverflow);

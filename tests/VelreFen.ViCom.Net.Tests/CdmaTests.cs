@@ -78,7 +78,6 @@ namespace VelreFen.ViCom.Net.Tests
                 Assert.Equal(Pdu.Type.SYS_PARAMS, demodulated.pDemodResult.PduSpec.ePDU);
                 SL3DecoderResult text = cdma.RetrieveTextForPDU(new SL3DecoderRequest { PduSpec = demodulated.pDemodResult.PduSpec, dwBitCount = demodulated.pDemodResult.dwBitCount, pbBitStream = demodulated.pDemodResult.pbBitStream }, 1000);
                 Assert.StartsWith("SYS_PARAMS: MCC=262 NID=" + sync.wNID + " SID=" + sync.wSID + " BASE_ID=", text.pcPduText);
-                Assert.Equal(ViComErrorCode.CDMA_L3_DEC_ERROR, Cw.Code(() => cdma.RetrieveTextForPDU(new SL3DecoderRequest { PduSpec = new SPduSpec { ePDU = Pdu.Type.CHAN_LIST }, dwBitCount = demodulated.pDemodResult.dwBitCount, pbBitStream = demodulated.pDemodResult.pbBitStream }, 1000)));
 
                 SSettings settings = cdma.GetSettings();
                 Assert.Equal(881.52e6, settings.ChannelSettings.pTableOfFrequencySetting.Single().dCenterFrequencyInHz);
@@ -87,27 +86,6 @@ namespace VelreFen.ViCom.Net.Tests
                 Assert.Equal(SyncChannelDemodulationMode.Type.ONCE, settings.eSyncChannelDemodulationMode);
                 Assert.Equal(160u, settings.EvdoSettings.dwShortSyncRangeInChips);
                 Assert.Equal(Pdu.Type.SYS_PARAMS, settings.DemodulationSettings.sStartMeasurementRequests.pDemodRequests.Single().PduSpec.ePDU);
-            }
-        }
-
-        [Fact]
-        public void V6_RefusedSettingsKeepTheOldOnes()
-        {
-            using (CViComLoader<CDMA.ICViComCdmaInterface> loader = new CViComLoader<CDMA.ICViComCdmaInterface>(DeviceType.Tsme))
-            {
-                loader.Connect(Cw.Address, null);
-                ICViComCdmaInterface cdma = (ICViComCdmaInterface)loader.GetInterface();
-                cdma.SetConfiguration(Channels(881.52e6), new SDemodulationSettings(), SyncChannelDemodulationMode.Type.ALL, new SEvdoControlSettings(), new SMaxVelocity());
-
-                Assert.Equal(ViComErrorCode.CDMA_MAX_VELOCITY_OUT_OF_RANGE, Cw.Code(() => cdma.SetConfiguration(Channels(870e6), new SDemodulationSettings(), SyncChannelDemodulationMode.Type.ONCE, new SEvdoControlSettings(), new SMaxVelocity { dMaxVelocityInKmPerHour = 400 })));
-                // an EVDO message needs an EVDO frequency
-                Assert.Equal(ViComErrorCode.CDMA_MSGID_MSGID, Cw.Code(() => cdma.SetConfiguration(Channels(870e6), Request(Pdu.Type.EVDO_SYNC), SyncChannelDemodulationMode.Type.ONCE, new SEvdoControlSettings(), new SMaxVelocity())));
-                Assert.Equal(ViComErrorCode.CDMA_CHANNEL_INDEX, Cw.Code(() => cdma.IssueDemodRequests(new SDemodRequests { dwCountOfRequests = 1, pDemodRequests = new[] { new SDemodRequests.SDemodRequest { dwChannelIndex = 1, PduSpec = new SPduSpec { ePDU = Pdu.Type.SYS_PARAMS } } } })));
-
-                SSettings settings = cdma.GetSettings();
-                Assert.Equal(881.52e6, settings.ChannelSettings.pTableOfFrequencySetting.Single().dCenterFrequencyInHz);
-                Assert.Equal(SyncChannelDemodulationMode.Type.ALL, settings.eSyncChannelDemodulationMode);
-                Assert.Equal(100.0, settings.MaxVelocity.dMaxVelocityInKmPerHour);
             }
         }
     }

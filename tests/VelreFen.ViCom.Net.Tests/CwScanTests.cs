@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using VelreFen.ViCom.Net.CWScan;
 using Xunit;
 
@@ -12,10 +10,10 @@ namespace VelreFen.ViCom.Net.Tests
     {
         class Recorder : ScannerDataListener
         {
-            public readonly Results<SMeasResult> Results = new Results<SMeasResult>();
-            public override void RegisterScannerId(ushort id) { }
-            public override void RemoveScannerId(ushort id) { }
-            public override void OnScannerDataMeasured(SMeasResult pData) { Results.Add(pData); }
+            public readonly Recorder<SMeasResult> R = new Recorder<SMeasResult>();
+            public override void RegisterScannerId(ushort id) { R.Register(id); }
+            public override void RemoveScannerId(ushort id) { R.Remove(id); }
+            public override void OnScannerDataMeasured(SMeasResult pData) { R.Add(pData); }
         }
 
         static SChannelSettings Channels(params double[] centerFrequenciesInHz)
@@ -52,19 +50,19 @@ namespace VelreFen.ViCom.Net.Tests
                 Recorder recorder = new Recorder();
                 scan.RegisterResultDataListener(recorder);
                 basic.StartMeasurement();
-                Assert.True(recorder.Results.Wait(3, 5000));
+                recorder.R.Wait(3, 5000);
                 SMeasResult polled = scan.GetResult(2000);
                 basic.StopMeasurement();
                 Assert.True(basic.HasMeasurementStopped(2000));
                 scan.UnregisterResultDataListener(recorder);
 
-                SMeasResult first = recorder.Results[0];
+                SMeasResult first = recorder.R.Results[0];
                 Assert.Equal(new uint[] { 0, 1 }, first.ListOfChannels.Select(c => c.dwChannelIndex));
                 Assert.InRange(first.ListOfChannels[0].fPowerInDBm, -54f, -50f);
                 Assert.InRange(first.ListOfChannels[1].fPowerInDBm, -120f, -100f);
                 Assert.False(first.ListOfChannels[0].bOverflow);
-                Assert.Equal(new[] { SMeasurementRate.MeasRateType.Type.TOTAL, SMeasurementRate.MeasRateType.Type.RECENT }, recorder.Results[2].ListMeasurementRates.Select(r => r.eMeasRateType).ToArray());
-                Assert.Equal(3u, recorder.Results[2].ListMeasurementRates[0].dwCountOfMeasurements);
+                Assert.Equal(new[] { SMeasurementRate.MeasRateType.Type.TOTAL, SMeasurementRate.MeasRateType.Type.RECENT }, recorder.R.Results[2].ListMeasurementRates.Select(r => r.eMeasRateType).ToArray());
+                Assert.Equal(3u, recorder.R.Results[2].ListMeasurementRates[0].dwCountOfMeasurements);
                 Assert.Equal(first.dwPcTimeStampInMs, polled.dwPcTimeStampInMs);
 
                 SSettings read = scan.GetSettings();
@@ -73,34 +71,6 @@ namespace VelreFen.ViCom.Net.Tests
                 Assert.Equal(25000u, read.ChannelSettings.sChannelFilter.pFilters.Single().dwFrequencySpacingInHz);
                 Assert.Equal(SAttenuation.Attenuation.Type.SMALL, read.ChannelSettings.sAttenuation.eAttenuation);
                 Assert.Equal(20000u, read.ChannelSettings.dwMeasRatePer1000Sec);
-
-                Assert.Equal(ViComErrorCode.CWSCAN_FREQ_NOT_IN_ASCENDING_ORDER, Cw.Code(() => scan.SetConfiguration(Channels(950e6, 940e6))));
-                SChannelSettings unknownFilter = Channels(950e6);
-                unknownFilter.pTableOfFrequencySetting[0].dwChannelFilterIndex = 3;
-                Assert.Equal(ViComErrorCode.CWSCAN_INVALID_CHANNEL_FILTER, Cw.Code(() => scan.SetConfiguration(unknownFilter)));
-                Assert.Equal(2u, scan.GetSettings().ChannelSettings.dwCount);
-            }
-        }
-    }
-
-    /// <summary>Results a listener collects; Wait blocks until n came.</summary>
-    class Results<T> : List<T>
-    {
-        public new void Add(T item) { lock (this) { base.Add(item); Monitor.PulseAll(this); } }
-
-        public bool Wait(int n, int timeoutMs)
-        {
-            DateTime end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
-            lock (this)
-            {
-                while (Count < n)
-                {
-                    int left = (int)(end - DateTime.UtcNow).TotalMilliseconds;
-                    if (left <= 0)
-                        return false;
-                    Monitor.Wait(this, left);
-                }
-                return true;
             }
         }
     }

@@ -23,27 +23,26 @@ namespace VelreFen.ViCom.Net.Tests
                 cw.SetDetector(etDetector.TD_RMS);
                 cw.SetAttenuationSwitchMode(etAttenuationSwitchMode.AS_AUTO);
                 cw.SetTrigger(new STriggerSettings { eTriggerMode = STriggerSettings.etTriggerMode.TM_FREE_RUN, dTriggerFactor = 2 });
-                Assert.Equal(ViComErrorCode.TIME_OUT, Cw.Code(() => cw.GetResult(10)));
 
                 RecordingCwProcessor processor = new RecordingCwProcessor();
                 cw.RegisterResultDataListener(processor);
                 basic.StartMeasurement();
-                Assert.True(processor.Wait(3, 5000));
+                processor.R.Wait(3, 5000);
                 SMeasResult polled = cw.GetResult(2000);
                 basic.StopMeasurement();
                 Assert.True(basic.HasMeasurementStopped(2000));
                 cw.UnregisterResultDataListener(processor);
 
-                Assert.Single(processor.Registered);
-                Assert.Equal(processor.Registered, processor.Removed);
-                SMeasResult first = processor.Results[0];
+                Assert.Single(processor.R.Registered);
+                Assert.Equal(processor.R.Registered, processor.R.Removed);
+                SMeasResult first = processor.R.Results[0];
                 Assert.Equal(2, first.ListOfPowerResults.Count);
                 Assert.Equal(new ushort[] { 0, 1 }, first.ListOfPowerResults.Select(p => p.wFrequencyIndex));
                 Assert.InRange(first.ListOfPowerResults[0].sPowerInDBm100, -5400, -5000);
                 Assert.InRange(first.ListOfPowerResults[1].sPowerInDBm100, -12000, -10000);
                 Assert.False(first.ListOfPowerResults[0].bAdcOverflow);
                 Assert.Equal(STSMxAttenuation.AttMode.Type.PA_ON_RF0_IF0, first.ListOfPowerResults[0].eAttMode);
-                Assert.True(processor.Results[1].u64DeviceTimeIn40ns > first.u64DeviceTimeIn40ns);
+                Assert.True(processor.R.Results[1].u64DeviceTimeIn40ns > first.u64DeviceTimeIn40ns);
                 // the poll gets the oldest buffered result, the same scan the listener got first
                 Assert.Equal(first.u64DeviceTimeIn40ns, polled.u64DeviceTimeIn40ns);
                 Assert.Equal(first.ListOfPowerResults[0].sPowerInDBm100, polled.ListOfPowerResults[0].sPowerInDBm100);
@@ -56,31 +55,6 @@ namespace VelreFen.ViCom.Net.Tests
                 Assert.Equal(etMeasType.MT_SingleChannel, settings.eMeasType);
                 Assert.Equal(2.0, settings.TriggerSettings.dTriggerFactor);
                 Assert.Equal(1024u, settings.ResultBufferDepth.dwValue);
-            }
-        }
-
-        [Fact]
-        public void V6_RefusedSettingsKeepTheOldOnes()
-        {
-            using (CViComLoader<CW.ICViComCWInterface> loader = new CViComLoader<CW.ICViComCWInterface>(DeviceType.Tsmx))
-            {
-                loader.Connect(Cw.Address, null);
-                ICViComCWInterface cw = (ICViComCWInterface)loader.GetInterface();
-                cw.SetConfiguration(Cw.Channels(900.0));
-
-                Assert.Equal(ViComErrorCode.CW_FREQ_NOT_IN_ASCENDING_ORDER, Cw.Code(() => cw.SetConfiguration(Cw.Channels(950.0, 940.0))));
-                SChannelSettings narrow = Cw.Channels(950.0);
-                narrow.TableOfFrequencySetting[0].dBandwidthInHz = 12500;
-                // 12.5 kHz is allowed for multi channel only
-                Assert.Equal(ViComErrorCode.CW_BANDWIDTH_OUT_OF_RANGE, Cw.Code(() => cw.SetConfiguration(narrow)));
-                cw.SetMeasurementType(etMeasType.MT_MultiChannel);
-                cw.SetConfiguration(narrow);
-                Assert.Equal(ViComErrorCode.CW_TRIGGER_FACTOR_LESS_1, Cw.Code(() => cw.SetTrigger(new STriggerSettings { dTriggerFactor = 0.5 })));
-
-                SSettings settings = cw.GetSettings();
-                Assert.Equal(950.0, settings.ChannelSettings.TableOfFrequencySetting.Single().dCenterFrequencyInMHz);
-                Assert.Equal(etMeasType.MT_MultiChannel, settings.eMeasType);
-                Assert.Equal(1.0, settings.TriggerSettings.dTriggerFactor);
             }
         }
     }

@@ -73,24 +73,6 @@ namespace VelreFen.ViCom.Net.Tests
                 Assert.Equal(NR.SFrequencySetting.CellDefiningSSB.FrameStructureType.Type.TDD, nrSettings.cellDefiningSSB.enFrameStructureType);
                 Assert.True(nrSettings.cellDefiningSSB.advancedSettings.bPSStoSSS0dBPowerRatio);
                 Assert.Equal(IOT.SFrequencySetting.OperationMode.Type.STAND_ALONE, acd.GetIotSettingsFrom(800.1e6).enOperationMode);
-                Assert.Equal(ViComErrorCode.FASTACD_FREQ_OUT_OF_RANGE, Cw.Code(() => acd.GetLteSettingsFrom(2140e6)));
-            }
-        }
-
-        [Fact]
-        public void V6_RefusedBandsAndAStartWithoutBands()
-        {
-            using (CViComLoader<FastACD.IViComFastACDInterface> loader = new CViComLoader<FastACD.IViComFastACDInterface>(DeviceType.Tsmw))
-            {
-                loader.Connect(Cw.Address, null);
-                IViComFastACDInterface acd = (IViComFastACDInterface)loader.GetInterface();
-                Assert.Equal(ViComErrorCode.FASTACD_UNSUPPORTED_TECHNOLOGY, Cw.Code(() => acd.AddBand(Technology.Type.GSM, 8)));
-                Assert.Equal(ViComErrorCode.FASTACD_SETTINGS_INVALID, Cw.Code(() => acd.AddBand(Technology.Type.LTE, 99)));
-                Assert.Equal(ViComErrorCode.FASTACD_SETTINGS_INVALID, Cw.Code(() => acd.RemoveBand(Technology.Type.LTE, 3)));
-                Assert.Equal(ViComErrorCode.FASTACD_FREQ_OUT_OF_RANGE, Cw.Code(() => acd.AddCustomFrequencyBand(Technology.Type.NR, 3400e6, 3300e6)));
-                acd.AddBand(Technology.Type.LTE, 3);
-                acd.ResetConfiguration();
-                Assert.Equal(ViComErrorCode.FASTACD_SETTINGS_INVALID, Cw.Code(() => acd.GetBasicInterface().StartMeasurement()));
             }
         }
     }

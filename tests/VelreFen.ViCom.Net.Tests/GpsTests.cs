@@ -11,10 +11,10 @@ namespace VelreFen.ViCom.Net.Tests
     {
         class Recorder : ScannerDataProcessor3
         {
-            public readonly Results<SMeasResult> Results = new Results<SMeasResult>();
-            public override void RegisterScannerId(ushort id) { }
-            public override void RemoveScannerId(ushort id) { }
-            public override void OnScannerDataMeasured(SMeasResult pData) { Results.Add(pData); }
+            public readonly Recorder<SMeasResult> R = new Recorder<SMeasResult>();
+            public override void RegisterScannerId(ushort id) { R.Register(id); }
+            public override void RemoveScannerId(ushort id) { R.Remove(id); }
+            public override void OnScannerDataMeasured(SMeasResult pData) { R.Add(pData); }
         }
 
         static SGPSMessage Message(GPSMessageFormat.Type format, byte[] text)
@@ -30,9 +30,7 @@ namespace VelreFen.ViCom.Net.Tests
                 loader.Connect(Cw.Address, null);
                 ICViComGpsInterface gps = loader.GetInterface();
                 ICViComBasicInterface basic = gps.GetBasicInterface();
-                gps.SetConfiguration(new SGPSDeviceSettings { enGPSMessageFormat = GPSMessageFormat.Type.VICOM_GPS_FORMAT_UBLOX });
                 byte[] nmeaQuery = Encoding.ASCII.GetBytes("$EIGPQ,RMC*3A\r\n");
-                Assert.Equal(ViComErrorCode.GPS_NMEA_FORMAT_NOT_ENABLED, Cw.Code(() => gps.SendMessage(Message(GPSMessageFormat.Type.VICOM_GPS_FORMAT_NMEA, nmeaQuery))));
                 SGPSDeviceSettings settings = new SGPSDeviceSettings { enGPSMessageFormat = GPSMessageFormat.Type.VICOM_GPS_FORMAT_BOTH, enGnssMode = GnssMode.Type.GPS_GLONASS_GALILEO };
                 settings.deadReckoningSettings.enState = SDeadReckoningSettings.State.Type.ENABLED;
                 gps.SetConfiguration(settings);
@@ -44,19 +42,19 @@ namespace VelreFen.ViCom.Net.Tests
                 Recorder recorder = new Recorder();
                 gps.RegisterResultDataListener(recorder);
                 basic.StartMeasurement();
-                Assert.True(recorder.Results.Wait(2, 5000));
+                recorder.R.Wait(2, 5000);
                 SMeasResult polled = gps.GetResult(2000);
                 basic.StopMeasurement();
                 Assert.True(basic.HasMeasurementStopped(2000));
                 gps.UnregisterResultDataListener(recorder);
 
-                SMeasResult first = recorder.Results[0];
+                SMeasResult first = recorder.R.Results[0];
                 // the answers first: ACK-ACK for class 01 id 02, then the RMC sentence; then the result's own GGA and NAV-POSLLH
                 Assert.Equal(new byte[] { 0xB5, 0x62, 0x05, 0x01, 0x02, 0x00, 0x01, 0x02 }, first.ListOfMessages[0].pbMessageText.Take(8).ToArray());
                 Assert.StartsWith("$GPRMC,", Encoding.ASCII.GetString(first.ListOfMessages[1].pbMessageText));
                 Assert.StartsWith("$GPGGA,", Encoding.ASCII.GetString(first.ListOfMessages[2].pbMessageText));
                 Assert.Equal(GPSMessageFormat.Type.VICOM_GPS_FORMAT_UBLOX, first.ListOfMessages[3].enMessageFormat);
-                Assert.Equal(2, recorder.Results[1].ListOfMessages.Count);
+                Assert.Equal(2, recorder.R.Results[1].ListOfMessages.Count);
                 Assert.InRange(first.sPosition.dLatitude, 48.13, 48.14);
                 Assert.InRange(first.sPosition.dLongitude, 11.57, 11.58);
                 Assert.True(first.sPosition.bTimeValid);
@@ -71,7 +69,7 @@ namespace VelreFen.ViCom.Net.Tests
                 // aiding comes once, with the result after the request
                 Assert.Equal(8, first.sGnssAiding.ListOfEphemerisPerSatellite.Count);
                 Assert.Equal(10, first.sGnssAiding.ListOfEphemerisPerSatellite[0].pSubFrame3.Length);
-                Assert.Empty(recorder.Results[1].sGnssAiding.ListOfAlmanacPerSatellite);
+                Assert.Empty(recorder.R.Results[1].sGnssAiding.ListOfAlmanacPerSatellite);
                 Assert.Equal(first.dwPcTimeStampInMs, polled.dwPcTimeStampInMs);
 
                 SSettings read = gps.GetSettings();

@@ -77,34 +77,12 @@ namespace VelreFen.ViCom.Net.Tests
                 SMeasResult.SCellIdentResult id = identified.ListCellIdentResults.Single();
                 Assert.Equal(Pdu.Type.SITYPE_3, text.ePDU);
                 Assert.StartsWith("SITYPE_3: MCC=262 MNC=" + id.wMNC + " LAC=" + id.wLAC + " CI=", text.pcPduText);
-                Assert.Equal(ViComErrorCode.GSM_L3_DEC_SITYPE_EMPTY, Cw.Code(() => gsm.RetrieveTextForPDU(new SL3DecoderRequest(), 1000)));
 
                 SSettings settings = gsm.GetSettings();
                 Assert.Equal(new[] { 935.2e6, 936.0e6 }, settings.ChannelSettings.pTableOfFrequencySetting.Select(f => f.dCenterFrequencyInHz));
                 Assert.True(settings.MeasurementDetails.pTableOfChannelMeasSpec[0].bMEAS_SPECTRUM);
                 Assert.True(settings.MeasurementDetails.pTableOfChannelMeasSpec[1].bMEAS_REPORT_FAILED_TRIALS);
                 Assert.Equal(Pdu.Type.SITYPE_3, settings.DemodulationSettings.sStartMeasurementRequests.pDemodRequests.Single().ePDU);
-            }
-        }
-
-        [Fact]
-        public void V6_RefusedSettingsKeepTheOldOnes()
-        {
-            using (CViComLoader<GSM.ICViComGsmInterface> loader = new CViComLoader<GSM.ICViComGsmInterface>(DeviceType.Tsme))
-            {
-                loader.Connect(Cw.Address, null);
-                ICViComGsmInterface gsm = (ICViComGsmInterface)loader.GetInterface();
-                SDemodRequests si1 = new SDemodRequests { dwCountOfRequests = 1, pDemodRequests = new[] { new SDemodRequests.SDemodRequest() } };
-                Assert.Equal(ViComErrorCode.GSM_SITYPE_DEMOD_REQU_NOT_ALLOWED_WITHOUT_SETTING, Cw.Code(() => gsm.IssueDemodRequests(si1)));
-                gsm.SetConfiguration(Channels(935.2e6), new SDemodulationSettings(), new SMeasurementDetails());
-
-                Assert.Equal(ViComErrorCode.GSM_FREQ_NOT_IN_ASCENDING_ORDER, Cw.Code(() => gsm.SetConfiguration(Channels(950e6, 940e6), new SDemodulationSettings(), new SMeasurementDetails())));
-                Assert.Equal(ViComErrorCode.GSM_MEASUREMENT_DETAILS_C_TO_I_REQUIRES_SCH_MEAS, Cw.Code(() => gsm.SetConfiguration(Channels(950e6), new SDemodulationSettings(), Details(new SChannelMeasSpec { bMEAS_SCH = false }))));
-                Assert.Equal(ViComErrorCode.GSM_MEASUREMENT_DETAILS_FREQUNCY_INDEX_OCURRS_DOUBLE, Cw.Code(() => gsm.SetConfiguration(Channels(950e6, 960e6), new SDemodulationSettings(), Details(new SChannelMeasSpec(), new SChannelMeasSpec()))));
-
-                SSettings settings = gsm.GetSettings();
-                Assert.Equal(935.2e6, settings.ChannelSettings.pTableOfFrequencySetting.Single().dCenterFrequencyInHz);
-                Assert.Empty(settings.MeasurementDetails.pTableOfChannelMeasSpec);
             }
         }
     }

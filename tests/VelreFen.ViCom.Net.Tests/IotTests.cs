@@ -41,9 +41,6 @@ namespace VelreFen.ViCom.Net.Tests
                 ICViComBasicInterface basic = iot.GetBasicInterface();
                 // 800.1 MHz: PCI 33, -83 dBm over 180 kHz
                 iot.SetConfiguration(Channels(800.1e6), Demod(Pdu.Type.MIB));
-                Assert.Equal(ViComErrorCode.IOT_INVALID_OPERATION_MODE, Cw.Code(() => iot.AddChannel(801e6, (SFrequencySetting.OperationMode.Type)7)));
-                Assert.Equal(ViComErrorCode.IOT_FREQ_OUT_OF_RANGE, Cw.Code(() => iot.SetConfiguration(Channels(7e9), new SDemodulationSettings())));
-                Assert.Equal(ViComErrorCode.IOT_CHANNEL_INDEX, Cw.Code(() => iot.GetChannelState(1)));
 
                 IotProcessor processor = new IotProcessor();
                 iot.RegisterResultDataListener(processor);

@@ -23,43 +23,52 @@ namespace VelreFen.ViCom.Net.Tests
         public override void OnError(Error.Type error, string errorMessage) { lock (this) { Errors.Add(error); ErrorTexts.Add(errorMessage); } }
     }
 
-    /// <summary>Counts scanner ids and keeps results; Wait blocks until n results came.</summary>
-    class RecordingCwProcessor : CwDataProcessor
+    /// <summary>Keeps the scanner ids and results a processor gets; Wait blocks until a result matches, or until n came.</summary>
+    class Recorder<T>
     {
         public readonly List<ushort> Registered = new List<ushort>();
         public readonly List<ushort> Removed = new List<ushort>();
-        public readonly List<CW.SMeasResult> Results = new List<CW.SMeasResult>();
+        public readonly List<T> Results = new List<T>();
 
-        public override void RegisterScannerId(ushort id) { lock (this) Registered.Add(id); }
-        public override void RemoveScannerId(ushort id) { lock (this) Removed.Add(id); }
-        public override void OnScannerDataMeasured(CW.SMeasResult pData) { lock (this) { Results.Add(pData); Monitor.PulseAll(this); } }
+        public void Register(ushort id) { lock (this) Registered.Add(id); }
+        public void Remove(ushort id) { lock (this) Removed.Add(id); }
+        public void Add(T result) { lock (this) { Results.Add(result); Monitor.PulseAll(this); } }
 
-        public bool Wait(int n, int timeoutMs)
+        public T Wait(Func<T, bool> match, int timeoutMs)
         {
             DateTime end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
             lock (this)
             {
-                while (Results.Count < n)
+                while (true)
                 {
+                    foreach (T r in Results)
+                        if (match(r))
+                            return r;
                     int left = (int)(end - DateTime.UtcNow).TotalMilliseconds;
                     if (left <= 0)
-                        return false;
+                        throw new TimeoutException("no matching result of " + Results.Count);
                     Monitor.Wait(this, left);
                 }
-                return true;
             }
         }
+
+        public void Wait(int n, int timeoutMs) { Wait(r => Results.Count >= n, timeoutMs); }
+    }
+
+    class RecordingCwProcessor : CwDataProcessor
+    {
+        public readonly Recorder<CW.SMeasResult> R = new Recorder<CW.SMeasResult>();
+        public override void RegisterScannerId(ushort id) { R.Register(id); }
+        public override void RemoveScannerId(ushort id) { R.Remove(id); }
+        public override void OnScannerDataMeasured(CW.SMeasResult pData) { R.Add(pData); }
     }
 
     class RecordingRawProcessor : CViComRawDataProcessor
     {
-        public readonly List<ushort> Registered = new List<ushort>();
-        public readonly List<ushort> Removed = new List<ushort>();
-        public readonly List<KeyValuePair<RawDataInfo.Type, byte[]>> Blocks = new List<KeyValuePair<RawDataInfo.Type, byte[]>>();
-
-        public override void RegisterScannerId(ushort id) { lock (this) Registered.Add(id); }
-        public override void RemoveScannerId(ushort id) { lock (this) Removed.Add(id); }
-        public override void OnScannerDataMeasured(byte[] pRawData, RawDataInfo.Type rawDataInfo) { lock (this) Blocks.Add(new KeyValuePair<RawDataInfo.Type, byte[]>(rawDataInfo, pRawData)); }
+        public readonly Recorder<KeyValuePair<RawDataInfo.Type, byte[]>> R = new Recorder<KeyValuePair<RawDataInfo.Type, byte[]>>();
+        public override void RegisterScannerId(ushort id) { R.Register(id); }
+        public override void RemoveScannerId(ushort id) { R.Remove(id); }
+        public override void OnScannerDataMeasured(byte[] pRawData, RawDataInfo.Type rawDataInfo) { R.Add(new KeyValuePair<RawDataInfo.Type, byte[]>(rawDataInfo, pRawData)); }
     }
 
     static class Cw

@@ -94,6 +94,7 @@ namespace VelreFen.ViCom.Net.Tests
                 CViComError error;
                 Assert.False(loader.Connect("no-scanner.test", out error, listener));
                 Assert.Equal(ViComErrorCode.CONNECT_FAILED, error.ErrorCode);
+                Assert.Contains("no-scanner.test", error.ErrorString);
                 Assert.Equal(CViComReceiverListener.Error.Type.ConnectionLost, Assert.Single(listener.Errors));
                 Assert.True(loader.Connect(Cw.Address, out error));
                 Assert.Null(error);

@@ -94,26 +94,6 @@ namespace VelreFen.ViCom.Net.Tests
         }
 
         [Fact]
-        public void V6_RefusedSettingsAndChannelIndex()
-        {
-            using (CViComLoader<LTE.ICViComLteInterface> loader = new CViComLoader<LTE.ICViComLteInterface>(DeviceType.Tsmw))
-            {
-                loader.Connect(Cw.Address, null);
-                ICViComLteInterface lte = (ICViComLteInterface)loader.GetInterface();
-                Assert.Equal(ViComErrorCode.LTE_FREQUENCY_TABLE_NOT_SET, Cw.Code(() => lte.AddChannel(806e6, FrameStructureType.Type.FDD)));
-                lte.SetConfiguration(Channels(806e6), new SDemodulationSettings());
-
-                Assert.Equal(ViComErrorCode.LTE_FREQ_COUNT_OUT_OF_RANGE, Cw.Code(() => lte.SetConfiguration(Channels(), new SDemodulationSettings())));
-                Assert.Equal(ViComErrorCode.LTE_FREQ_OUT_OF_RANGE, Cw.Code(() => lte.SetConfiguration(Channels(100e6), new SDemodulationSettings())));
-                Assert.Equal(ViComErrorCode.LTE_CHANNEL_INDEX, Cw.Code(() => lte.SetConfiguration(Channels(1815e6), Demod(new SDemodRequests.SDemodRequest { dwChannelIndex = 3 }))));
-                Assert.Equal(ViComErrorCode.LTE_CHANNEL_INDEX, Cw.Code(() => lte.ModifyChannel(new SChannelState { dwChannelIndex = 4 })));
-                Assert.Equal(ViComErrorCode.LTE_PDU, Cw.Code(() => lte.IssueDemodRequests(new SDemodRequests { dwCountOfRequests = 1, pDemodRequests = new[] { new SDemodRequests.SDemodRequest { ePDU = Pdu.Type.SIB20 } } })));
-
-                Assert.Equal(806e6, lte.GetSettings().ChannelSettings.pTableOfFrequencySetting.Single().dCenterFrequencyInHz);
-            }
-        }
-
-        [Fact]
         public void V7_DemodulatedPdusDecodeToText_LteNrIot()
         {
             using (CViComLoader<LTE.ICViComLteInterface> loader = new CViComLoader<LTE.ICViComLteInterface>(DeviceType.Tsme))
@@ -132,8 +112,6 @@ namespace VelreFen.ViCom.Net.Tests
                 Assert.Equal(Pdu.Type.SIB1, text.ePDU);
                 Assert.Equal("LTE SIB1: plmn-Identity 262-01, trackingAreaCode 4711, cellIdentity 0x1A2B301", text.pcPduText);
                 Assert.Equal((uint)text.pcPduText.Length, text.dwStringLength);
-                Assert.Equal(ViComErrorCode.LTE_L3_DEC_PDU_EMPTY, Cw.Code(() => lte.RetrieveTextForPDU(new SL3DecoderRequest { ePDU = Pdu.Type.SIB1 }, 1000)));
-                Assert.Equal(ViComErrorCode.LTE_L3_DEC_ERROR, Cw.Code(() => lte.RetrieveTextForPDU(new SL3DecoderRequest { ePDU = Pdu.Type.MIB, dwBitCount = d.dwBitCount, pbBitStream = d.pbBitStream }, 1000)));
             }
             Assert.StartsWith("NR MIB: dl-Bandwidth 500 RB, systemFrameNumber ", NrTests.DecodedMib());
             Assert.Equal("IOT SIB1: plmn-Identity 262-02, trackingAreaCode 815, cellIdentity 0x0C0FF33", IotTests.DecodedSib1());

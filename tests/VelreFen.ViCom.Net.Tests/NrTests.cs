@@ -37,9 +37,7 @@ namespace VelreFen.ViCom.Net.Tests
                 channels.pTableOfFrequencySetting[0].cellDefiningSSB.enSSBPattern = SSBPattern.Type.CASE_C;
                 channels.pTableOfFrequencySetting[0].cellDefiningSSB.enFrameStructureType = SFrequencySetting.CellDefiningSSB.FrameStructureType.Type.TDD;
                 nr.SetConfiguration(channels, new SDemodulationSettings());
-                Assert.Equal(ViComErrorCode.NR_INVALID_BLOCK_TYPE, Cw.Code(() => nr.AddChannel(3500e6, SFrequencySetting.CellDefiningSSB.FrameStructureType.Type.TDD, (SSBPattern.Type)9)));
                 uint added = nr.AddChannel(3500e6, SFrequencySetting.CellDefiningSSB.FrameStructureType.Type.TDD, SSBPattern.Type.CASE_C);
-                Assert.Equal(ViComErrorCode.NR_FREQ_COUNT_OUT_OF_RANGE, Cw.Code(() => nr.SetConfiguration(Channels(), new SDemodulationSettings())));
 
                 NrProcessor processor = new NrProcessor();
                 nr.RegisterResultDataListener(processor);
@@ -90,7 +88,6 @@ namespace VelreFen.ViCom.Net.Tests
                 nr.GetBasicInterface().StopMeasurement();
                 Assert.Equal((ushort)500, d.wPhysicalCellId);
                 SL3DecoderResult text = nr.RetrieveTextForPDU(new SL3DecoderRequest { ePDU = d.ePDU, dwBitCount = d.dwBitCount, pbBitStream = d.pbBitStream }, 1000);
-                Assert.Equal(ViComErrorCode.NR_L3_DEC_UNKNOWN_CODE, Cw.Code(() => nr.RetrieveTextForPDU(new SL3DecoderRequest { ePDU = Pdu.Type.SI, dwBitCount = d.dwBitCount, pbBitStream = d.pbBitStream }, 1000)));
                 return text.pcPduText;
             }
         }

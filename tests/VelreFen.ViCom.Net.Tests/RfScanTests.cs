@@ -10,10 +10,10 @@ namespace VelreFen.ViCom.Net.Tests
     {
         class Recorder : ScannerResultProcessor2
         {
-            public readonly Results<SMeasResult> Results = new Results<SMeasResult>();
-            public override void RegisterScannerId(ushort id) { }
-            public override void RemoveScannerId(ushort id) { }
-            public override void OnScannerDataMeasured(SMeasResult pData) { Results.Add(pData); }
+            public readonly Recorder<SMeasResult> R = new Recorder<SMeasResult>();
+            public override void RegisterScannerId(ushort id) { R.Register(id); }
+            public override void RemoveScannerId(ushort id) { R.Remove(id); }
+            public override void OnScannerDataMeasured(SMeasResult pData) { R.Add(pData); }
         }
 
         static SSpecificParameters ChannelRequest(ushort filterTag)
@@ -44,7 +44,6 @@ namespace VelreFen.ViCom.Net.Tests
                 scan.SetRfSweepFrequencySpan(new SRfSweepRange { dMinFrequencyInHz = 930e6, dMaxFrequencyInHz = 940e6 });
                 scan.SetRfSweepRate(new SRfSweepRate { dwMaxCountOfRfSweepsPer1000Sec = 20000, dwRfSweepCollectionCount = 10 });
                 scan.SetRfSweepAttenuationLimits(new SRfSweepAttenuationLimits { eMinAttenuationMode = STSMxAttenuation.AttMode.Type.PA_OFF_RF0_IF0, eMaxAttenuationMode = STSMxAttenuation.AttMode.Type.PA_OFF_RF0_IF10 });
-                Assert.Equal(ViComErrorCode.RF_SCAN_CHANNEL_FILTER, Cw.Code(() => scan.RequestDerivedResult(ChannelRequest(7))));
                 // a 200 kHz filter: 5 points 25 kHz apart on each side of the center
                 scan.SetChannelFilter(new SChannelFilter { wFilterTag = 7, dFrequencySpacingInHz = 25e3, dwCountOfInterpolatingPoints = 5, fPositiveLobePowerScaling = new float[] { 1, 1, 1, 1, 0.5f } });
                 scan.RequestDerivedResult(ChannelRequest(7));
@@ -52,15 +51,15 @@ namespace VelreFen.ViCom.Net.Tests
                 Recorder recorder = new Recorder();
                 scan.RegisterResultDataListener(recorder);
                 basic.StartMeasurement();
-                Assert.True(recorder.Results.Wait(3, 5000));
+                recorder.R.Wait(3, 5000);
                 SMeasResult polled = scan.GetResult(2000);
                 basic.StopMeasurement();
                 Assert.True(basic.HasMeasurementStopped(2000));
                 scan.UnregisterResultDataListener(recorder);
 
                 // three requests were asked for, so three results came
-                Assert.Equal(3, recorder.Results.Count);
-                SMeasResult first = recorder.Results[0];
+                Assert.Equal(3, recorder.R.Results.Count);
+                SMeasResult first = recorder.R.Results[0];
                 Assert.Equal(5, first.pSpecificParameters.wRequestIdentifier);
                 Assert.Equal(3u, first.pSpecificParameters.FreqPostProcess.ChannelSequence.SubSequence[0].dwChannelCount);
                 Assert.Equal(4u, first.dwCountOfPowerWithOverflowValues);

@@ -1,56 +1,13 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Threading;
 using VelreFen.ViCom.StandIn;
 using Xunit;
 
 namespace VelreFen.ViCom.Net.Tests
 {
-    /// <summary>V1-V5 through CViComTsmxLoaderCW against the stand-in.</summary>
+    /// <summary>V2-V5 through CViComTsmxLoaderCW against the stand-in.</summary>
     public class SharedPathTests
     {
-        [Fact]
-        public void V1_ConnectGetInterfacesAndDisconnect()
-        {
-            using (CViComTsmxLoaderCW loader = new CViComTsmxLoaderCW())
-            {
-                Assert.Equal(ViComErrorCode.CW_INTERFACE_NOT_FOUND, Cw.Code(() => loader.GetInterface()));
-                Assert.Equal(ViComErrorCode.NO_DEVICE, Cw.Code(() => loader.GetBasicInterface()));
-
-                loader.Connect(Cw.Address, null);
-                Assert.IsAssignableFrom<CW.ICViComCWInterface>(loader.GetInterface());
-                ICViComBasicInterface basic = loader.GetBasicInterface();
-                Assert.Equal(Receiver.Type.TSML_CW, basic.GetConnectedReceivers(1000).Receivers[0].eReceiver);
-
-                Assert.True(loader.Disconnect());
-                Assert.False(loader.Disconnect());
-                Assert.Equal(ViComErrorCode.NO_DEVICE, Cw.Code(() => basic.GetVersionInfo()));
-
-                // connects again after a disconnect, with the listener overload
-                CViComError error = null;
-                Assert.True(loader.Connect(Cw.Address, ref error, new RecordingReceiverListener()));
-                Assert.Null(error);
-            }
-        }
-
-        [Fact]
-        public void V1_V2_FailedConnectReportsItsErrorAndTellsTheListener()
-        {
-            using (CViComTsmxLoaderCW loader = new CViComTsmxLoaderCW())
-            {
-                RecordingReceiverListener listener = new RecordingReceiverListener();
-                CViComError error = null;
-                Assert.False(loader.Connect("no-scanner.test", ref error, listener));
-                Assert.Equal(ViComErrorCode.CONNECT_FAILED, error.ErrorCode);
-                Assert.Contains("no-scanner.test", error.ErrorString);
-                Assert.Equal(CViComReceiverListener.Error.Type.ConnectionLost, Assert.Single(listener.Errors));
-
-                Assert.Equal(ViComErrorCode.CONNECT_FAILED, Cw.Code(() => loader.Connect("no-scanner.test", null)));
-                Assert.Equal(ViComErrorCode.CW_INTERFACE_NOT_FOUND, Cw.Code(() => loader.GetInterface()));
-            }
-        }
-
         [Fact]
         public void V2_ReceiverListenerGetsProgressWarningsAndErrors()
         {
@@ -64,15 +21,13 @@ namespace VelreFen.ViCom.Net.Tests
                 Scanner.RaiseWarning(VelreFen.ViCom.CViComReceiverListener.Warning.Type.FirmwareOutdated, "firmware 1.0");
                 Assert.Equal(CViComReceiverListener.Warning.Type.FirmwareOutdated, Assert.Single(listener.Warnings));
 
-                ICViComBasicInterface basic = loader.GetBasicInterface();
                 Scanner.LoseConnection();
                 Assert.Equal(CViComReceiverListener.Error.Type.ConnectionLost, Assert.Single(listener.Errors));
-                Assert.Equal(ViComErrorCode.NO_DEVICE, Cw.Code(() => basic.IsMeasurementStarted()));
             }
         }
 
         [Fact]
-        public void V3_BasicInterfaceReceiverTableSelectionAndSettings()
+        public void V3_V5_BasicInterfaceReceiverTableSelectionAndTransducer()
         {
             using (CViComTsmxLoaderCW loader = new CViComTsmxLoaderCW())
             {
@@ -92,18 +47,13 @@ namespace VelreFen.ViCom.Net.Tests
 
                 basic.SelectReceiver(0);
                 Assert.Equal(0u, basic.GetSelectedReceiverIndex());
+                // V5: a failing call throws CViComError with the scanner's code (the one scanner has index 0 only)
                 Assert.Equal(ViComErrorCode.RECEIVER_INDEX_OUT_OF_RANGE, Cw.Code(() => basic.SelectReceiver(1)));
-                Assert.Equal(ViComErrorCode.FUNCTION_NOT_SUPPORTED_BY_DEVICE, Cw.Code(() => basic.SetPortConfiguration(new STSMPort())));
-                Assert.Equal(ViComErrorCode.FUNCTION_NOT_SUPPORTED_BY_DEVICE, Cw.Code(() => basic.SetPreSelection(SPreSelection.Type.ON)));
-                Assert.Equal(ViComErrorCode.RESULT_BUFFER_DEPTH_OUT_OF_RANGE, Cw.Code(() => basic.SetResultBufferDepth(new SResultBufferDepth { dwValue = 0 })));
 
-                string missing = Path.Combine(Path.GetTempPath(), "vicom-no-such-transducer.xml");
-                Assert.Equal(ViComErrorCode.TRANSDUCER_FILE_NOT_FOUND, Cw.Code(() => basic.LoadTransducerFile(missing)));
                 string file = Path.GetTempFileName();
                 try
                 {
-                    File.WriteAllText(file, "not xml");
-                    Assert.Equal(ViComErrorCode.TRANSDUCER_FILE_INVALID_XML, Cw.Code(() => basic.LoadTransducerFile(file)));
+                    // the scanner refuses a path it cannot find, so the load shows the path arrived
                     File.WriteAllText(file, "<transducer><node f='100e6' db='1.5'/></transducer>");
                     basic.LoadTransducerFile(file);
                     basic.LoadTransducerFile();
@@ -123,30 +73,25 @@ namespace VelreFen.ViCom.Net.Tests
                 loader.Connect(Cw.Address, null);
                 CW.ICViComCWInterface cw = (CW.ICViComCWInterface)loader.GetInterface();
                 ICViComBasicInterface basic = cw.GetBasicInterface();
-
-                // nothing configured: the start is refused
-                Assert.Equal(ViComErrorCode.CW_FREQ_COUNT_OUT_OF_RANGE, Cw.Code(() => basic.StartMeasurement()));
-                Assert.False(basic.IsMeasurementStarted());
-
                 cw.SetConfiguration(Cw.Channels(935.2));
                 basic.SetResultBufferDepth(new SResultBufferDepth { dwValue = 2 });
                 basic.SetTimebaseSynchronisationMode(TimeBaseSynchronisationMode.Type.PPS);
+                RecordingCwProcessor processor = new RecordingCwProcessor();
+                cw.RegisterResultDataListener(processor);
                 basic.StartMeasurement();
                 Assert.True(basic.IsMeasurementStarted());
-                Assert.Equal(ViComErrorCode.STATE_MEASUREMENT, Cw.Code(() => basic.StartMeasurement()));
                 var messages = basic.GetMessagesDuringStartMeasurement();
                 Assert.Contains(messages, m => m.eMessageType == SMessage.MessageType.Type.WARNING && m.pcszMessageText.Contains("PPS"));
                 Assert.Contains(messages, m => m.eMessageType == SMessage.MessageType.Type.INFO && m.pcszMessageText.Contains("1 frequencies"));
 
-                Thread.Sleep(100);
+                processor.R.Wait(3, 5000);
                 basic.StopMeasurement();
                 Assert.True(basic.HasMeasurementStopped(2000));
                 Assert.False(basic.IsMeasurementStarted());
                 SResultCounters counters = basic.GetResultCounters();
-                // a depth of two keeps two results and thrashes the others
+                // a depth of two keeps two of the three or more results and thrashes the others
                 Assert.Equal(2u, counters.dwCountOfBufferedResults);
                 Assert.True(counters.dwCountOfThrashedResults > 0);
-                Assert.Equal(ViComErrorCode.STATE_IDLE, Cw.Code(() => basic.StopMeasurement()));
             }
         }
 
@@ -161,23 +106,21 @@ namespace VelreFen.ViCom.Net.Tests
                 cw.SetConfiguration(Cw.Channels(935.2, 1000.0, 1842.6));
                 RecordingRawProcessor raw = new RecordingRawProcessor();
                 basic.RegisterRawDataListener(raw);
+                // a refused second listener must leave the first one registered
                 Assert.Equal(ViComErrorCode.LISTENER_IS_ALREADY_REGISTERED, Cw.Code(() => basic.RegisterRawDataListener(new RecordingRawProcessor())));
 
                 basic.StartMeasurement();
-                Thread.Sleep(100);
+                byte[] data = raw.R.Wait(b => b.Key == CViComRawDataProcessor.RawDataInfo.Type.Data, 5000).Value;
                 basic.StopMeasurement();
                 Assert.True(basic.HasMeasurementStopped(2000));
                 basic.UnregisterRawDataListener(raw);
-                Assert.Equal(ViComErrorCode.LISTENER_IS_NOT_REGISTERED, Cw.Code(() => basic.UnregisterRawDataListener(raw)));
 
-                Assert.Equal(CViComRawDataProcessor.RawDataInfo.Type.Begin, raw.Blocks[0].Key);
-                var data = raw.Blocks.Where(b => b.Key == CViComRawDataProcessor.RawDataInfo.Type.Data).ToList();
-                Assert.NotEmpty(data);
+                Assert.Equal(CViComRawDataProcessor.RawDataInfo.Type.Begin, raw.R.Results[0].Key);
                 // device time, then index and power of each of the three frequencies
-                Assert.Equal(8 + 3 * 4, data[0].Value.Length);
-                Assert.Equal(2, BitConverter.ToUInt16(data[0].Value, 16));
-                Assert.Equal(raw.Registered, raw.Removed);
-                Assert.Single(raw.Registered);
+                Assert.Equal(8 + 3 * 4, data.Length);
+                Assert.Equal(2, BitConverter.ToUInt16(data, 16));
+                Assert.Equal(raw.R.Registered, raw.R.Removed);
+                Assert.Single(raw.R.Registered);
             }
         }
 

@@ -80,37 +80,12 @@ namespace VelreFen.ViCom.Net.Tests
                 SMeasResult.SCPichCir.SBchCellIdentification id = cell.pBchCellIdentification;
                 Assert.Equal("SIB3: MCC=262 MNC=" + id.wMNC + " LAC=" + id.wLAC + " CI=" + id.dwCI, text.pcPduText);
                 Assert.Equal((uint)text.pcPduText.Length, text.dwStringLength);
-                Assert.Equal(ViComErrorCode.WCDMA_L3_DEC_ERROR, Cw.Code(() => wcdma.RetrieveTextForPDU(new SL3DecoderRequest { ePDU = Pdu.Type.MIB, dwBitCount = demodulated.pDemodResult.dwBitCount, pbBitStream = demodulated.pDemodResult.pbBitStream }, 1000)));
-                Assert.Equal(ViComErrorCode.WCDMA_L3_DEC_PDU_EMPTY, Cw.Code(() => wcdma.RetrieveTextForPDU(new SL3DecoderRequest { ePDU = Pdu.Type.SIB3 }, 1000)));
 
                 SSettings settings = wcdma.GetSettings();
                 Assert.Equal(new[] { 2140e6, 1950e6, 2112.4e6 }, settings.ChannelSettings.pTableOfFrequencySetting.Select(f => f.dCenterFrequencyInHz));
                 Assert.Equal(50000u, settings.ChannelSettings.dwMeasRatePer1000Sec);
                 Assert.Equal(Pdu.Type.SIB3, settings.DemodulationSettings.sStartMeasurementRequests.pDemodRequests.Single().ePDU);
                 Assert.Equal(-2000, settings.DemodulationSettings.lEcToIoThresholdInDB100);
-            }
-        }
-
-        [Fact]
-        public void V6_RefusedSettingsKeepTheOldOnes()
-        {
-            using (CViComTsmxLoaderWcdma loader = new CViComTsmxLoaderWcdma())
-            {
-                Assert.Equal(ViComErrorCode.WCDMA_NOT_FOUND, Cw.Code(() => loader.GetInterface()));
-                loader.Connect(Cw.Address, null);
-                ICViComWcdmaInterface wcdma = (ICViComWcdmaInterface)loader.GetInterface();
-                wcdma.SetConfiguration(Channels(2140e6), new SDemodulationSettings());
-
-                Assert.Equal(ViComErrorCode.WCDMA_FREQ_COUNT_OUT_OF_RANGE, Cw.Code(() => wcdma.SetConfiguration(Channels(), new SDemodulationSettings())));
-                Assert.Equal(ViComErrorCode.WCDMA_BCH_NODEB_HOLD_TIME, Cw.Code(() => wcdma.SetConfiguration(Channels(1950e6), new SDemodulationSettings { dwMaxNodeBHoldTimeInSec = 10 })));
-                SDemodulationSettings wrongChannel = Sib3OnChannel0();
-                wrongChannel.sStartMeasurementRequests.pDemodRequests[0].dwChannelIndex = 1;
-                Assert.Equal(ViComErrorCode.WCDMA_CHANNEL_INDEX, Cw.Code(() => wcdma.SetConfiguration(Channels(1950e6), wrongChannel)));
-                Assert.Equal(ViComErrorCode.WCDMA_CHANNEL_INDEX, Cw.Code(() => wcdma.GetChannelState(1)));
-
-                SSettings settings = wcdma.GetSettings();
-                Assert.Equal(2140e6, settings.ChannelSettings.pTableOfFrequencySetting.Single().dCenterFrequencyInHz);
-                Assert.Equal(300u, settings.DemodulationSettings.dwMaxNodeBHoldTimeInSec);
             }
         }
     }

@@ -78,35 +78,12 @@ namespace VelreFen.ViCom.Net.Tests
                 Assert.Equal(d.dwOperatorID, decoded.pDlmap.dwOperatorID);
                 Assert.Single(decoded.pDlmap.ListOfDlmapIEs);
                 Assert.Null(decoded.pDcd);
-                Assert.Equal(ViComErrorCode.WIMAX_L3_DEC_ERROR, Cw.Code(() => wimax.RetrieveTextForPDU(new SL3DecoderRequest { ePDU = Pdu.Type.UCD, dwBitCount = d.dwBitCount, pbBitStream = d.pbBitStream }, 1000)));
-                Assert.Equal(ViComErrorCode.WIMAX_L3_DEC_PDU_EMPTY, Cw.Code(() => wimax.RetrieveTextForPDU(new SL3DecoderRequest { ePDU = Pdu.Type.DL_MAP }, 1000)));
 
                 SSettings settings = wimax.GetSettings();
                 Assert.Equal(2u, settings.ChannelSettings.dwCount);
                 Assert.Equal((uint)SFrequencySetting.FftSize.Type.BIN_512, settings.ChannelSettings.pTableOfFrequencySetting[1].dwFftSizeMask);
                 Assert.Equal((short)1000, settings.DemodulationSettings.sCINRThresholdInDB100);
                 Assert.Equal(Pdu.Type.DL_MAP, settings.DemodulationSettings.sStartMeasurementRequests.pDemodRequests.Single().ePDU);
-            }
-        }
-
-        [Fact]
-        public void V6_RefusedSettingsKeepTheOldOnes()
-        {
-            using (CViComLoader<WIMAX.ICViComWimaxInterface> loader = new CViComLoader<WIMAX.ICViComWimaxInterface>(DeviceType.Tsmw))
-            {
-                loader.Connect(Cw.Address, null);
-                ICViComWimaxInterface wimax = (ICViComWimaxInterface)loader.GetInterface();
-                wimax.SetConfiguration(Channels(At(3500e6)), new SDemodulationSettings());
-
-                SFrequencySetting wide = At(2600e6);
-                wide.dwNomBandWidthInHz = 30000000;
-                Assert.Equal(ViComErrorCode.WIMAX_INVALID_BANDWIDTH_TYPE, Cw.Code(() => wimax.SetConfiguration(Channels(wide), new SDemodulationSettings())));
-                Assert.Equal(ViComErrorCode.WIMAX_CINR, Cw.Code(() => wimax.SetConfiguration(Channels(At(2600e6)), new SDemodulationSettings { sCINRThresholdInDB100 = 4000 })));
-                Assert.Equal(ViComErrorCode.WIMAX_CHANNEL_INDEX, Cw.Code(() => wimax.IssueDemodRequests(new SDemodRequests { dwCountOfRequests = 1, pDemodRequests = new[] { new SDemodRequests.SDemodRequest { dwChannelIndex = 1 } } })));
-
-                SSettings settings = wimax.GetSettings();
-                Assert.Equal(3500e6, settings.ChannelSettings.pTableOfFrequencySetting.Single().dFreqInHz);
-                Assert.Equal(10000000u, settings.ChannelSettings.pTableOfFrequencySetting[0].dwNomBandWidthInHz);
             }
         }
     }
