@@ -102,6 +102,9 @@ namespace ELVINIX.FireFly
             _sendDataThread.IsBackground = true;
             _sendDataThread.Start();
         }
+        /// <summary>False when the file was missing: there is no thread and nothing to answer with.</summary>
+        internal bool HasFile { get { return _packeter != null; } }
+
         /// <summary>
         /// The thread checks _sendDataRun at least once a second, so Join returns within about a
         /// second once the flag is cleared.

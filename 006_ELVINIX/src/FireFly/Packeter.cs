@@ -50,8 +50,9 @@ internal class Packeter
         bool result = (portName.StartsWith("COM")) ? openSerialPort(portName) : openNetworkPort(portName);
 
         // One replay source per packeter: a source made on each open answered every data request
-        // again after a reopen.
-        if (result && dataSource == null)
+        // again after a reopen. A source made while the file was missing never answers, so a
+        // reopen after the file is put in place makes it again.
+        if (result && (dataSource == null || !dataSource.HasFile))
             dataSource = new CollectDataSource(this);
 
         return result;
