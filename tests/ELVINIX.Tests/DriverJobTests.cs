@@ -184,8 +184,7 @@ namespace ELVINIX.Tests
             Assert.NotNull(Events.WaitFor(Events.Mark, x => x.Frame is GpsFrame, 15000));
 
             // GPS distance: the host itself sweeps each given distance at the GPS speed, so a
-            // shorter distance gives the next sweeps sooner than a longer one. One sweep thread
-            // however often the schedule is set in distance mode.
+            // shorter distance gives the next sweeps sooner than a longer one.
             Func<double, TimeSpan> threeSweeps = distance =>
             {
                 Dev.setParameter(id, 803, 0, distance);
