@@ -860,13 +860,12 @@ namespace ELVINIX.Frames
             {
                 sb.Append(sib.SubFrameNum.ToString()).Append(",");
                 sb.Append(sib.NumSibBits.ToString()).Append(",");
-                // When NumSibBits is a multiple of 32, pad is 0, so chars is 0 and the format
-                // becomes "X0". That prints the first word with no padding rather than as eight
-                // digits. Example: 40 bits gives pad 8, chars 2, so the first word prints as two
-                // hex digits.
+                // When NumSibBits is a multiple of 32, pad is 0, and the first word is a full
+                // word that prints as eight digits. Example: 40 bits gives pad 8, chars 2, so the
+                // first word prints as two hex digits.
                 int pad = sib.NumSibBits % 32;
                 // calculate how many hex digits the first word needs
-                int chars = (pad + 3) / 4;
+                int chars = pad == 0 ? 8 : (pad + 3) / 4;
                 string format = "X" + chars;
                 // Needs at least one SibBits entry per block, or this index throws. The first word
                 // holds the leftover bits, and every later word prints as a full eight-digit
