@@ -61,6 +61,8 @@ namespace ELVINIX.Frames
             }
             catch (Exception)
             {
+                if (LteDataList != null)
+                    N = (short)LteDataList.Count;
             }
         }
 
