@@ -39,6 +39,7 @@ namespace VelreFen.ViCom.Net.CDMA
             dCenterFrequencyInHz = 0;
             // defaults
             bIsEvdoFrequency = false;
+            bTableOfPNOffsetArbitraryLimitation = new bool[dwFixCountOfPNOffsetArbitraryLimits];
         }
     }
 
