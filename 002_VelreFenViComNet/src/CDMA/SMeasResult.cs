@@ -413,7 +413,7 @@ namespace VelreFen.ViCom.Net.CDMA
         /// Both values are static readonly, so they cannot be changed per instance and are shared
         /// by all results.
         /// </summary>
-        public static readonly UInt32 dwCirResolutionInFemtoSeconds = 4069010417;
+        public static readonly UInt32 dwCirResolutionInFemtoSeconds = 406901042;
         /// <summary>
         /// Sampling rate of the impulse response. One sample is 1 / 2,457,600 s, about 406.9 ns. So
         /// a dwTimeDelayInCirSamples of 100 is about 40.7 µs.
