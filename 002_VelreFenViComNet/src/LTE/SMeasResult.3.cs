@@ -65,7 +65,7 @@ namespace VelreFen.ViCom.Net.LTE
 
                     sb.Append("\r\n");
                     sb.Append("sRefSignal->dwCountOfNarrowbandRsCinrValues: " + sRefSignal.dwCountOfNarrowbandRsCinrValues);
-                    for (uint i = 0; i < (sRefSignal.dwCountOfNarrowbandRsCinrValues + 7) / 8; i++)
+                    for (uint i = 0; i < sRefSignal.dwCountOfNarrowbandRsCinrValues; i++)
                     {
                         sb.Append("\r\n");
                         sb.Append("sRefSignal->pNarrowbandRsCinrValues[" + i + "]->sLinAverageREpowerInDBm100: " + sRefSignal.pNarrowbandRsCinrValues[i].sLinAverageREpowerInDBm100);
@@ -105,7 +105,7 @@ namespace VelreFen.ViCom.Net.LTE
                     sb.Append("sRefSignal->pwSpecialSubframe6Config: " + sRefSignal.pwSpecialSubframe6Config);
                     sb.Append("\r\n");
                     sb.Append("sRefSignal->dwCountOfRefSignalCirResults: " + sRefSignal.dwCountOfRefSignalCirResults);
-                    for (uint i = 0; i < (sRefSignal.dwCountOfRefSignalCirResults + 7) / 8; i++)
+                    for (uint i = 0; i < sRefSignal.dwCountOfRefSignalCirResults; i++)
                     {
                         sb.Append("\r\n");
                         sb.Append("sRefSignal->pRefSignalCirResults[" + i + "]->dwPcTimeStampInMs: " + sRefSignal.pRefSignalCirResults[i].dwPcTimeStampInMs);
