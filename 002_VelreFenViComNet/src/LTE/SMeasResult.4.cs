@@ -360,7 +360,7 @@ namespace VelreFen.ViCom.Net.LTE
                     uint _byteCountNarrowbandRSRP = (dwCountOfNarrowbandRsCinrValues + 7) >> 3; //div 8
                     if (_byteCountNarrowbandRSRP > 0)
                     { 
-                        for (uint i = 0; i < ((dwCountOfNarrowbandRsCinrValues + 7) >> 3); i++)
+                        for (uint i = 0; i < dwCountOfNarrowbandRsCinrValues; i++)
                         {
                             stringBuilder.Append("\r\n");
                             stringBuilder.Append("pNarrowbandRsCinrValues[" + i + "]->sLinAverageREpowerInDBm100: " + pNarrowbandRsCinrValues[i].sLinAverageREpowerInDBm100);
@@ -409,7 +409,7 @@ namespace VelreFen.ViCom.Net.LTE
                     uint _byteCountRefSignalCirResults = (dwCountOfRefSignalCirResults + 7) >> 3; //div 8
                     if (_byteCountRefSignalCirResults > 0)
                     { 
-                        for (uint i = 0; i < ((dwCountOfRefSignalCirResults + 7) >> 3); i++)
+                        for (uint i = 0; i < dwCountOfRefSignalCirResults; i++)
                         {
                             stringBuilder.Append("\r\n");
                             stringBuilder.Append("pRefSignalCirResults[" + i + "]->dwPcTimeStampInMs: " + pRefSignalCirResults[i].dwPcTimeStampInMs);
