@@ -196,7 +196,7 @@ namespace VelreFen.ViCom.Net.LTE
                 sBuild.Append("sAverageRsCinrInDB100: " + this.sAverageRsCinrInDB100);
                 sBuild.Append("\r\n");
                 sBuild.Append("dwCountOfSubbands: " + this.dwCountOfSubbands);
-                for (uint i = 0; i < (this.dwCountOfSubbands + 7) >> 3; ++i)
+                for (uint i = 0; i < this.dwCountOfSubbands; ++i)
                 {
                     sBuild.Append("\r\n");
                     sBuild.Append("pWidebandRsCinrValues[" + i + "]->sLinAverageREpowerInDBm100: " + this.pWidebandRsCinrValues[i].sLinAverageREpowerInDBm100);
@@ -477,7 +477,7 @@ namespace VelreFen.ViCom.Net.LTE
                 sBuild.Append("wTimeResolutionInMs: " + wTimeResolutionInMs);
                 sBuild.Append("\r\n");
                 sBuild.Append("dwCountOfChannelMatrices: " + dwCountOfChannelMatrices);
-                for (uint i = 0; i < (this.dwCountOfChannelMatrices + 7) >> 3; ++i)
+                for (uint i = 0; i < this.dwCountOfChannelMatrices; ++i)
                 {
                     sBuild.Append("\r\n");
                     // Each optional metric is a Nullable and prints as an empty text when absent,
@@ -498,7 +498,7 @@ namespace VelreFen.ViCom.Net.LTE
                     sBuild.Append("pChannelMatrix[" + i + "]->pwConditionNumber4x4MimoInDB100: " + this.pChannelMatrix[i].pwConditionNumber4x4MimoInDB100);
                     sBuild.Append("\r\n");
                     sBuild.Append("pChannelMatrix[" + i + "]->dwCountOfComplexCoefficients: " + this.pChannelMatrix[i].dwCountOfComplexCoefficients);
-                    for (uint j = 0; j < (this.pChannelMatrix[i].dwCountOfComplexCoefficients + 7) >> 3; ++j)
+                    for (uint j = 0; j < this.pChannelMatrix[i].dwCountOfComplexCoefficients; ++j)
                     {
                         sBuild.Append("\r\n");
                         sBuild.Append("pChannelMatrix[" + i + "]->pComplexCoefficient[" + j + "]->fReal: " + this.pChannelMatrix[i].pComplexCoefficient[j].fReal);
@@ -582,7 +582,7 @@ namespace VelreFen.ViCom.Net.LTE
                     sBuild.Append("pwConditionNumber4x4MimoInDB100: " + this.pwConditionNumber4x4MimoInDB100);
                     sBuild.Append("\r\n");
                     sBuild.Append("dwCountOfComplexCoefficients: " + this.dwCountOfComplexCoefficients);
-                    for (uint i = 0; i < (this.dwCountOfComplexCoefficients + 7) >> 3; ++i)
+                    for (uint i = 0; i < this.dwCountOfComplexCoefficients; ++i)
                     {
                         sBuild.Append("\r\n");
                         sBuild.Append("pComplexCoefficient[" + i + "]->fReal: " + this.pComplexCoefficient[i].fReal);
@@ -638,7 +638,7 @@ namespace VelreFen.ViCom.Net.LTE
                 sBuild.Append("wPhysicalCellId: " + this.wPhysicalCellId);
                 sBuild.Append("\r\n");
                 sBuild.Append("dwCountOfThroughputPerTransmissionModeValues: " + this.dwCountOfThroughputPerTransmissionModeValues);
-                for (uint i = 0; i < (this.dwCountOfThroughputPerTransmissionModeValues + 7) / 8; ++i)
+                for (uint i = 0; i < this.dwCountOfThroughputPerTransmissionModeValues; ++i)
                 {
                     sBuild.Append("\r\n");
                     // The cast makes the transmission mode print by its enum name. A number with
@@ -661,7 +661,7 @@ namespace VelreFen.ViCom.Net.LTE
                     // The subband count is printed even when it is 0 and pSubbandThroughputValues
                     // is null.
                     sBuild.Append("pThroughputPerTransmissionMode[" + i + "]->dwCountOfSubbandThroughputValues: " + this.pThroughputPerTransmissionMode[i].dwCountOfSubbandThroughputValues);
-                    for (uint j = 0; j < (this.pThroughputPerTransmissionMode[i].dwCountOfSubbandThroughputValues + 7) >> 3; ++j)
+                    for (uint j = 0; j < this.pThroughputPerTransmissionMode[i].dwCountOfSubbandThroughputValues; ++j)
                     {
                         sBuild.Append("\r\n");
                         sBuild.Append("pThroughputPerTransmissionMode[" + i + "]->pSubbandThroughputValues[" + j + "]->enCqiIndex: " + (SMeasResult.SThroughputEstimationResult.SThroughputPerTransmissionMode.SThroughputValue.CQI.Type)this.pThroughputPerTransmissionMode[i].pSubbandThroughputValues[j].enCqiIndex);
