@@ -506,10 +506,10 @@ namespace VelreFen.ViCom.Net.WCDMA
 
             sb.Append("\r\n"); sb.Append("psAverageInbandPowerInDBm100: " + psAverageInbandPowerInDBm100);
 
-            // Only pPSyncCir is null-checked here, not its array. A default SPSyncCir from the
-            // constructor leaves sCodePowerInDBm100 null, so this dump throws unless a caller has
-            // filled in the array.
-            if (pPSyncCir != null)
+            // Both pPSyncCir and its array are null-checked here. A default SPSyncCir from the
+            // constructor leaves sCodePowerInDBm100 null, so the sync CIR lines are skipped until
+            // a caller has filled in the array.
+            if (pPSyncCir != null && pPSyncCir.sCodePowerInDBm100 != null)
             { for (uint i = 0; (i < SPSyncCir.dwFixCountOfCirValues); i++)
                 { sb.Append("\r\n"); sb.Append("pPSyncCir->sCodePowerInDBm100[" + i + "]: " + pPSyncCir.sCodePowerInDBm100[i]); } }
             if (ListOfCPichCirs != null)
