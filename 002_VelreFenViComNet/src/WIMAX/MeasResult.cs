@@ -23,7 +23,7 @@ namespace VelreFen.ViCom.Net.WIMAX
             this.ListOfCirs = new List<SCir>();
             this.pDlfp = new SDlfp();
             // This creates an SDemodResult with barBaseStationID still null. The base station ID
-            // loop in ToString then throws unless the array is filled first.
+            // loop in ToString skips it until the array is filled.
             this.pDemodResult = new SDemodResult();
             this.ListMeasurementRates = new List<SMeasurementRate>();
         }
@@ -150,10 +150,10 @@ namespace VelreFen.ViCom.Net.WIMAX
                 builder.Append("pDemodResult->bPreambleIndex: " + this.pDemodResult.bPreambleIndex);
                 builder.Append("\r\n"); 
                 builder.Append("pDemodResult->bSegment: " + this.pDemodResult.bSegment);
-                // The loop always reads exactly six entries of barBaseStationID. The constructor
-                // never creates that array, so it must be assigned with at least six bytes before
-                // this dump runs, or it throws.
-                for (uint i = 0; i < 6; i++)
+                // The loop reads six entries of barBaseStationID. The constructor never creates
+                // that array, so it is skipped while null; once assigned, it must hold at least
+                // six bytes, or it throws.
+                for (uint i = 0; this.pDemodResult.barBaseStationID != null && i < 6; i++)
                 {
                     builder.Append("\r\n");
                     builder.Append("pDemodResult->barBaseStationID[" + i + "]: " + this.pDemodResult.barBaseStationID[i]);
