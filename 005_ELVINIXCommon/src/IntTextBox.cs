@@ -269,7 +269,7 @@ namespace ELVINIX.Common
             /// </summary>
             public int Bits(double value)
             {
-                int intClip = Math.Min(Math.Max(0, (int)Math.Round(value / _scale)), _maxValue);
+                int intClip = Math.Min(Math.Max(0, (int)Math.Round((value - _offset) / _scale)), _maxValue);
                 return intClip << _bitPos;
             }
             public int Bits(bool value)
