@@ -36,20 +36,23 @@ namespace ELVINIX.Common
         #region Public Interface
 
         /// <summary>
-        /// The check-then-add on the shared Hashtable has no lock, so two threads asking for a new
-        /// type at once can both create a logger, and the second Add throws on the duplicate key.
+        /// The check-then-add on the shared Hashtable runs under a lock on that table, so only one
+        /// logger is created per type.
         /// </summary>
         public static Logger GetLogger(System.Type ClassType)
         {
-            if (_loggers.ContainsKey(ClassType))
+            lock (_loggers)
             {
-                return _loggers[ClassType] as Logger;
-            }
-            else
-            {
-                Logger Log = new Logger(ClassType);
-                _loggers.Add(ClassType, Log);
-                return Log;
+                if (_loggers.ContainsKey(ClassType))
+                {
+                    return _loggers[ClassType] as Logger;
+                }
+                else
+                {
+                    Logger Log = new Logger(ClassType);
+                    _loggers.Add(ClassType, Log);
+                    return Log;
+                }
             }
         }
 
@@ -468,6 +471,14 @@ namespace ELVINIX.Common
             {
                 return ((ushort)x);
             }
+            if (x is short)
+            {
+                return ((short)x);
+            }
+            if (x is decimal)
+            {
+                return (double)((decimal)x);
+            }
 
             return ((double)x);
         }
@@ -511,6 +522,14 @@ namespace ELVINIX.Common
             if (x is ushort)
             {
                 return ((ushort)x);
+            }
+            if (x is short)
+            {
+                return ((short)x);
+            }
+            if (x is decimal)
+            {
+                return (float)((decimal)x);
             }
 
             return ((float)x);
