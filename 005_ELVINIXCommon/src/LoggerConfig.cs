@@ -73,9 +73,9 @@ namespace ELVINIX.Common
     {
       Logger.LogLevel logLevel = _logLevel;
 
-      if (_classSettings.ContainsKey(className))
+      ClassSettings cs = (ClassSettings)_classSettings[className];
+      if (cs != null)
       {
-        ClassSettings cs = (ClassSettings)_classSettings[className];
         logLevel = cs.LogLevel;
       }
       if (logLevel < Logger.LogLevel.DEBUG)
@@ -87,9 +87,9 @@ namespace ELVINIX.Common
     {
       Logger.LogLevel logLevel = _logLevel;
 
-      if (_classSettings.ContainsKey(className))
+      ClassSettings cs = (ClassSettings)_classSettings[className];
+      if (cs != null)
       {
-        ClassSettings cs = (ClassSettings)_classSettings[className];
         logLevel = cs.LogLevel;
       }
       if (logLevel < Logger.LogLevel.INFO)
@@ -101,9 +101,9 @@ namespace ELVINIX.Common
     {
       Logger.LogLevel logLevel = _logLevel;
 
-      if (_classSettings.ContainsKey(className))
+      ClassSettings cs = (ClassSettings)_classSettings[className];
+      if (cs != null)
       {
-        ClassSettings cs = (ClassSettings)_classSettings[className];
         logLevel = cs.LogLevel;
       }
       if (logLevel < Logger.LogLevel.WARN)
@@ -115,9 +115,9 @@ namespace ELVINIX.Common
     {
       Logger.LogLevel logLevel = _logLevel;
 
-      if (_classSettings.ContainsKey(className))
+      ClassSettings cs = (ClassSettings)_classSettings[className];
+      if (cs != null)
       {
-        ClassSettings cs = (ClassSettings)_classSettings[className];
         logLevel = cs.LogLevel;
       }
       if (logLevel < Logger.LogLevel.ERROR)
@@ -129,9 +129,9 @@ namespace ELVINIX.Common
     {
       Logger.LogLevel logLevel = _logLevel;
 
-      if (_classSettings.ContainsKey(className))
+      ClassSettings cs = (ClassSettings)_classSettings[className];
+      if (cs != null)
       {
-        ClassSettings cs = (ClassSettings)_classSettings[className];
         logLevel = cs.LogLevel;
       }
       if (logLevel < Logger.LogLevel.FATAL)
@@ -144,9 +144,9 @@ namespace ELVINIX.Common
     /// </summary>
     internal bool LogToTrace(string className)
     {
-      if (_classSettings.ContainsKey(className))
+      ClassSettings cs = (ClassSettings)_classSettings[className];
+      if (cs != null)
       {
-        ClassSettings cs = (ClassSettings)_classSettings[className];
         return (cs.LogToTrace);
       }
       return (_logToTrace);
@@ -154,9 +154,9 @@ namespace ELVINIX.Common
 
     internal bool LogToFile(string className)
     {
-      if (_classSettings.ContainsKey(className))
+      ClassSettings cs = (ClassSettings)_classSettings[className];
+      if (cs != null)
       {
-        ClassSettings cs = (ClassSettings)_classSettings[className];
         return (cs.LogToFile);
       }
       return (_logToFile);
