@@ -47,12 +47,36 @@ namespace ELVINIX.Common
     public void wait()
     {
       if (!_isSet)
+      {
         _sem.WaitOne();
+        handBack();
+      }
     }
 
     public bool wait(int timeout)
     {
-      return (_isSet || _sem.WaitOne(timeout));
+      if (_isSet)
+        return (true);
+      if (!_sem.WaitOne(timeout))
+        return (false);
+      handBack();
+      return (true);
+    }
+
+    /// <summary>
+    /// A waiter woken by set() takes the single count; it is handed back while the flag stays set,
+    /// so other waiters wake too.
+    /// </summary>
+    private void handBack()
+    {
+      lock (_sem)
+      {
+        if (_isSet)
+        {
+          _sem.WaitOne(0);
+          _sem.Release();
+        }
+      }
     }
   }
 }
