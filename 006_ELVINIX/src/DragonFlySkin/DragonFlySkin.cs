@@ -234,10 +234,11 @@ namespace ELVINIX.DragonFlySkin {
         public void addMeasurement(int driverId, int measurementType, int measurementId, string name) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                // There is no null check here, so calling this with a GPS driverId throws
-                // NullReferenceException. The same holds for every forwarder below that lacks a
-                // dev != null test.
-                dev.addMeasurement(measurementType, measurementId);
+                // A GPS driverId maps to a null entry and is ignored here, as in every forwarder
+                // below.
+                if (dev != null) {
+                    dev.addMeasurement(measurementType, measurementId);
+                }
             }
             else {
                 Log.Error("addMeasurement: driverId: " + driverId + " not added.");
@@ -249,7 +250,9 @@ namespace ELVINIX.DragonFlySkin {
         public void deleteMeasurement(int driverId, int measurementId) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                dev.deleteMeasurement(measurementId);
+                if (dev != null) {
+                    dev.deleteMeasurement(measurementId);
+                }
             }
             else {
                 Log.Error("deleteMeasurement: driverId: " + driverId + " not added.");
@@ -259,7 +262,9 @@ namespace ELVINIX.DragonFlySkin {
         public void startMeasurement(int driverId, int measurementId) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                dev.startMeasurement(measurementId);
+                if (dev != null) {
+                    dev.startMeasurement(measurementId);
+                }
             }
             else {
                 Log.Error("startMeasurement: driverId: " + driverId + " not added.");
@@ -269,7 +274,9 @@ namespace ELVINIX.DragonFlySkin {
         public void stopMeasurement(int driverId, int measurementId) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                dev.stopMeasurement(measurementId);
+                if (dev != null) {
+                    dev.stopMeasurement(measurementId);
+                }
             }
             else {
                 Log.Error("stopMeasurement: driverId: " + driverId + " not added.");
@@ -279,7 +286,9 @@ namespace ELVINIX.DragonFlySkin {
         public void setFrameMask(int driverId, int measurementId, int frameMask) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                dev.setFrameMask(measurementId, frameMask);
+                if (dev != null) {
+                    dev.setFrameMask(measurementId, frameMask);
+                }
             }
             else {
                 Log.Error("setFrameMask: driverId: " + driverId + " not added.");
@@ -289,7 +298,9 @@ namespace ELVINIX.DragonFlySkin {
         public void getFrameMask(int driverId, int measurementId, ref int frameMask) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                frameMask = dev.getFrameMask(measurementId);
+                if (dev != null) {
+                    frameMask = dev.getFrameMask(measurementId);
+                }
             }
             else {
                 Log.Error("getFrameMask: driverId: " + driverId + " not added.");
@@ -299,7 +310,9 @@ namespace ELVINIX.DragonFlySkin {
         public void setParameter(int driverId, int measurementId, int parameterType, int index, object value) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                dev.setParameter(measurementId, parameterType, index, value);
+                if (dev != null) {
+                    dev.setParameter(measurementId, parameterType, index, value);
+                }
             }
             else {
                 Log.Error("setParameter: driverId: " + driverId + " not added.");
@@ -309,7 +322,9 @@ namespace ELVINIX.DragonFlySkin {
         public void setDriverParameter(int driverId, int parameterType, int index, object value) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                dev.setDriverParameter(parameterType, index, value);
+                if (dev != null) {
+                    dev.setDriverParameter(parameterType, index, value);
+                }
             }
             else {
                 Log.Error("setDriverParameter: driverId: " + driverId + " not added.");
@@ -334,7 +349,9 @@ namespace ELVINIX.DragonFlySkin {
             if (_deviceTable.ContainsKey(driverId)) {
                 Log.Warn("getParameterLimits: measurementType: " + measurementType + ", parameterType: " + parameterType);
                 Device dev = (Device)_deviceTable[driverId];
-                dev.getParameterLimits(measurementType, parameterType, index, ref defaultValue, ref minimumValue, ref maximumValue);
+                if (dev != null) {
+                    dev.getParameterLimits(measurementType, parameterType, index, ref defaultValue, ref minimumValue, ref maximumValue);
+                }
             }
             else {
                 Log.Error("getParameterLimits: driverId: " + driverId + " not added.");
@@ -384,7 +401,9 @@ namespace ELVINIX.DragonFlySkin {
         public void singleSweepMeasurement(int driverId, int measurementId) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                dev.singleSweep(measurementId);
+                if (dev != null) {
+                    dev.singleSweep(measurementId);
+                }
             }
             else {
                 Log.Error("singleSweepMeasurement: driverId: " + driverId + " not added.");
@@ -415,7 +434,9 @@ namespace ELVINIX.DragonFlySkin {
         public void boot(int driverId) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                dev.boot();
+                if (dev != null) {
+                    dev.boot();
+                }
             }
             else {
                 Log.Error("boot: driverId: " + driverId + " not added.");
@@ -425,7 +446,9 @@ namespace ELVINIX.DragonFlySkin {
         public void setStatusLed(int driverId, int on) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                dev.setStatusLed(on);
+                if (dev != null) {
+                    dev.setStatusLed(on);
+                }
             }
             else {
                 Log.Error("setStatusLed: driverId: " + driverId + " not added.");
@@ -435,7 +458,9 @@ namespace ELVINIX.DragonFlySkin {
         public void setTempLed(int driverId, int on) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                dev.setTempLed(on);
+                if (dev != null) {
+                    dev.setTempLed(on);
+                }
             }
             else {
                 Log.Error("setTempLed: driverId: " + driverId + " not added.");
@@ -445,7 +470,9 @@ namespace ELVINIX.DragonFlySkin {
         public void setFeBits(int driverId, int bits) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                dev.setFeBits(bits);
+                if (dev != null) {
+                    dev.setFeBits(bits);
+                }
             }
             else {
                 Log.Error("setFeBits: driverId: " + driverId + " not added.");
@@ -455,7 +482,9 @@ namespace ELVINIX.DragonFlySkin {
         public void setDac(int driverId, int bits) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                dev.setDac(bits);
+                if (dev != null) {
+                    dev.setDac(bits);
+                }
             }
             else {
                 Log.Error("setDac: driverId: " + driverId + " not added.");
@@ -465,7 +494,9 @@ namespace ELVINIX.DragonFlySkin {
         public void setPll(int driverId, int bits) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                dev.setPll(bits);
+                if (dev != null) {
+                    dev.setPll(bits);
+                }
             }
             else {
                 Log.Error("setPll: driverId: " + driverId + " not added.");
@@ -475,7 +506,9 @@ namespace ELVINIX.DragonFlySkin {
         public void readEeProm(int driverId, int address, int numBytes) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                dev.readEeProm(address, numBytes);
+                if (dev != null) {
+                    dev.readEeProm(address, numBytes);
+                }
             }
             else {
                 Log.Error("readEeProm: driverId: " + driverId + " not added.");
@@ -485,7 +518,9 @@ namespace ELVINIX.DragonFlySkin {
         public void writeEeProm(int driverId, int address, int numBytes, byte[] data) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                dev.writeEeProm(address, numBytes, data);
+                if (dev != null) {
+                    dev.writeEeProm(address, numBytes, data);
+                }
             }
             else {
                 Log.Error("writeEeProm: driverId: " + driverId + " not added.");
@@ -495,7 +530,9 @@ namespace ELVINIX.DragonFlySkin {
         public void sendTiger(int driverId, ushort[] data) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                dev.sendTiger(data);
+                if (dev != null) {
+                    dev.sendTiger(data);
+                }
             }
             else {
                 Log.Error("sendTiger: driverId: " + driverId + " not added.");
@@ -509,7 +546,7 @@ namespace ELVINIX.DragonFlySkin {
         public bool ack(int driverId) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                return dev.ack();
+                return dev != null && dev.ack();
             }
             else {
                 Log.Error("ack: driverId: " + driverId + " not added.");
@@ -521,7 +558,9 @@ namespace ELVINIX.DragonFlySkin {
         public void stackReport(int driverId) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                dev.stackReport();
+                if (dev != null) {
+                    dev.stackReport();
+                }
             }
             else {
                 Log.Error("stackReport: driverId: " + driverId + " not added.");
@@ -531,7 +570,9 @@ namespace ELVINIX.DragonFlySkin {
         public void setFlashPeriod(int driverId, float flashPeriod) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                dev.setFlashPeriod(flashPeriod);
+                if (dev != null) {
+                    dev.setFlashPeriod(flashPeriod);
+                }
                 return;
             }
             Log.Error("setFlashPeriod: driverId: " + driverId + " not added.");
@@ -540,7 +581,7 @@ namespace ELVINIX.DragonFlySkin {
         public bool pgmDacValue(int driverId, int dac, float temperature) {
             if (_deviceTable.ContainsKey(driverId)) {
                 Device dev = (Device)_deviceTable[driverId];
-                return dev.pgmDacValue(dac, temperature);
+                return dev != null && dev.pgmDacValue(dac, temperature);
             }
             Log.Error("pgmDacValue: driverId: " + driverId + " not added.");
             return false;
