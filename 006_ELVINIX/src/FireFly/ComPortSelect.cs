@@ -263,11 +263,19 @@ namespace ELVINIX.FireFly
 		{
             if( _IsUsingFTDI )
             {
-                // Throws if nothing is selected in the list.
+                // Nothing happens if nothing is selected in the list.
+                if( lstFTDI.SelectedItems.Count == 0 )
+                {
+                    return;
+                }
                 ComPort = lstFTDI.SelectedItems[0].Text;
             }
             else
             {
+                if( cboComPorts.SelectedItem == null )
+                {
+                    return;
+                }
                 ComPort = cboComPorts.SelectedItem.ToString();
             }
 
