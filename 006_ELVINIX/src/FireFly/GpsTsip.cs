@@ -136,10 +136,14 @@ namespace ELVINIX.FireFly
                                 continue;
                             }
 
-                            this._dataByte = this.getByte(data, length);
+                            if (!this._savedDle)
+                            {
+                                this._dataByte = this.getByte(data, length);
+                            }
                             if (this._eof)
                             {
                                 this._discard = "eof after DLE";
+                                this._packet.data = dataBytes;
                                 // Remembers the DLE so the next call treats its first byte as the
                                 // one following the DLE.
                                 this._savedDle = true;
