@@ -331,10 +331,15 @@ namespace ELVINIX.FireFly
             }
 
             /// <summary>
-            /// Throws if Pkt is null, unlike the other sections, which skip.
+            /// Skips if Pkt is null, like the other sections.
             /// </summary>
             internal void write(BinaryWriter file)
             {
+                if (Pkt == null)
+                {
+                    return;
+                }
+
                 var arr = Pkt.byteCommand();
                 file.Write(arr.ToArray(), 0, arr.Count);
             }
