@@ -142,7 +142,7 @@ namespace ELVINIX.FireFly
                     }
                 case 10:
                     {
-                        MessageType = MessageTypes.UMTS_STATS_LAG;
+                        MessageType = MessageTypes.UMTS_STATS_GROUP;
                         return "Umts Group Stats: 0: " + packet.Data[1] + ", 1: " + packet.Data[2] + ", 2: " + packet.Data[3] + ", 3: " + packet.Data[4] + ", 4: " + packet.Data[5];
                     }
                 case 11:
