@@ -93,6 +93,8 @@ internal class Packeter
         catch (Exception e)
         {
             logger.Error("Exception when opening port: " + e.Message);
+            _port.Dispose();
+            _port = null;
             return false;
         }
         _port.ReadTimeout = 1000;
@@ -642,17 +644,14 @@ internal class Packeter
             {
                 // _ackWait is set by every received ack and by the idle ack checker, so a wake
                 // only means the pending table should be checked again.
-                if (!_ackWait.wait(timeOut))
+                // The time elapsed since entry is taken off the original timeout on each pass.
+                // Example: timeout 1000, a wake at 300 ms leaves 700 ms for the next wait.
+                int remaining = timeOut - (int) ((DateTime.Now - startTime).TotalMilliseconds);
+                if (remaining <= 0 || !_ackWait.wait(remaining))
                 {
                     removePendingPacket(packet.Sequence);
                     return false;
                 }
-                // The time elapsed since entry is taken off the remaining timeout on each pass.
-                // Example: timeout 1000, first wake after 300 ms leaves 700, second wake at 800 ms
-                // total leaves 700 - 800 = -100, which ends the loop.
-                timeOut -= (int) ((DateTime.Now - startTime).TotalMilliseconds);
-                if (timeOut <= 0)
-                    break;
             }
             else
             {
@@ -693,8 +692,11 @@ internal class Packeter
     {
         // The write sequence wraps to 16 bits to fit the control word; resends keep the number
         // they were given first.
-        packet.Sequence = _writeSequence++ & 0xFFFF;
-        reSend(packet);
+        lock (_pendingAcknowledgements.SyncRoot)
+        {
+            packet.Sequence = _writeSequence++ & 0xFFFF;
+            reSend(packet);
+        }
     }
 
     private void reSend(Packet packet)
