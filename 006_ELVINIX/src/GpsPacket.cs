@@ -133,7 +133,7 @@ public class PacketMachineIdAndStatus : GpsPacket
     {
         get
         {
-            return ((this.Data[0] & 0x02) != 0);
+            return ((this.Data[1] & 0x02) != 0);
         }
     }
 
