@@ -144,9 +144,9 @@ namespace ELVINIX.Measurements
                         ms_bsicTopNFrame.Channel[i] = converter.getDouble();
                         ms_bsicTopNFrame.Power[i] = converter.getFloat();
                         int withFlag = converter.getInt();
-                        // Unlike type 4, the upper part is not masked to three bits, so bits above
-                        // bit 5 also feed the tens digit.
-                        ms_bsicTopNFrame.Bsic[i] = (withFlag == -1) ? 99 : (withFlag >> 3) * 10 + (withFlag & 7);
+                        // As in type 4, the upper part is masked to three bits, so bits above
+                        // bit 5 do not feed the tens digit.
+                        ms_bsicTopNFrame.Bsic[i] = (withFlag == -1) ? 99 : ((withFlag >> 3) & 7) * 10 + (withFlag & 7);
                         ms_bsicTopNFrame.Ber[i] = converter.getFloat();
                         converter.getInt();
                     }
