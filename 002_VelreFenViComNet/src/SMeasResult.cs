@@ -81,15 +81,12 @@ namespace VelreFen.ViCom.Net {
 
                             lResultStr.Append("\r\n");
                             lResultStr.Append("ListOfSignals[" + i + "]->sRefSignal->dwCountOfNarrowbandRsCinrValues: " + this.ListOfSignals[i].sRefSignal.dwCountOfNarrowbandRsCinrValues);
-                            // The narrowband CINR entries are indexed up to Align(count, 8) / 8,
-                            // not up to the count itself. pNarrowbandRsCinrValues must hold at
-                            // least that many elements. The outer check skips the loop when that
-                            // bound is zero.
+                            // The narrowband CINR entries are indexed up to the count.
+                            // pNarrowbandRsCinrValues must hold at least that many elements. The
+                            // outer check skips the loop when the count is zero.
                             if (Align(this.ListOfSignals[i].sRefSignal.dwCountOfNarrowbandRsCinrValues, 8) > 0)
                             {
-                                // Align is re-evaluated on every iteration. The bound stays the
-                                // same because the count is not changed inside the loop.
-                                for (uint j = 0; j < Align(this.ListOfSignals[i].sRefSignal.dwCountOfNarrowbandRsCinrValues, 8) / 8; j++)
+                                for (uint j = 0; j < this.ListOfSignals[i].sRefSignal.dwCountOfNarrowbandRsCinrValues; j++)
                                 {
                                     lResultStr.Append("\r\n");
                                     lResultStr.Append("ListOfSignals[" + i + "]->sRefSignal->pNarrowbandRsCinrValues[" + j + "]->sLinAverageREpowerInDBm100: " + this.ListOfSignals[i].sRefSignal.pNarrowbandRsCinrValues[j].sLinAverageREpowerInDBm100);
@@ -137,11 +134,11 @@ namespace VelreFen.ViCom.Net {
                             lResultStr.Append("\r\n");
                             lResultStr.Append("ListOfSignals[" + i + "]->sRefSignal->dwCountOfRefSignalCirResults: " + this.ListOfSignals[i].sRefSignal.dwCountOfRefSignalCirResults);
 
-                            // CIR results are bounded by Align(count, 8) / 8. pRefSignalCirResults
-                            // must hold at least that many elements.
+                            // CIR results are bounded by the count. pRefSignalCirResults must
+                            // hold at least that many elements.
                             if (Align(this.ListOfSignals[i].sRefSignal.dwCountOfRefSignalCirResults, 8) > 0)
                             {
-                                for (uint j = 0; j < Align(this.ListOfSignals[i].sRefSignal.dwCountOfRefSignalCirResults, 8) / 8; j++)
+                                for (uint j = 0; j < this.ListOfSignals[i].sRefSignal.dwCountOfRefSignalCirResults; j++)
                                 {
                                     lResultStr.Append("\r\n");
                                     lResultStr.Append("ListOfSignals[" + i + "]->sRefSignal->pRefSignalCirResults[" + j + "]->dwPcTimeStampInMs: " + this.ListOfSignals[i].sRefSignal.pRefSignalCirResults[j].dwPcTimeStampInMs);
@@ -376,11 +373,11 @@ namespace VelreFen.ViCom.Net {
                         lResultStr.Append("\r\n");
                         lResultStr.Append("ListOfWidebandRsCinrResults[" + i + "]->dwCountOfSubbands: " + this.ListOfWidebandRsCinrResults[i].dwCountOfSubbands);
 
-                        // Subband CINR entries are bounded by Align(dwCountOfSubbands, 8) / 8.
+                        // Subband CINR entries are bounded by dwCountOfSubbands.
                         // pWidebandRsCinrValues must hold at least that many elements.
                         if (Align(this.ListOfWidebandRsCinrResults[i].dwCountOfSubbands, 8) > 0)
                         {
-                            for (uint j = 0; j < Align(this.ListOfWidebandRsCinrResults[i].dwCountOfSubbands, 8) / 8; j++)
+                            for (uint j = 0; j < this.ListOfWidebandRsCinrResults[i].dwCountOfSubbands; j++)
                             {
                                 lResultStr.Append("\r\n");
                                 lResultStr.Append("ListOfWidebandRsCinrResults[" + i + "]->pWidebandRsCinrValues[" + j + "]->sLinAverageREpowerInDBm100: " + this.ListOfWidebandRsCinrResults[i].pWidebandRsCinrValues[j].sLinAverageREpowerInDBm100);
@@ -498,11 +495,11 @@ namespace VelreFen.ViCom.Net {
                         lResultStr.Append("ListOfMimoResults[" + i + "]->wTimeResolutionInMs: " + this.ListOfMimoResults[i].wTimeResolutionInMs);
                         lResultStr.Append("\r\n");
                         lResultStr.Append("ListOfMimoResults[" + i + "]->dwCountOfChannelMatrices: " + this.ListOfMimoResults[i].dwCountOfChannelMatrices);
-                        // Channel matrices are bounded by Align(count, 8) / 8. pChannelMatrix must
-                        // hold that many elements.
+                        // Channel matrices are bounded by the count. pChannelMatrix must hold that
+                        // many elements.
                         if (Align(this.ListOfMimoResults[i].dwCountOfChannelMatrices, 8) > 0)
                         {
-                            for (uint j = 0; j < Align(this.ListOfMimoResults[i].dwCountOfChannelMatrices, 8) / 8; j++)
+                            for (uint j = 0; j < this.ListOfMimoResults[i].dwCountOfChannelMatrices; j++)
                             {
                                 lResultStr.Append("\r\n");
                                 lResultStr.Append("ListOfMimoResults[" + i + "]->pChannelMatrix[" + j + "]->psChannelMatrixCinrInDB100: " + this.ListOfMimoResults[i].pChannelMatrix[j].psChannelMatrixCinrInDB100);
@@ -524,7 +521,7 @@ namespace VelreFen.ViCom.Net {
                                 // matrix's own count against pComplexCoefficient.
                                 if (Align(this.ListOfMimoResults[i].pChannelMatrix[j].dwCountOfComplexCoefficients, 8) > 0)
                                 {
-                                    for (uint k = 0; k < Align(this.ListOfMimoResults[i].pChannelMatrix[j].dwCountOfComplexCoefficients, 8) / 8; k++)
+                                    for (uint k = 0; k < this.ListOfMimoResults[i].pChannelMatrix[j].dwCountOfComplexCoefficients; k++)
                                     {
                                         lResultStr.Append("\r\n");
                                         lResultStr.Append("ListOfMimoResults[" + i + "]->pChannelMatrix[" + j + "]->pComplexCoefficient[" + k + "]->fReal: " + this.ListOfMimoResults[i].pChannelMatrix[j].pComplexCoefficient[k].fReal);
@@ -548,13 +545,11 @@ namespace VelreFen.ViCom.Net {
                         lResultStr.Append("\r\n");
                         lResultStr.Append("ListOfThroughputEstimationResults[" + i + "]->dwCountOfThroughputPerTransmissionModeValues: " + this.ListOfThroughputEstimationResults[i].dwCountOfThroughputPerTransmissionModeValues);
                         // This guard uses (count + 7) / 8 directly rather than Align. For example,
-                        // count 0 gives 0 and skips the block, while counts 1 to 8 give 1. The
-                        // loop bound below still comes from Align.
+                        // count 0 gives 0 and skips the block, while counts 1 to 8 give 1.
                         if ((this.ListOfThroughputEstimationResults[i].dwCountOfThroughputPerTransmissionModeValues + 7) / 8 > 0)
                         {
-                            // pThroughputPerTransmissionMode must hold Align(count, 8) / 8
-                            // elements.
-                            for (uint j = 0; j < Align(this.ListOfThroughputEstimationResults[i].dwCountOfThroughputPerTransmissionModeValues, 8) / 8; j++)
+                            // pThroughputPerTransmissionMode must hold count elements.
+                            for (uint j = 0; j < this.ListOfThroughputEstimationResults[i].dwCountOfThroughputPerTransmissionModeValues; j++)
                             {
                                 lResultStr.Append("\r\n");
                                 // The nested cast prints the transmission mode name. An unmatched
@@ -574,11 +569,11 @@ namespace VelreFen.ViCom.Net {
                                 }
                                 lResultStr.Append("\r\n");
                                 lResultStr.Append("ListOfThroughputEstimationResults[" + i + "]->pThroughputPerTransmissionMode[" + j + "]->dwCountOfSubbandThroughputValues: " + this.ListOfThroughputEstimationResults[i].pThroughputPerTransmissionMode[j].dwCountOfSubbandThroughputValues);
-                                // Subband throughput entries are bounded by Align(count, 8) / 8
-                                // over pSubbandThroughputValues.
+                                // Subband throughput entries are bounded by the count over
+                                // pSubbandThroughputValues.
                                 if (Align(this.ListOfThroughputEstimationResults[i].pThroughputPerTransmissionMode[j].dwCountOfSubbandThroughputValues, 8) > 0)
                                 {
-                                    for (uint k = 0; k < Align(this.ListOfThroughputEstimationResults[i].pThroughputPerTransmissionMode[j].dwCountOfSubbandThroughputValues, 8) / 8; k++)
+                                    for (uint k = 0; k < this.ListOfThroughputEstimationResults[i].pThroughputPerTransmissionMode[j].dwCountOfSubbandThroughputValues; k++)
                                     {
                                         lResultStr.Append("\r\n");
                                         lResultStr.Append("ListOfThroughputEstimationResults[" + i + "]->pThroughputPerTransmissionMode[" + j + "]->pSubbandThroughputValues[" + k + "]->enCqiIndex: " + (SMeasResult.SThroughputEstimationResult.SThroughputPerTransmissionMode.SThroughputValue.CQI.Type)this.ListOfThroughputEstimationResults[i].pThroughputPerTransmissionMode[j].pSubbandThroughputValues[k].enCqiIndex);
@@ -617,11 +612,11 @@ namespace VelreFen.ViCom.Net {
                         lResultStr.Append("ListOfMbmsResults[" + i + "]->sRssiInDBm100: " + this.ListOfMbmsResults[i].sRssiInDBm100);
                         lResultStr.Append("\r\n");
                         lResultStr.Append("ListOfMbmsResults[" + i + "]->dwCountOfENodeBIdentifiers: " + this.ListOfMbmsResults[i].dwCountOfENodeBIdentifiers);
-                        // eNodeB identifiers are bounded by Align(count, 8) / 8. pENodeBIdentifier
-                        // must hold that many elements.
+                        // eNodeB identifiers are bounded by the count. pENodeBIdentifier must hold
+                        // that many elements.
                         if (Align(this.ListOfMbmsResults[i].dwCountOfENodeBIdentifiers, 8) > 0)
                         {
-                            for (uint j = 0; j < Align(this.ListOfMbmsResults[i].dwCountOfENodeBIdentifiers, 8) / 8; j++)
+                            for (uint j = 0; j < this.ListOfMbmsResults[i].dwCountOfENodeBIdentifiers; j++)
                             {
                                 lResultStr.Append("\r\n");
                                 lResultStr.Append("ListOfMbmsResults[" + i + "]->pENodeBIdentifier[" + j + "]->dwScannerBtsIdent: " + this.ListOfMbmsResults[i].pENodeBIdentifier[j].dwScannerBtsIdent);
@@ -673,11 +668,10 @@ namespace VelreFen.ViCom.Net {
 
                         lResultStr.Append("\r\n");
                         lResultStr.Append("ListOfLteMResults[" + i + "]->dwCountOfSubbandResults: " + this.ListOfLteMResults[i].dwCountOfSubbandResults);
-                        // pSubbandRsResults must hold Align(dwCountOfSubbandResults, 8) / 8
-                        // elements.
+                        // pSubbandRsResults must hold dwCountOfSubbandResults elements.
                         if (Align(this.ListOfLteMResults[i].dwCountOfSubbandResults, 8) > 0)
                         {
-                            for (uint j = 0; j < Align(this.ListOfLteMResults[i].dwCountOfSubbandResults, 8) / 8; j++)
+                            for (uint j = 0; j < this.ListOfLteMResults[i].dwCountOfSubbandResults; j++)
                             {
                                 lResultStr.Append("\r\n");
                                 lResultStr.Append("ListOfLteMResults[" + i + "]->pSubbandRsResults[" + j + "]->bAntennaMaskUsedForMeasurement: " + this.ListOfLteMResults[i].pSubbandRsResults[j].bAntennaMaskUsedForMeasurement);
