@@ -59,6 +59,9 @@ namespace ELVINIX.Frames
             }
             catch (Exception)
             {
+                // A record cut short leaves the power and delay arrays unmade, so no channel is
+                // kept.
+                this.NumChannel = 0;
             }
         }
 
