@@ -92,6 +92,7 @@ namespace ELVINIX.Common.Tests
             Utils.adsPfunpack(new List<uint> { 0xBC003C00, 0x00000000 }, values);
             Assert.Equal(new[] { 1.5f, -1.5f, 0f, 0f }, values);
             Assert.Equal(3.0, Utils.getDouble(3));
+            Assert.Equal(-3.0, Utils.getDouble((short)-3));
             Assert.Equal(2.5f, Utils.getFloat(2.5));
         }
 
@@ -121,6 +122,20 @@ namespace ELVINIX.Common.Tests
             Assert.False(sem.wait(50));
             new Thread(() => { Thread.Sleep(50); sem.set(); }).Start();
             Assert.True(sem.wait(5000));
+
+            // Two waiters blocked before set() both wake.
+            sem.clear();
+            int woken = 0;
+            var waiters = new[]
+            {
+                new Thread(() => { sem.wait(); Interlocked.Increment(ref woken); }) { IsBackground = true },
+                new Thread(() => { if (sem.wait(5000)) Interlocked.Increment(ref woken); }) { IsBackground = true }
+            };
+            foreach (var waiter in waiters) waiter.Start();
+            Thread.Sleep(100);
+            sem.set();
+            foreach (var waiter in waiters) Assert.True(waiter.Join(6000));
+            Assert.Equal(2, woken);
         }
 
         [Fact]

@@ -30,7 +30,8 @@ namespace ELVINIX.Frames.Tests
                 {
                     var p = ctor.GetParameters();
                     if (p.Length < 3 || p[2].ParameterType != typeof(byte[])) continue;
-                    foreach (var data in new[] { new byte[0], new byte[512] })
+                    // The last record counts two entries where only one follows.
+                    foreach (var data in new[] { new byte[0], new byte[512], Record(w => { w.Write((short)2); w.Write(new byte[64]); }) })
                     {
                         object[] args = p.Length == 3
                             ? new object[] { 7, 11, data }

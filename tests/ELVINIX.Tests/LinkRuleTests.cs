@@ -66,5 +66,27 @@ namespace ELVINIX.Tests
             ubx.decodeData(gpsPacket(good));
             Assert.True(ubx.PacketFound.wait(0));
         }
+
+        [Fact]
+        public void TsipReport_SplitAfterAnEscapingDle_IsJoinedWhole()
+        {
+            // Position report: latitude 0.5 rad, longitude 2 rad, altitude 144 m (43 10 00 00, its
+            // 0x10 sent as DLE DLE), clock bias 0, time of fix 90061 s; all big-endian floats.
+            Func<float, byte[]> be = f => BitConverter.GetBytes(f).Reverse().ToArray();
+            var body = new List<byte>();
+            foreach (float f in new[] { 0.5f, 2f, 144f, 0f, 90061f }) body.AddRange(be(f));
+            body.Insert(10, 0x10);
+            var report = new List<byte> { 0x10, 0x4A };
+            report.AddRange(body);
+            report.AddRange(new byte[] { 0x10, 0x03 });
+            int split = 2 + 10;  // the first call ends with the escaping DLE
+
+            var tsip = new GpsTsip(3841);
+            Assert.Equal(0, ((GpsFrame)tsip.decodeData(gpsPacket(report.Take(split).ToArray()))[0]).Lat);
+            GpsFrame fix = (GpsFrame)tsip.decodeData(gpsPacket(report.Skip(split).ToArray()))[0];
+            Assert.Equal(0.5 * 180 / Math.PI, fix.Lat, 3);
+            Assert.Equal(2 * 180 / Math.PI, fix.Lon, 3);
+            Assert.Equal(144.0, fix.Altitude);
+        }
     }
 }

@@ -35,6 +35,11 @@ namespace SoltaRo.Tests
                 Assert.False(added(second));
                 Assert.True(added(gps));
                 Assert.False(added(lonelyGps));
+                // Measurement calls on the GPS driver are ignored, not thrown.
+                int onGps = host.Bridge->AddMeasurement(gps, Measurements.Umts);
+                host.Bridge->StartMeasurement(onGps);
+                host.Bridge->StopMeasurement(onGps);
+                host.Bridge->DeleteMeasurement(onGps);
 
                 host.Bridge->RemoveDriver(spare);
                 Assert.False(added(spare));
