@@ -1,5 +1,5 @@
 // Stand-in for the vendor's native ViCom layer: its core types (namespace VelreFen.ViCom), as the
-// wrapper 002_VelreFenViComNet reaches them through pointers. Own code, written from the wrapper's
+// wrapper VelreFen.ViCom.Net reaches them through pointers. Own code, written from the wrapper's
 // callers; no vendor header was to hand.
 //
 // How the stand-in is built (each technology file follows it):
