@@ -346,14 +346,14 @@ namespace ELVINIX.Common.Complex
         /// <returns>The square root of c.</returns>
         public static Complex Sqrt(Complex c)
         {
-            double x = (double)c.Re;
-            double y = (double)c.Im;
+            double x = c.Re;
+            double y = c.Im;
 
             double a = Math.Sqrt(x * x + y * y);
             int sign = y < 0 ? -1 : 1;
 
-            c.Re = (double)(_halfOfRoot2 * Math.Sqrt(a + x));
-            c.Im = (double)(_halfOfRoot2 * sign * Math.Sqrt(a - x));
+            c.Re = _halfOfRoot2 * Math.Sqrt(a + x);
+            c.Im = _halfOfRoot2 * sign * Math.Sqrt(a - x);
 
             return c;
         }
