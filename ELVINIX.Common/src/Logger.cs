@@ -559,7 +559,7 @@ namespace ELVINIX.Common
         /// </summary>
         private static float adsPfunpack(uint packedFloat)
         {
-            uint unpackedFloat = (packedFloat & PackedSignBitMask) != 0u ? (uint)unchecked(UnpackedSignBitEquals1) : (uint)unchecked(UnpackedSignBitEquals0);
+            uint unpackedFloat = (packedFloat & PackedSignBitMask) != 0u ? UnpackedSignBitEquals1 : UnpackedSignBitEquals0;
 
             // When everything except the sign is zero, the result is a signed zero, not the
             // exponent-0 value with rebias 120.
@@ -568,7 +568,7 @@ namespace ELVINIX.Common
                 //Convert the packed fraction to unpacked by putting it 
                 //at the left-most end of the unpacked fraction. 
 
-                unpackedFloat |= (uint)((packedFloat & PackedFracMask) << PackedToUnpackedFracMsbShift);
+                unpackedFloat |= (packedFloat & PackedFracMask) << PackedToUnpackedFracMsbShift;
 
                 uint packedExp = (packedFloat & PackedExpMask) >> PackedExpShift;
 
