@@ -86,11 +86,10 @@ namespace ELVINIX.Common
     /// </summary>
     private void Write8(int value, int lowerBit)
     {
-      int bit = lowerBit;
-      if (bit < 4 || bit > 31)
+      if (lowerBit < 4 || lowerBit > 31)
         return;
-      Write(0x40 + bit, value >> bit);
-      int mask = 0xff << bit;
+      Write(0x40 + lowerBit, value >> lowerBit);
+      int mask = 0xff << lowerBit;
       _value = (_value & ~mask) | (value & mask);
     }
 
