@@ -39,8 +39,8 @@ namespace ELVINIX.Frames
 
             sb.Append(_frameType + ", ");
 
-            foreach (float temp in LtePowerList)
-                sb.Append(", ").Append(((float)temp).ToString("0.000"));
+            foreach (float power in LtePowerList)
+                sb.Append(", ").Append(power.ToString("0.000"));
             return sb.ToString();
         }
     }
