@@ -201,8 +201,7 @@ namespace ELVINIX.Common
     /// </summary>
     public byte ReadUInt8()
     {
-      byte value = (byte)_stream.ReadByte();
-      return value;
+      return (byte)_stream.ReadByte();
     }
 
     /// <summary>
