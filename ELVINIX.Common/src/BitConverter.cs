@@ -470,9 +470,7 @@ namespace ELVINIX.Common
 		/// </summary>
 		private static byte[] reverse(byte[] input)
 		{
-			int len = input.Length;
-
-			return reverse(input, 0, len);
+			return reverse(input, 0, input.Length);
 		}
 
 		/// <summary>
