@@ -579,9 +579,7 @@ namespace ELVINIX.Common
             }
             byte[] tmp = System.BitConverter.GetBytes(unpackedFloat); //convert to IEEE float
 
-            float result = System.BitConverter.ToSingle(tmp, 0);
-
-            return result;
+            return System.BitConverter.ToSingle(tmp, 0);
 
         }
 
