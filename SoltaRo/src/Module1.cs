@@ -538,14 +538,10 @@ internal partial class Module1
         }
 
         ((SoltaRo.SuperDuperFlySkinBridge_Private)((GCHandle)(IntPtr)(*(int*)t)).Target).drivers[i] = entry;
-        DragonFlySkin obj2 = (DragonFlySkin)((GCHandle)(IntPtr)(*((int*)t + 1))).Target;
-        string name = "";
-        string port2 = new string(port);
-        short speed = 0;
-        int driverId_padOut = i;
+        DragonFlySkin skin = (DragonFlySkin)((GCHandle)(IntPtr)(*((int*)t + 1))).Target;
         // The slot index also serves as the driver id on the skin side, so both sides use the same
         // number.
-        obj2.addDriver(name, model, port2, speed, driverId_padOut);
+        skin.addDriver("", model, new string(port), 0, i);
         return i;
     }
 
@@ -560,17 +556,17 @@ internal partial class Module1
         ((SoltaRo.SuperDuperFlySkinBridge_Private)((GCHandle)(IntPtr)(*(int*)t)).Target).drivers[driverId] = null;
     }
 
-    internal unsafe static int BridgeAddMeasurement(SoltaRo.SuperDuperFlySkinBridge* t, int dirverId, SoltaRo.Measurements measurementType)
+    internal unsafe static int BridgeAddMeasurement(SoltaRo.SuperDuperFlySkinBridge* t, int driverId, SoltaRo.Measurements measurementType)
     {
         // The driver id indexes the table directly; an id outside the table throws
         // IndexOutOfRangeException.
-        SoltaRo.DriverEntry driverEntry = ((SoltaRo.SuperDuperFlySkinBridge_Private)((GCHandle)(IntPtr)(*(int*)t)).Target).drivers[dirverId];
+        SoltaRo.DriverEntry driverEntry = ((SoltaRo.SuperDuperFlySkinBridge_Private)((GCHandle)(IntPtr)(*(int*)t)).Target).drivers[driverId];
         if (driverEntry == null)
         {
             return -1;
         }
 
-        SoltaRo.MeasEntry measEntry = new SoltaRo.MeasEntry(dirverId, measurementType);
+        SoltaRo.MeasEntry measEntry = new SoltaRo.MeasEntry(driverId, measurementType);
         // The measurement copies the driver's model when it is created, so it does not follow
         // later changes to the driver.
         measEntry.model = driverEntry.model;
@@ -589,13 +585,10 @@ internal partial class Module1
         }
 
         ((SoltaRo.SuperDuperFlySkinBridge_Private)((GCHandle)(IntPtr)(*(int*)t)).Target).measurements[i] = measEntry;
-        DragonFlySkin obj2 = (DragonFlySkin)((GCHandle)(IntPtr)(*((int*)t + 1))).Target;
-        int driverId = dirverId;
-        int type = (int)measurementType;
-        int measurementId = i;
+        DragonFlySkin skin = (DragonFlySkin)((GCHandle)(IntPtr)(*((int*)t + 1))).Target;
         // The slot index becomes the measurement id on the skin side, and the later calls look the
         // measurement up by that id.
-        obj2.addMeasurement(driverId, type, measurementId, "Measurement");
+        skin.addMeasurement(driverId, (int)measurementType, i, "Measurement");
         return i;
     }
 
@@ -660,7 +653,7 @@ internal partial class Module1
         // The receiver handle is reused: its target is replaced, but every call adds one more
         // handler to the static setFrame event.
         GCHandle receiverHandle = (GCHandle)(IntPtr)(*((int*)t + 2));
-        receiverHandle.Target = (object)eventReceiver;
+        receiverHandle.Target = eventReceiver;
         GCHandle handlerHandle = (GCHandle)(IntPtr)(*((int*)t + 2));
         // setFrame is static, so each call adds a handler that stays subscribed and keeps its
         // receiver alive.
