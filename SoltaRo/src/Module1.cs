@@ -200,9 +200,9 @@ internal partial class Module1
     {
         // Copies the shared Data pointer and bumps its reference count; a null Data pointer is
         // copied but not counted.
-        int num = *(int*)next;
-        *(int*)t = num;
-        Err.Data* data = (Err.Data*)num;
+        int address = *(int*)next;
+        *(int*)t = address;
+        Err.Data* data = (Err.Data*)address;
         if (data != null)
         {
             *(int*)data = *(int*)data + 1;
@@ -472,24 +472,24 @@ internal partial class Module1
     {
         // Frees the GC handle and zeroes the slot, so a second free of the same slot would act on
         // handle zero.
-        GCHandle gCHandle = (GCHandle)(IntPtr)(*(int*)t);
-        gCHandle.Free();
+        GCHandle handle = (GCHandle)(IntPtr)(*(int*)t);
+        handle.Free();
         *(int*)t = 0;
     }
 
     [DebuggerStepThrough]
     internal unsafe static void FreeSkinHandle(bd* t)
     {
-        GCHandle gCHandle = (GCHandle)(IntPtr)(*(int*)t);
-        gCHandle.Free();
+        GCHandle handle = (GCHandle)(IntPtr)(*(int*)t);
+        handle.Free();
         *(int*)t = 0;
     }
 
     [DebuggerStepThrough]
     internal unsafe static void FreeReceiverHandle(be* t)
     {
-        GCHandle gCHandle = (GCHandle)(IntPtr)(*(int*)t);
-        gCHandle.Free();
+        GCHandle handle = (GCHandle)(IntPtr)(*(int*)t);
+        handle.Free();
         *(int*)t = 0;
     }
 
@@ -497,7 +497,7 @@ internal partial class Module1
     {
         // A tag word of zero marks an int stored at offset 8; any other tag means a double at
         // offset 8, which is truncated. For example, a double of 3.7 gives 3.
-        return *(int*)t == 0 ? (int)(*((int*)t + 2)) : (int)(*((double*)t + 1));
+        return *(int*)t == 0 ? *((int*)t + 2) : (int)(*((double*)t + 1));
     }
 
     internal unsafe static double VariantToDouble(SoltaRo.SuperDuperFlySkinVariant* t)
@@ -714,8 +714,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static bd* SetSkin(bd* tmp, DragonFlySkin t)
     {
-        GCHandle gCHandle = (GCHandle)(IntPtr)(*(int*)tmp);
-        gCHandle.Target = (object)t;
+        GCHandle handle = (GCHandle)(IntPtr)(*(int*)tmp);
+        handle.Target = t;
         return tmp;
     }
 
@@ -735,8 +735,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static be* SetReceiver(be* tmp, SoltaRo.EventReceiver t)
     {
-        GCHandle gCHandle = (GCHandle)(IntPtr)(*(int*)tmp);
-        gCHandle.Target = (object)t;
+        GCHandle handle = (GCHandle)(IntPtr)(*(int*)tmp);
+        handle.Target = t;
         return tmp;
     }
 
@@ -925,9 +925,9 @@ internal partial class Module1
         try
         {
             // Mirrors DomainUnload, so a failed Initialize undoes its increment of ld.
-            bool num = (byte)((Interlocked.Decrement(ref ld) == 0) ? 1 : 0) != 0;
+            bool lastDomain = Interlocked.Decrement(ref ld) == 0;
             RunAppExitCallbacks();
-            if (num)
+            if (lastDomain)
             {
                 sw();
             }
@@ -948,7 +948,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static void Initialize(b.LanguageSupport* t)
     {
-        bool flag = false;
+        bool incremented = false;
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
@@ -961,17 +961,17 @@ internal partial class Module1
             }
             finally
             {
-                // The increment sits in a finally block so it cannot be interrupted, and flag then
-                // shows exactly whether Cleanup must undo it.
+                // The increment sits in a finally block so it cannot be interrupted, and incremented
+                // then shows exactly whether Cleanup must undo it.
                 Interlocked.Increment(ref ld);
-                flag = true;
+                incremented = true;
             }
 
             st(t);
         }
         catch (Exception exception)
         {
-            if (flag)
+            if (incremented)
             {
                 Cleanup(t, exception);
             }
@@ -980,12 +980,12 @@ internal partial class Module1
         }
         catch
         {
-            if (flag)
+            if (incremented)
             {
                 Cleanup(t, null);
             }
 
-            uw(GetString((bu*)t), (Exception)null);
+            uw(GetString((bu*)t), null);
         }
     }
 
@@ -1011,16 +1011,16 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static void FreeStringHandle(bu* t)
     {
-        GCHandle gCHandle = (GCHandle)(IntPtr)(*(int*)t);
-        gCHandle.Free();
+        GCHandle handle = (GCHandle)(IntPtr)(*(int*)t);
+        handle.Free();
         *(int*)t = 0;
     }
 
     [DebuggerStepThrough]
     internal unsafe static bu* SetStringHandle(bu* tmp, string t)
     {
-        GCHandle gCHandle = (GCHandle)(IntPtr)(*(int*)tmp);
-        gCHandle.Target = (object)t;
+        GCHandle handle = (GCHandle)(IntPtr)(*(int*)tmp);
+        handle.Target = t;
         return tmp;
     }
 
@@ -1152,9 +1152,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static int _initatexit_m()
     {
-        bool flag = true;
         int result = 0;
-        if (InitializeLock() == flag)
+        if (InitializeLock())
         {
             // 128 bytes hold 32 four-byte entries, which matches the size of 32 recorded below.
             // The begin and end pointers are stored encoded, and both start equal because the list
@@ -1173,8 +1172,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static int _initatexit_app_domain()
     {
-        bool flag = true;
-        if (InitializeLock() == flag)
+        if (InitializeLock())
         {
             IntPtr intPtr = Marshal.AllocHGlobal(128);
             __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(intPtr.ToPointer());
