@@ -815,7 +815,7 @@ internal partial class Module1
             return true;
         }
 
-        if (sc() && !lc && (int)__native_startup_state == 0)
+        if (sc() && !lc && __native_startup_state == __enative_startup_state.__uninitialized)
         {
             return true;
         }
@@ -846,22 +846,22 @@ internal partial class Module1
 
     internal static void ResetInitStateC()
     {
-        initStateC = (b.Progress.State)0;
+        initStateC = b.Progress.State.NotStarted;
     }
 
     internal static void ResetInitStateB()
     {
-        initStateB = (b.Progress.State)0;
+        initStateB = b.Progress.State.NotStarted;
     }
 
     internal static void ResetInitStateD()
     {
-        initStateD = (b.Progress.State)0;
+        initStateD = b.Progress.State.NotStarted;
     }
 
     internal static void ResetInitStateA()
     {
-        initStateA = (b.Progress.State)0;
+        initStateA = b.Progress.State.NotStarted;
     }
 
     internal unsafe static void InitializeDefaultDomain(b.LanguageSupport* t)
@@ -891,7 +891,7 @@ internal partial class Module1
         if (ll)
         {
             _cexit();
-            __native_startup_state = (__enative_startup_state)0;
+            __native_startup_state = __enative_startup_state.__uninitialized;
             ll = false;
         }
 
