@@ -118,22 +118,22 @@ namespace SoltaRo
             // The object pointer is read as a managed reference and cast, so a frame of another
             // type throws an invalid cast here.
             ReceiverStatusFrame t = (ReceiverStatusFrame)(*(object*)@object);
-            *((int*)frame + 0) = (int)1;
+            *((int*)frame + 0) = 1;
             *((int*)frame + 2) = (int)t.GpsAntennaStatus;
             *((int*)frame + 3) = (int)t.FrequencyLock;
             *((int*)frame + 4) = (int)t.OscLock;
-            *((float*)frame + 5) = (float)t.Temperature;
+            *((float*)frame + 5) = t.Temperature;
             *((int*)frame + 6) = (int)t.GpsFix;
-            *((float*)frame + 7) = (float)t.GpsPdop;
-            *((float*)frame + 8) = (float)t.GpsHdop;
-            *((float*)frame + 9) = (float)t.GpsVdop;
-            *((float*)frame + 10) = (float)t.GpsTdop;
+            *((float*)frame + 7) = t.GpsPdop;
+            *((float*)frame + 8) = t.GpsHdop;
+            *((float*)frame + 9) = t.GpsVdop;
+            *((float*)frame + 10) = t.GpsTdop;
             *((int*)frame + 11) = (int)t.GpsSatellites;
-            *((int*)frame + 12) = (int)t.DeviceId;
-            *((int*)frame + 13) = (int)t.Mode;
-            *((int*)frame + 14) = (int)t.Dac;
-            *((int*)frame + 15) = (int)t.GainState;
-            *((float*)frame + 16) = (float)t.PercentComplete;
+            *((int*)frame + 12) = t.DeviceId;
+            *((int*)frame + 13) = t.Mode;
+            *((int*)frame + 14) = t.Dac;
+            *((int*)frame + 15) = t.GainState;
+            *((float*)frame + 16) = t.PercentComplete;
         }
 
 
@@ -145,19 +145,19 @@ namespace SoltaRo
             void* @object, Gps* frame)
         {
             GpsFrame t = (GpsFrame)(*(object*)@object);
-            *((int*)frame + 0) = (int)0;
-            *((int*)frame + 1) = (int)inDeviceId;
-            *((long*)frame + 1) = (long)t.GpsTime.ToFileTime();
-            *((double*)frame + 2) = (double)t.Lat;
-            *((double*)frame + 3) = (double)t.Lon;
-            *((double*)frame + 4) = (double)t.Altitude;
-            *((double*)frame + 5) = (double)t.Velocity;
+            *((int*)frame + 0) = 0;
+            *((int*)frame + 1) = inDeviceId;
+            *((long*)frame + 1) = t.GpsTime.ToFileTime();
+            *((double*)frame + 2) = t.Lat;
+            *((double*)frame + 3) = t.Lon;
+            *((double*)frame + 4) = t.Altitude;
+            *((double*)frame + 5) = t.Velocity;
             *((int*)frame + 12) = (int)t.Type;
-            *((double*)frame + 7) = (double)t.Heading;
+            *((double*)frame + 7) = t.Heading;
             *((int*)frame + 16) = (int)t.SatellitesVisible;
             *((int*)frame + 17) = (int)t.SatellitesTracked;
-            *((int*)frame + 18) = (int)t.DeviceId;
-            *((double*)frame + 10) = (double)t.PercentComplete;
+            *((int*)frame + 18) = t.DeviceId;
+            *((double*)frame + 10) = t.PercentComplete;
         }
 
 
@@ -171,13 +171,13 @@ namespace SoltaRo
             void* @object, LteTimeStamp* frame)
         {
             TimestampFrame t = (TimestampFrame)(*(object*)@object);
-            *((int*)frame + 0) = (int)2;
-            *((int*)frame + 1) = (int)inDeviceId;
-            *((int*)frame + 2) = (int)1;
-            *((int*)frame + 3) = (int)inMeasurementId;
-            *((int*)frame + 4) = (int)inSequenceNumber;
-            *((int*)frame + 5) = (int)(unchecked(0));
-            *((float*)frame + 6) = (float)t.TimeStamp;
+            *((int*)frame + 0) = 2;
+            *((int*)frame + 1) = inDeviceId;
+            *((int*)frame + 2) = 1;
+            *((int*)frame + 3) = inMeasurementId;
+            *((int*)frame + 4) = inSequenceNumber;
+            *((int*)frame + 5) = 0;
+            *((float*)frame + 6) = t.TimeStamp;
         }
 
 
@@ -187,13 +187,13 @@ namespace SoltaRo
             void* @object, GsmTimeStamp* frame)
         {
             TimestampFrame t = (TimestampFrame)(*(object*)@object);
-            *((int*)frame + 0) = (int)2;
-            *((int*)frame + 1) = (int)inDeviceId;
-            *((int*)frame + 2) = (int)2;
-            *((int*)frame + 3) = (int)inMeasurementId;
-            *((int*)frame + 4) = (int)inSequenceNumber;
-            *((int*)frame + 5) = (int)(unchecked(0));
-            *((float*)frame + 6) = (float)t.TimeStamp;
+            *((int*)frame + 0) = 2;
+            *((int*)frame + 1) = inDeviceId;
+            *((int*)frame + 2) = 2;
+            *((int*)frame + 3) = inMeasurementId;
+            *((int*)frame + 4) = inSequenceNumber;
+            *((int*)frame + 5) = 0;
+            *((float*)frame + 6) = t.TimeStamp;
         }
 
 
@@ -203,13 +203,13 @@ namespace SoltaRo
             void* @object, UmtsTimeStamp* frame)
         {
             TimestampFrame t = (TimestampFrame)(*(object*)@object);
-            *((int*)frame + 0) = (int)2;
-            *((int*)frame + 1) = (int)inDeviceId;
-            *((int*)frame + 2) = (int)4;
-            *((int*)frame + 3) = (int)inMeasurementId;
-            *((int*)frame + 4) = (int)inSequenceNumber;
-            *((int*)frame + 5) = (int)(unchecked(0));
-            *((float*)frame + 6) = (float)t.TimeStamp;
+            *((int*)frame + 0) = 2;
+            *((int*)frame + 1) = inDeviceId;
+            *((int*)frame + 2) = 4;
+            *((int*)frame + 3) = inMeasurementId;
+            *((int*)frame + 4) = inSequenceNumber;
+            *((int*)frame + 5) = 0;
+            *((float*)frame + 6) = t.TimeStamp;
         }
 
 
@@ -223,15 +223,15 @@ namespace SoltaRo
             void* @object, UmtsCarrier* frame)
         {
             ThreeGCarrierFrame t = (ThreeGCarrierFrame)(*(object*)@object);
-            *((int*)frame + 0) = (int)2;
-            *((int*)frame + 1) = (int)inDeviceId;
-            *((int*)frame + 2) = (int)4;
-            *((int*)frame + 3) = (int)inMeasurementId;
-            *((int*)frame + 4) = (int)inSequenceNumber;
-            *((int*)frame + 5) = (int)1;
+            *((int*)frame + 0) = 2;
+            *((int*)frame + 1) = inDeviceId;
+            *((int*)frame + 2) = 4;
+            *((int*)frame + 3) = inMeasurementId;
+            *((int*)frame + 4) = inSequenceNumber;
+            *((int*)frame + 5) = 1;
             *((int*)frame + 6) = (int)t.CarrierFrequencyState;
-            *((float*)frame + 7) = (float)t.CarrierError;
-            *((double*)frame + 4) = (double)t.Carrier;
+            *((float*)frame + 7) = t.CarrierError;
+            *((double*)frame + 4) = t.Carrier;
         }
 
 
@@ -241,13 +241,13 @@ namespace SoltaRo
             void* @object, CdmaTimeStamp* frame)
         {
             TimestampFrame t = (TimestampFrame)(*(object*)@object);
-            *((int*)frame + 0) = (int)2;
-            *((int*)frame + 1) = (int)inDeviceId;
-            *((int*)frame + 2) = (int)5;
-            *((int*)frame + 3) = (int)inMeasurementId;
-            *((int*)frame + 4) = (int)inSequenceNumber;
-            *((int*)frame + 5) = (int)(unchecked(0));
-            *((float*)frame + 6) = (float)t.TimeStamp;
+            *((int*)frame + 0) = 2;
+            *((int*)frame + 1) = inDeviceId;
+            *((int*)frame + 2) = 5;
+            *((int*)frame + 3) = inMeasurementId;
+            *((int*)frame + 4) = inSequenceNumber;
+            *((int*)frame + 5) = 0;
+            *((float*)frame + 6) = t.TimeStamp;
         }
     }
 }
