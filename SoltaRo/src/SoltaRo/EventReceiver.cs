@@ -118,7 +118,7 @@ namespace SoltaRo
             // The object pointer is read as a managed reference and cast, so a frame of another
             // type throws an invalid cast here.
             ReceiverStatusFrame t = (ReceiverStatusFrame)(*(object*)@object);
-            *((int*)frame + 0) = 1;
+            *((int*)frame + 0) = (int)Frame.Type.ReceiverStatus;
             *((int*)frame + 2) = (int)t.GpsAntennaStatus;
             *((int*)frame + 3) = (int)t.FrequencyLock;
             *((int*)frame + 4) = (int)t.OscLock;
@@ -145,7 +145,7 @@ namespace SoltaRo
             void* @object, Gps* frame)
         {
             GpsFrame t = (GpsFrame)(*(object*)@object);
-            *((int*)frame + 0) = 0;
+            *((int*)frame + 0) = (int)Frame.Type.Gps;
             *((int*)frame + 1) = inDeviceId;
             *((long*)frame + 1) = t.GpsTime.ToFileTime();
             *((double*)frame + 2) = t.Lat;
@@ -171,9 +171,9 @@ namespace SoltaRo
             void* @object, LteTimeStamp* frame)
         {
             TimestampFrame t = (TimestampFrame)(*(object*)@object);
-            *((int*)frame + 0) = 2;
+            *((int*)frame + 0) = (int)Frame.Type.Result;
             *((int*)frame + 1) = inDeviceId;
-            *((int*)frame + 2) = 1;
+            *((int*)frame + 2) = (int)ResultFrame.Type.Lte;
             *((int*)frame + 3) = inMeasurementId;
             *((int*)frame + 4) = inSequenceNumber;
             *((int*)frame + 5) = 0;
@@ -187,9 +187,9 @@ namespace SoltaRo
             void* @object, GsmTimeStamp* frame)
         {
             TimestampFrame t = (TimestampFrame)(*(object*)@object);
-            *((int*)frame + 0) = 2;
+            *((int*)frame + 0) = (int)Frame.Type.Result;
             *((int*)frame + 1) = inDeviceId;
-            *((int*)frame + 2) = 2;
+            *((int*)frame + 2) = (int)ResultFrame.Type.Gsm;
             *((int*)frame + 3) = inMeasurementId;
             *((int*)frame + 4) = inSequenceNumber;
             *((int*)frame + 5) = 0;
@@ -203,9 +203,9 @@ namespace SoltaRo
             void* @object, UmtsTimeStamp* frame)
         {
             TimestampFrame t = (TimestampFrame)(*(object*)@object);
-            *((int*)frame + 0) = 2;
+            *((int*)frame + 0) = (int)Frame.Type.Result;
             *((int*)frame + 1) = inDeviceId;
-            *((int*)frame + 2) = 4;
+            *((int*)frame + 2) = (int)ResultFrame.Type.Umts;
             *((int*)frame + 3) = inMeasurementId;
             *((int*)frame + 4) = inSequenceNumber;
             *((int*)frame + 5) = 0;
@@ -223,9 +223,9 @@ namespace SoltaRo
             void* @object, UmtsCarrier* frame)
         {
             ThreeGCarrierFrame t = (ThreeGCarrierFrame)(*(object*)@object);
-            *((int*)frame + 0) = 2;
+            *((int*)frame + 0) = (int)Frame.Type.Result;
             *((int*)frame + 1) = inDeviceId;
-            *((int*)frame + 2) = 4;
+            *((int*)frame + 2) = (int)ResultFrame.Type.Umts;
             *((int*)frame + 3) = inMeasurementId;
             *((int*)frame + 4) = inSequenceNumber;
             *((int*)frame + 5) = 1;
@@ -241,9 +241,9 @@ namespace SoltaRo
             void* @object, CdmaTimeStamp* frame)
         {
             TimestampFrame t = (TimestampFrame)(*(object*)@object);
-            *((int*)frame + 0) = 2;
+            *((int*)frame + 0) = (int)Frame.Type.Result;
             *((int*)frame + 1) = inDeviceId;
-            *((int*)frame + 2) = 5;
+            *((int*)frame + 2) = (int)ResultFrame.Type.Cdma;
             *((int*)frame + 3) = inMeasurementId;
             *((int*)frame + 4) = inSequenceNumber;
             *((int*)frame + 5) = 0;
