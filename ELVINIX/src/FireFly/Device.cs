@@ -394,36 +394,36 @@ namespace ELVINIX.FireFly
             }
             switch(measurementType)
             {
-                case 30:
+                case (int)MeasBase.MeasurementTypes.SPECTRUM:
                     ELVINIX.Measurements.Spectrum spectrum = new ELVINIX.Measurements.Spectrum(measurementId, _packeter);
                     _measurementList.Add(measurementId, spectrum); 
                     break;
-                case 1024:
+                case (int)MeasBase.MeasurementTypes.CHANNEL_POWER:
                     ELVINIX.Measurements.ChannelPower channelPower = new ELVINIX.Measurements.ChannelPower(measurementId, _packeter);
                     _measurementList.Add(measurementId, channelPower); 
                     break;
-                case 4301:
+                case (int)MeasBase.MeasurementTypes.UMTS:
                     ELVINIX.Measurements.Umts umts = new ELVINIX.Measurements.Umts(measurementId, _packeter);
                     _measurementList.Add(measurementId, umts); 
                     break;
-                case 350:
+                case (int)MeasBase.MeasurementTypes.GSM_BCH:
                     ELVINIX.Measurements.GsmBch gsmBch = new ELVINIX.Measurements.GsmBch(measurementId, _packeter);
                     _measurementList.Add(measurementId, gsmBch); 
                     break;
-                case 41:
+                case (int)MeasBase.MeasurementTypes.CDMA:
                     ELVINIX.Measurements.Cdma cdma = new ELVINIX.Measurements.Cdma(measurementId, _packeter);
                     _measurementList.Add(measurementId, cdma); 
                     break;
-                case 9000:
-                case 9001:
+                case (int)MeasBase.MeasurementTypes.LTE:
+                case (int)MeasBase.MeasurementTypes.LTE_TDD:
                     ELVINIX.Measurements.Lte lte = new ELVINIX.Measurements.Lte(measurementId, _packeter);
                     _measurementList.Add(measurementId, lte);
                     break;
-                case 31400:
+                case (int)MeasBase.MeasurementTypes.IQ:
                     ELVINIX.Measurements.Iq iqData = new ELVINIX.Measurements.Iq(measurementId, _packeter);
                     _measurementList.Add(measurementId, iqData);
                     break;
-                case 31401:
+                case (int)MeasBase.MeasurementTypes.TEST:
                     ELVINIX.Measurements.TestMeas testMeas = new ELVINIX.Measurements.TestMeas(measurementId, _packeter);
                     _measurementList.Add(measurementId, testMeas);
                     break;

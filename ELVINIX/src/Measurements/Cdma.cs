@@ -42,7 +42,7 @@ namespace ELVINIX.Measurements
 
             // Registers this measurement with the packeter under type code 41 and the caller's
             // measurement id.
-            packeter.createMeasurement(41, measurementId);
+            packeter.createMeasurement((int)MeasurementTypes.CDMA, measurementId);
         }
 
         internal override void setParameter(int parameterType, int index, object value)

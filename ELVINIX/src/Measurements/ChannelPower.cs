@@ -12,7 +12,7 @@ namespace ELVINIX.Measurements
 
 		internal ChannelPower(int measurementId, Packeter packeter) : base(measurementId, packeter)
 		{
-			packeter.createMeasurement(0x0400, measurementId);
+			packeter.createMeasurement((int)MeasurementTypes.CHANNEL_POWER, measurementId);
 		}
 
 		internal override List<FrameBase> handlePacket(int driverId, Packet packet)

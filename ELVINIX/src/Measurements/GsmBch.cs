@@ -37,7 +37,7 @@ namespace ELVINIX.Measurements
             MeasurementData.Add((int)ParameterTypes.BSIC_DECODE_THRESHOLD, 0);
 
             // Registers under type code 350.
-            packeter.createMeasurement(350, measurementId);
+            packeter.createMeasurement((int)MeasurementTypes.GSM_BCH, measurementId);
         }
         internal override List<FrameBase> handlePacket(int driverId, FireFlyPacket packet)
         {

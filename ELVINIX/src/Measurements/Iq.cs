@@ -20,7 +20,7 @@ namespace ELVINIX.Measurements
             MeasurementData.Add(31401, "");
             MeasurementData.Add(31402, "");
             MeasurementData.Add(31403, -1);
-            packeter.createMeasurement(31400, measurementId);
+            packeter.createMeasurement((int)MeasurementTypes.IQ, measurementId);
         }
 
         #region Overridden methods

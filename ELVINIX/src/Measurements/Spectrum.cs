@@ -38,7 +38,7 @@ namespace ELVINIX.Measurements
             MeasurementData.Add((int)ParameterTypes.DISPLAY_LENGTH, 0);
 
             // 30 is the measurement type requested from the receiver for this class.
-            packeter.createMeasurement(30, measurementId);
+            packeter.createMeasurement((int)MeasurementTypes.SPECTRUM, measurementId);
         }
 
         internal override List<FrameBase> handlePacket(int driverId, Packet packet)

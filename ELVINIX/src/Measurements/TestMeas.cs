@@ -31,7 +31,7 @@ namespace ELVINIX.Measurements
             MeasurementData.Add((int)ParameterTypes.DISPLAY_LENGTH, 0);
 
             // Registers under type code 31401.
-            packeter.createMeasurement(31401, measurementId);
+            packeter.createMeasurement((int)MeasurementTypes.TEST, measurementId);
         }
 
         internal override List<FrameBase> handlePacket(int driverId, FireFlyPacket packet)

@@ -56,7 +56,7 @@ namespace ELVINIX.Measurements
             
             // 4301 is the measurement type requested from the receiver, matching the timestamp
             // frame type below.
-            packeter.createMeasurement(4301, measurementId);
+            packeter.createMeasurement((int)MeasurementTypes.UMTS, measurementId);
         }
 
         internal override void setParameter(int parameterType, int index, object value)
