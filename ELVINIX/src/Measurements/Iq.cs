@@ -12,14 +12,14 @@ namespace ELVINIX.Measurements
 
         internal Iq(int measurementId, Packeter packeter) : base(measurementId, packeter)
         {
-            MeasurementData.Add(13, 0.0);
-            MeasurementData.Add(95, 0.0);
-            MeasurementData.Add(31400, 0.0);
+            MeasurementData.Add((int)IqParameterTypes.CENTER_FREQUENCY, 0.0);
+            MeasurementData.Add((int)IqParameterTypes.BW, 0.0);
+            MeasurementData.Add((int)IqParameterTypes.CAPTURE_LENGTH, 0.0);
             // 31401 and 31402 hold strings and are stored locally by setParameter, never sent
             // through the base class.
-            MeasurementData.Add(31401, "");
-            MeasurementData.Add(31402, "");
-            MeasurementData.Add(31403, -1);
+            MeasurementData.Add((int)IqParameterTypes.FILE_NAME, "");
+            MeasurementData.Add((int)IqParameterTypes.COMMENT, "");
+            MeasurementData.Add((int)IqParameterTypes.GAIN, -1);
             packeter.createMeasurement((int)MeasurementTypes.IQ, measurementId);
         }
 
@@ -30,7 +30,7 @@ namespace ELVINIX.Measurements
         /// </summary>
         internal override void setParameter(int parameterType, int index, object value)
         {
-            if (parameterType != 31401 && parameterType != 31402)
+            if (parameterType != (int)IqParameterTypes.FILE_NAME && parameterType != (int)IqParameterTypes.COMMENT)
             {
                 base.setParameter(parameterType, index, value);
             }
