@@ -118,9 +118,9 @@ namespace ELVINIX.FireFly
                 // These ids all have 0xF00 set in bits 8 to 11, so handlePacket looks them up by
                 // the full Arg value rather than Arg >> 4.
                 // Set, not added: the entries of an earlier open stay in the table after close.
-                _measurementList[3843] = new ELVINIX.Measurements.Message(3843, _packeter);
-                _measurementList[3841] = _gps;
-                _measurementList[3846] = _cmd;
+                _measurementList[(int)Packet.Destinations.MESSAGES] = new ELVINIX.Measurements.Message((int)Packet.Destinations.MESSAGES, _packeter);
+                _measurementList[(int)Packet.Destinations.GPS] = _gps;
+                _measurementList[(int)Packet.Destinations.COMMAND] = _cmd;
                 // Must follow creation of _cmd, because getDateCode reads through it.
                 K2DateCode = getDateCode();
                 sendDeviceParameters();
