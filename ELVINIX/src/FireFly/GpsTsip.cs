@@ -235,7 +235,7 @@ namespace ELVINIX.FireFly
             foreach (var packet in list)
                 switch (((GpsPacket)packet).id)
                 {
-                    case 0x6d:
+                    case (byte)PacketType.PKT_ALL_IN_VIEW_SATELLITES:
                         var viewPacket = (PacketSatellitesInView)packet;
                         // Tracked and visible are both set from the count in the upper four bits
                         // of the first byte, at most 15.
@@ -272,7 +272,7 @@ namespace ELVINIX.FireFly
                         this._hdop = viewPacket.hdop;
                         this._tdop = viewPacket.tdop;
                         break;
-                    case 0x4a:
+                    case (byte)PacketType.PKT_POSITION_RPT:
                         var positionPacket = (PacketPosition)packet;
                         frame.Altitude = positionPacket.altitude;
                         frame.Lat = positionPacket.latitude;
@@ -282,7 +282,7 @@ namespace ELVINIX.FireFly
                         // Report time of fix is seconds into the GPS week; see convertGpsSeconds.
                         frame.GpsTime = GpsTsip.convertGpsSeconds(positionPacket.timeOfFix);
                         break;
-                    case 0x84:
+                    case (byte)PacketType.PKT_POSITION_DOUBLE_RPT:
                         var positionDoublePacket = (PacketPositionDouble)packet;
                         frame.Altitude = positionDoublePacket.altitude;
                         frame.Lat = positionDoublePacket.latitude;
@@ -291,7 +291,7 @@ namespace ELVINIX.FireFly
                         this._longitude = positionDoublePacket.longitude;
                         frame.GpsTime = GpsTsip.convertGpsSeconds(positionDoublePacket.timeOfFix);
                         break;
-                    case 0x56:
+                    case (byte)PacketType.PKT_VELOCITY_FIX:
                         var velocityPacket = (PacketVelocity)packet;
                         // Speed is the length of the east, north and up vector, e.g. 3, 4, 0 gives
                         // 5.

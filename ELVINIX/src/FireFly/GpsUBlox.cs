@@ -1194,7 +1194,7 @@ namespace ELVINIX.FireFly
                         _dataByte = 0;
                         // Skips any bytes until the first sync byte appears. This lets the parser
                         // pick up again after noise or after a frame that was thrown away.
-                        while ((_dataByte != 0xb5) && !_eof)
+                        while ((_dataByte != (byte)CharConst.SYNC1) && !_eof)
                         {
                             _dataByte = getByte(data, size);
                         }
@@ -1211,7 +1211,7 @@ namespace ELVINIX.FireFly
                             // A wrong second sync byte sends the parser back to hunt for the first
                             // sync byte. The byte that failed is not checked again as a possible
                             // first sync byte.
-                            _state = (_dataByte == 0x62) ? States.CLASS : States.SYNC1;
+                            _state = (_dataByte == (byte)CharConst.SYNC2) ? States.CLASS : States.SYNC1;
                             if (_state == States.CLASS)
                             {
                                 logger.Debug("Got Sync2.");

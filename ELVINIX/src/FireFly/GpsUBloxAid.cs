@@ -802,16 +802,16 @@ namespace ELVINIX.FireFly
                     {
                         // Unknown type bytes leave i where it is, so such a file loops here
                         // forever.
-                        case 0x01:
+                        case (byte)GpsUBlox.AidMessageIds.INI:
                             p = GpsUBlox.PacketAidIni.takePacket(inData, ref i);
                             break;
-                        case 0x02:
+                        case (byte)GpsUBlox.AidMessageIds.HUI:
                             p = GpsUBlox.PacketAidHui.takePacket(inData, ref i);
                             break;
-                        case 0x30:
+                        case (byte)GpsUBlox.AidMessageIds.ALM:
                             p = GpsUBlox.PacketAidAlm.takePacket(inData, ref i);
                             break;
-                        case 0x31:
+                        case (byte)GpsUBlox.AidMessageIds.EPH:
                             p = GpsUBlox.PacketAidEph.takePacket(inData, ref i);
                             break;
                     }

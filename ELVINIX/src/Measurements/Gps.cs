@@ -180,7 +180,7 @@ namespace ELVINIX.Measurements
 
             // Ask for a position every second.
             log.Debug("initUblox: Ask for NAV_POSLLG every on second.");
-            GpsUBlox.PacketCfgMsg pktMsg = new GpsUBlox.PacketCfgMsg(GpsUBlox.ClassIds.NAV, 2, 1);
+            GpsUBlox.PacketCfgMsg pktMsg = new GpsUBlox.PacketCfgMsg(GpsUBlox.ClassIds.NAV, (byte)GpsUBlox.NavMessageIds.POSLLH, 1);
             _packeter.sendGpsCommand(pktMsg.byteCommand());
 
             // PacketFound is set by the decoder when a valid uBlox packet arrives; a 2 s wait
@@ -235,25 +235,25 @@ namespace ELVINIX.Measurements
 
             // The remaining messages are each requested at rate 1 only after a rate that works has
             // been found.
-            pktMsg = new GpsUBlox.PacketCfgMsg(GpsUBlox.ClassIds.NAV, 3, 1);
+            pktMsg = new GpsUBlox.PacketCfgMsg(GpsUBlox.ClassIds.NAV, (byte)GpsUBlox.NavMessageIds.STATUS, 1);
             _packeter.sendGpsCommand(pktMsg.byteCommand());
 
-            pktMsg = new GpsUBlox.PacketCfgMsg(GpsUBlox.ClassIds.NAV, 4, 1);
+            pktMsg = new GpsUBlox.PacketCfgMsg(GpsUBlox.ClassIds.NAV, (byte)GpsUBlox.NavMessageIds.DOP, 1);
             _packeter.sendGpsCommand(pktMsg.byteCommand());
 
-            pktMsg = new GpsUBlox.PacketCfgMsg(GpsUBlox.ClassIds.NAV, 6, 1);
+            pktMsg = new GpsUBlox.PacketCfgMsg(GpsUBlox.ClassIds.NAV, (byte)GpsUBlox.NavMessageIds.SOL, 1);
             _packeter.sendGpsCommand(pktMsg.byteCommand());
 
-            pktMsg = new GpsUBlox.PacketCfgMsg(GpsUBlox.ClassIds.NAV, 18, 1);
+            pktMsg = new GpsUBlox.PacketCfgMsg(GpsUBlox.ClassIds.NAV, (byte)GpsUBlox.NavMessageIds.VELNED, 1);
             _packeter.sendGpsCommand(pktMsg.byteCommand());
 
-            pktMsg = new GpsUBlox.PacketCfgMsg(GpsUBlox.ClassIds.NAV, 48, 1);
+            pktMsg = new GpsUBlox.PacketCfgMsg(GpsUBlox.ClassIds.NAV, (byte)GpsUBlox.NavMessageIds.SVINFO, 1);
             _packeter.sendGpsCommand(pktMsg.byteCommand());
 
-            pktMsg = new GpsUBlox.PacketCfgMsg(GpsUBlox.ClassIds.MON, 9, 1);
+            pktMsg = new GpsUBlox.PacketCfgMsg(GpsUBlox.ClassIds.MON, (byte)GpsUBlox.MonMessageIds.HW, 1);
             _packeter.sendGpsCommand(pktMsg.byteCommand());
 
-            pktMsg = new GpsUBlox.PacketCfgMsg(GpsUBlox.ClassIds.RXM, 32, 1);
+            pktMsg = new GpsUBlox.PacketCfgMsg(GpsUBlox.ClassIds.RXM, (byte)GpsUBlox.RxmMessageIds.SVSI, 1);
             _packeter.sendGpsCommand(pktMsg.byteCommand());
 
             // Send aiding data
