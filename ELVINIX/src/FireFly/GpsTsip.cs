@@ -88,7 +88,7 @@ namespace ELVINIX.FireFly
                             // _byteIndex instead of being restarted.
                             if (this._packet.data != null)
                             {
-                                dataBytes = (byte[])this._packet.data;
+                                dataBytes = this._packet.data;
                             }
                             else
                             {

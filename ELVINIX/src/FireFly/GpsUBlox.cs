@@ -1474,13 +1474,13 @@ namespace ELVINIX.FireFly
             // Reads little-endian fields at byte offsets 4, 8 and 16. Longitude and latitude are
             // stored ×1e7 and height ×1e3, e.g. 515000000 becomes 51.5 and 12345 becomes 12.345.
             int l = _endien.ToInt32(_contents, 4);
-            double dVal = l / (double)1e7;
+            double dVal = l / 1e7;
             _lon = dVal;
             l = _endien.ToInt32(_contents, 8);
-            dVal = l / (double)1e7;
+            dVal = l / 1e7;
             _lat = dVal;
             l = _endien.ToInt32(_contents, 16);
-            dVal = l / (double)1e3;
+            dVal = l / 1e3;
             _altitude = (float)dVal;
             checkDataSet(1);
         }
@@ -1552,7 +1552,7 @@ namespace ELVINIX.FireFly
             int fspear = _endien.ToInt32(_contents, 4);
             // Time of week is milliseconds plus a signed nanosecond remainder, e.g. 1000 ms and
             // -500000 ns give 0.9995 s.
-            double gpsTow = (double)spear / (double)1000.0 + (((double)fspear) / (double)1000000000.0);
+            double gpsTow = (double)spear / 1000.0 + (((double)fspear) / 1000000000.0);
             _time = getUtc(gpsWeek, gpsTow);
             // The byte at offset 47 is the last byte of the 48-byte minimum checked above.
             _satellitesTracked = (sbyte)_endien.ToUByte(_contents, 47);
@@ -1577,10 +1577,10 @@ namespace ELVINIX.FireFly
             // Speed is cm/s, so 250 becomes 2.5. Heading is scaled by 1e-5, so 9000000 becomes
             // 90.0.
             uint l = _endien.ToUInt32(_contents, 20);
-            double dVal = l / (double)100.0;
+            double dVal = l / 100.0;
             _velocity = (float)dVal;
             long dl = _endien.ToInt32(_contents, 24);
-            dVal = dl / (double)100000.0;
+            dVal = dl / 100000.0;
             _heading = dVal;
             checkDataSet(8);
         }
@@ -1710,7 +1710,7 @@ namespace ELVINIX.FireFly
             // 04. Reading stops at the byte count, even in the middle of a word.
             if (_wordPtr < data.Count && _byteCount < size)
             {
-                byte b = (byte)((data[(int)_wordPtr] >> (_bytePtr * 8)) & 0xff);
+                byte b = (byte)((data[_wordPtr] >> (_bytePtr * 8)) & 0xff);
                 _byteCount++;
                 if (++_bytePtr > 3)
                 {

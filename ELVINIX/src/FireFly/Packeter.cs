@@ -1197,7 +1197,7 @@ internal class Packeter
         bytes.word2 = 0;
         List<uint> data = new List<uint>(4);
         data.Add((uint) Commands.SEND_ONE_PPS_TIME);
-        data.Add((uint) timeStamp);
+        data.Add(timeStamp);
         // Time is sent as seconds since 1980-01-06 00:00, as a double split into two words. No
         // leap-second or time-zone correction is applied here.
         DateTime stdTime = new DateTime(1980,1,6,0,0,0);        //GPS zero time.

@@ -200,7 +200,7 @@ namespace ELVINIX.Measurements
                 // Bits are ORed, so gain state and amp step must use bits that do not overlap or
                 // they will merge.
                 gainStep |= ampStep;
-                value = (object)gainStep;                 
+                value = gainStep;                 
             }
 
             // Send the rest to the frame 
@@ -591,7 +591,7 @@ namespace ELVINIX.Measurements
                 ulong numSamples = (_numSamples * 4); // 4 bytes per word
                 writer.Write(frameId);
                 writer.Write(converter.GetBytes(numBytesInData));
-                writer.Write(converter.GetBytes((int)1));
+                writer.Write(converter.GetBytes(1));
                 writer.Write(converter.GetBytes(numSamples));
             }
 
@@ -658,8 +658,8 @@ namespace ELVINIX.Measurements
             writer.Write(converter.GetBytes(snr));            
             writer.Write(converter.GetBytes(Latitude));
             writer.Write(converter.GetBytes(Longitude));
-            writer.Write((int)0); // Heading
-            writer.Write((int)0); // Detector
+            writer.Write(0); // Heading
+            writer.Write(0); // Detector
             writer.Write("Receiver Model  ".ToCharArray());
             writer.Write("1234567890123456".ToCharArray());
             // This clears the first description so the builder can be reused for the comment.

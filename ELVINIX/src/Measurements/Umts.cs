@@ -171,7 +171,7 @@ namespace ELVINIX.Measurements
                         topN.ScAggrEcIo[i] = wordConverter.getFloat();
                         topN.DelaySpread[i] = wordConverter.getFloat();
                         // No sector hint comes from the receiver, so -1 is stored.
-                        topN.SectorHint[i] = (short)-1;
+                        topN.SectorHint[i] = -1;
                         topN.PrimarySchEbIo[i] = topN.PrimarySchEcIo[i] + EB_CONSTANT;
                         // A negative group or code marks a missing detection; its Ec/Io is forced
                         // to -999 before the Eb and Ec values derive from it.
