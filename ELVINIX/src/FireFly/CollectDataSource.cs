@@ -175,8 +175,7 @@ namespace ELVINIX.FireFly
             }
             _reader = new BinaryReader(fs);
 
-            uint tmp = getuInt(_reader);
-            if (tmp != 0xADF8188F )
+            if (getuInt(_reader) != 0xADF8188F )
             {
                 _reader.Close();
                 return;

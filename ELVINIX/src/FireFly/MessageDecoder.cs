@@ -189,8 +189,7 @@ namespace ELVINIX.FireFly
                 }
                 
             }
-            var returnValue = new string(characters);
-            return returnValue;
+            return new string(characters);
         }
         static string decodeK2Error(uint errorCode)
         {

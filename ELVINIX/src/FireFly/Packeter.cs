@@ -865,8 +865,7 @@ internal class Packeter
         send(packet);
         if (wait == WaitFlag.WAIT)
         {
-            bool rv = waitForAcknowledgements(packet, timeOut);
-            return rv;
+            return waitForAcknowledgements(packet, timeOut);
         }
         return true;
     }
@@ -990,14 +989,13 @@ internal class Packeter
         // nothing.
         foreach (double value in dataValue)
         {
-            double data = value;
             List<uint> bytes = new List<uint>(11) {
                          measurementId,
                          (uint)Commands.SET_MEASUREMENT_PARAMETER,
                          parameterId,
                          index++,
                          (uint)ParameterTypes.FLOAT64};
-            doublebytes.doubleValue = data;
+            doublebytes.doubleValue = value;
             bytes.Add(doublebytes.word1);
             bytes.Add(doublebytes.word2);
             //Send it.
@@ -1014,14 +1012,13 @@ internal class Packeter
         uint index = 0;
         foreach (int value in dataValue)
         {
-            int data1 = value;
             data.Clear();
             data.Add(measurementId);
             data.Add((uint)Commands.SET_MEASUREMENT_PARAMETER);
             data.Add(parameterId);
             data.Add(index++);
             data.Add((uint) ParameterTypes.INTEGER);
-            bytes.intValue = data1;
+            bytes.intValue = value;
             data.Add(bytes.word1);
             //Send it.
             sendCommand(data, MEASUREMENT_PORT, WaitFlag.NO_WAIT);

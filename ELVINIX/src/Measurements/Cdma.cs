@@ -47,8 +47,7 @@ namespace ELVINIX.Measurements
 
         internal override void setParameter(int parameterType, int index, object value)
         {
-            object val = value;
-            base.setParameter(parameterType, index, val);
+            base.setParameter(parameterType, index, value);
         }
 
         /// <summary>

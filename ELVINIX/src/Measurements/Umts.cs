@@ -61,9 +61,7 @@ namespace ELVINIX.Measurements
 
         internal override void setParameter(int parameterType, int index, object value)
         {
-            object setValue = value;
-
-            base.setParameter(parameterType, index, setValue);
+            base.setParameter(parameterType, index, value);
         }
 
         internal override List<FrameBase> handlePacket(int driverId, Packet packet)
