@@ -241,25 +241,25 @@ namespace ELVINIX.Measurements
 
                     // Uses the same GsmMpBch frame type as type 6, so clients cannot tell BSIC
                     // from non-BSIC multipath by type.
-                    GsmMultipathBchTopNListFrame ms_mpBchTopNFrame2 = new GsmMultipathBchTopNListFrame(driverId, pieceCounter, FrameBase.FramesType.FRAME_GSM_MULTIPATH_BCH_TOP_N);
-                    ms_mpBchTopNFrame2.Channel = new double[ms_MpChannelList.Count];
-                    ms_MpChannelList.CopyTo(ms_mpBchTopNFrame2.Channel);
+                    GsmMultipathBchTopNListFrame ms_bsicMpBchTopNFrame = new GsmMultipathBchTopNListFrame(driverId, pieceCounter, FrameBase.FramesType.FRAME_GSM_MULTIPATH_BCH_TOP_N);
+                    ms_bsicMpBchTopNFrame.Channel = new double[ms_MpChannelList.Count];
+                    ms_MpChannelList.CopyTo(ms_bsicMpBchTopNFrame.Channel);
 
-                    ms_mpBchTopNFrame2.NumChannel = (short)ms_MpChannelList.Count;
+                    ms_bsicMpBchTopNFrame.NumChannel = (short)ms_MpChannelList.Count;
 
-                    ms_mpBchTopNFrame2.C2I = new float[ms_C2INfList.Count];
-                    ms_C2INfList.CopyTo(ms_mpBchTopNFrame2.C2I);
+                    ms_bsicMpBchTopNFrame.C2I = new float[ms_C2INfList.Count];
+                    ms_C2INfList.CopyTo(ms_bsicMpBchTopNFrame.C2I);
 
-                    ms_mpBchTopNFrame2.NumMultipath = new int[ms_NumMultipathList.Count];
-                    ms_NumMultipathList.CopyTo(ms_mpBchTopNFrame2.NumMultipath);
+                    ms_bsicMpBchTopNFrame.NumMultipath = new int[ms_NumMultipathList.Count];
+                    ms_NumMultipathList.CopyTo(ms_bsicMpBchTopNFrame.NumMultipath);
 
-                    ms_mpBchTopNFrame2.MultiPathPower = new float[ms_MpPowerList.Count];
-                    ms_MpPowerList.CopyTo(ms_mpBchTopNFrame2.MultiPathPower);
+                    ms_bsicMpBchTopNFrame.MultiPathPower = new float[ms_MpPowerList.Count];
+                    ms_MpPowerList.CopyTo(ms_bsicMpBchTopNFrame.MultiPathPower);
 
-                    ms_mpBchTopNFrame2.MultiPathDelay = new float[ms_MpDelayList.Count];
-                    ms_MpDelayList.CopyTo(ms_mpBchTopNFrame2.MultiPathDelay);
+                    ms_bsicMpBchTopNFrame.MultiPathDelay = new float[ms_MpDelayList.Count];
+                    ms_MpDelayList.CopyTo(ms_bsicMpBchTopNFrame.MultiPathDelay);
 
-                    frames.Add(ms_mpBchTopNFrame2);
+                    frames.Add(ms_bsicMpBchTopNFrame);
                     break;
 
                 default:
