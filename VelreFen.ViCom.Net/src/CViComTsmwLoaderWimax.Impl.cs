@@ -8,7 +8,7 @@ namespace VelreFen.ViCom.Net
     public CViComTsmwLoaderWimax()
     {
       listenerConverter = new CViComReceiverListenerConverter();
-      m_loader = (ub*)NativeHeap.Alloc(sizeof(ub));
+      m_loader = (NativeWimaxLoader*)NativeHeap.Alloc(sizeof(NativeWimaxLoader));
       m_loader->m_pLoader = VelreFen.ViCom.WIMAX.ICViComTsmwLoaderWimax.CreateTsmw();
     }
 

@@ -363,19 +363,19 @@ namespace VelreFen.ViCom.Net
     /// The native listener for processor. One listener at a time: while one is held it is returned
     /// unchanged, and the native layer refuses it as already registered.
     /// </summary>
-    public unsafe tn* Convert(ScannerDataProcessor6 processor)
+    public unsafe NativeWcdmaListener* Convert(ScannerDataProcessor6 processor)
     {
       if (m_ptrNativeListener != null)
         return m_ptrNativeListener;
       m_binder = new WcdmaCallbacks();
       m_binder.Install(processor);
-      m_ptrNativeListener = (tn*)NativeHeap.Alloc(sizeof(tn));
+      m_ptrNativeListener = (NativeWcdmaListener*)NativeHeap.Alloc(sizeof(NativeWcdmaListener));
       m_binder.Bind(m_ptrNativeListener);
       processor.setResultDataProcessor((tm*)m_ptrNativeListener);
       return m_ptrNativeListener;
     }
 
-    public unsafe tn* getNativeListener()
+    public unsafe NativeWcdmaListener* getNativeListener()
     {
       return m_ptrNativeListener;
     }
@@ -631,7 +631,7 @@ namespace VelreFen.ViCom.Net.WCDMA
       {
         VelreFen.ViCom.CViComError nativeError = new VelreFen.ViCom.CViComError();
         bool fresh = listenerConverter.getNativeListener() == null;
-        tn* nativeListener = pListener == null ? null : listenerConverter.Convert(pListener);
+        NativeWcdmaListener* nativeListener = pListener == null ? null : listenerConverter.Convert(pListener);
         try
         {
           using (new CViComErrorConverter(&nativeError))

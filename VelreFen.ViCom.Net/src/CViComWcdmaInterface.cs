@@ -119,7 +119,7 @@ namespace VelreFen.ViCom.Net
 {
   internal partial class NativeListenerHolder3 : System.IDisposable
   {
-    unsafe private tn *m_ptrNativeListener;
+    unsafe private NativeWcdmaListener *m_ptrNativeListener;
     unsafe protected virtual void Dispose([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
     {
       if (A_0)
@@ -176,7 +176,7 @@ namespace VelreFen.ViCom.Net
 {
   public partial class CViComTsmwLoaderWimax : CViComLoaderHelper
   {
-    unsafe private ub *m_loader;
+    unsafe private NativeWimaxLoader *m_loader;
     private readonly CViComReceiverListenerConverter listenerConverter;
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptionsAttribute()]
     protected override void Dispose([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
@@ -210,7 +210,7 @@ namespace VelreFen.ViCom.Net
 {
   public partial class CViComTsmeLoaderWimax : CViComLoaderHelper
   {
-    unsafe private ub *m_loader;
+    unsafe private NativeWimaxLoader *m_loader;
     private readonly CViComReceiverListenerConverter listenerConverter;
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptionsAttribute()]
     protected override void Dispose([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)

@@ -10,19 +10,19 @@ namespace VelreFen.ViCom.Net
         /// The native listener for processor. One listener at a time: while one is held it is
         /// returned unchanged, and the native layer refuses it as already registered.
         /// </summary>
-        public unsafe NativeListener3* Convert(ScannerDataProcessor5 processor)
+        public unsafe NativeRfPowerScanListener* Convert(ScannerDataProcessor5 processor)
         {
             if (m_ptrNativeListener != null)
                 return m_ptrNativeListener;
             m_binder = new RfPowerScanCallbacks();
             m_binder.Install(processor);
-            m_ptrNativeListener = (NativeListener3*)NativeHeap.Alloc(sizeof(NativeListener3));
+            m_ptrNativeListener = (NativeRfPowerScanListener*)NativeHeap.Alloc(sizeof(NativeRfPowerScanListener));
             m_binder.Bind(m_ptrNativeListener);
             processor.setResultDataProcessor((NativeScannerInterface*)m_ptrNativeListener);
             return m_ptrNativeListener;
         }
 
-        public unsafe NativeListener3* getNativeListener()
+        public unsafe NativeRfPowerScanListener* getNativeListener()
         {
             return m_ptrNativeListener;
         }

@@ -4,7 +4,7 @@ namespace VelreFen.ViCom.Net
 
     internal partial class ListenerConverter2 : IDisposable
     {
-        private unsafe NativeListener3* m_ptrNativeListener;
+        private unsafe NativeRfPowerScanListener* m_ptrNativeListener;
 
         public unsafe ListenerConverter2()
         {

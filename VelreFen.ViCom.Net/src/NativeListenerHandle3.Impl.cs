@@ -10,19 +10,19 @@ namespace VelreFen.ViCom.Net
         /// The native ACD listener for processor. One listener at a time: while one is held it is
         /// returned unchanged, and the native layer refuses it as already registered.
         /// </summary>
-        unsafe public ko* Convert(ScannerDataProcessor4 processor)
+        unsafe public NativeAcdListener* Convert(ScannerDataProcessor4 processor)
         {
             if (m_ptrNativeListener != null)
                 return m_ptrNativeListener;
             m_binder = new ScannerCallbackBinder();
             m_binder.Install(processor);
-            m_ptrNativeListener = (ko*)NativeHeap.Alloc(sizeof(ko));
+            m_ptrNativeListener = (NativeAcdListener*)NativeHeap.Alloc(sizeof(NativeAcdListener));
             m_binder.Bind(m_ptrNativeListener);
             processor.setResultDataProcessor((kn*)m_ptrNativeListener);
             return m_ptrNativeListener;
         }
 
-        unsafe public ko* getNativeListener()
+        unsafe public NativeAcdListener* getNativeListener()
         {
             return m_ptrNativeListener;
         }

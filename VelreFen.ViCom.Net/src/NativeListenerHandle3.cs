@@ -7,11 +7,11 @@ namespace VelreFen.ViCom.Net
 {
     internal partial class NativeListenerHandle3 : System.IDisposable
     {
-        unsafe private ko* m_ptrNativeListener;
+        unsafe private NativeAcdListener* m_ptrNativeListener;
         /// <summary>
         /// Starts with a null native listener pointer until one is attached.
         /// </summary>
-        unsafe public NativeListenerHandle3() { m_ptrNativeListener = (ko*)0; }
+        unsafe public NativeListenerHandle3() { m_ptrNativeListener = null; }
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // Native cleanup runs only on an explicit Dispose; there is no finalizer here that

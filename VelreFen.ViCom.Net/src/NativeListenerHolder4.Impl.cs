@@ -10,19 +10,19 @@ namespace VelreFen.ViCom.Net
     /// The native listener for processor. One listener at a time: while one is held it is returned
     /// unchanged, and the native layer refuses it as already registered.
     /// </summary>
-    public unsafe NativeListener4* Convert(WimaxDataProcessor processor)
+    public unsafe NativeWimaxListener* Convert(WimaxDataProcessor processor)
     {
       if (m_ptrNativeListener != null)
         return m_ptrNativeListener;
       m_binder = new WimaxCallbacks();
       m_binder.Install(processor);
-      m_ptrNativeListener = (NativeListener4*)NativeHeap.Alloc(sizeof(NativeListener4));
+      m_ptrNativeListener = (NativeWimaxListener*)NativeHeap.Alloc(sizeof(NativeWimaxListener));
       m_binder.Bind(m_ptrNativeListener);
       processor.setResultDataProcessor((NativeDataProcessor2*)m_ptrNativeListener);
       return m_ptrNativeListener;
     }
 
-    public unsafe NativeListener4* getNativeListener()
+    public unsafe NativeWimaxListener* getNativeListener()
     {
       return m_ptrNativeListener;
     }

@@ -24,7 +24,7 @@ namespace VelreFen.ViCom.Net
         }
         #endregion
 
-        private unsafe NativeListener4* m_ptrNativeListener;
+        private unsafe NativeWimaxListener* m_ptrNativeListener;
 
         public unsafe NativeListenerHolder4()
         {

@@ -17,7 +17,7 @@ namespace VelreFen.ViCom.Net
         /// <summary>
         /// Fills the native listener's slots with the delegates Install created.
         /// </summary>
-        internal unsafe void Bind(NativeListener3* nativeListener)
+        internal unsafe void Bind(NativeRfPowerScanListener* nativeListener)
         {
             nativeListener->m_CB_RegisterScannerId = Marshal.GetFunctionPointerForDelegate(m_delegate1);
             nativeListener->m_CB_RemoveScannerId = Marshal.GetFunctionPointerForDelegate(m_delegate2);

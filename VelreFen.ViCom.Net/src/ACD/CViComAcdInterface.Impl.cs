@@ -103,7 +103,7 @@ namespace VelreFen.ViCom.Net.ACD
             {
                 VelreFen.ViCom.CViComError nativeError = new VelreFen.ViCom.CViComError();
                 bool fresh = listenerConverter.getNativeListener() == null;
-                ko* nativeListener = pListener == null ? null : listenerConverter.Convert(pListener);
+                NativeAcdListener* nativeListener = pListener == null ? null : listenerConverter.Convert(pListener);
                 try
                 {
                     using (new CViComErrorConverter(&nativeError))

@@ -3,7 +3,7 @@ namespace VelreFen.ViCom.Net
   /// <summary>
   /// The native ACD listener, slots in the order of VelreFen.ViCom.ACD.CViComAcdInterfaceDataProcessor.
   /// </summary>
-  internal struct ko
+  internal struct NativeAcdListener
   {
     public nint m_CB_RegisterScannerId;
     public nint m_CB_RemoveScannerId;

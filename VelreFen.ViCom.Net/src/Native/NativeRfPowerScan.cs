@@ -3,7 +3,7 @@ namespace VelreFen.ViCom.Net
   /// <summary>
   /// The native RFPOWERSCAN listener, slots in the order of VelreFen.ViCom.RFPOWERSCAN.CViComRFPowerScanInterfaceDataProcessor.
   /// </summary>
-  internal struct NativeListener3
+  internal struct NativeRfPowerScanListener
   {
     public nint m_CB_RegisterScannerId;
     public nint m_CB_RemoveScannerId;

@@ -3,7 +3,7 @@ namespace VelreFen.ViCom.Net
   /// <summary>
   /// The native WCDMA listener, slots in the order of VelreFen.ViCom.WCDMA.CViComWcdmaInterfaceDataProcessor.
   /// </summary>
-  internal struct tn
+  internal struct NativeWcdmaListener
   {
     public nint m_CB_RegisterScannerId;
     public nint m_CB_RemoveScannerId;

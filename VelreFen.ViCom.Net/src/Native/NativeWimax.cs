@@ -3,7 +3,7 @@ namespace VelreFen.ViCom.Net
   /// <summary>
   /// The native WIMAX listener, slots in the order of VelreFen.ViCom.WIMAX.CViComWimaxInterfaceDataProcessor.
   /// </summary>
-  internal struct NativeListener4
+  internal struct NativeWimaxListener
   {
     public nint m_CB_RegisterScannerId;
     public nint m_CB_RemoveScannerId;
@@ -20,7 +20,7 @@ namespace VelreFen.ViCom.Net
   /// <summary>
   /// The native half of the WIMAX loaders of both families: it holds the vendor's loader.
   /// </summary>
-  internal unsafe struct ub
+  internal unsafe struct NativeWimaxLoader
   {
     public VelreFen.ViCom.WIMAX.ICViComTsmwLoaderWimax* m_pLoader;
   }

@@ -106,7 +106,7 @@ namespace VelreFen.ViCom.Net.RFPOWERSCAN
             {
                 VelreFen.ViCom.CViComError nativeError = new VelreFen.ViCom.CViComError();
                 bool fresh = listenerConverter.getNativeListener() == null;
-                NativeListener3* nativeListener = pListener == null ? null : listenerConverter.Convert(pListener);
+                NativeRfPowerScanListener* nativeListener = pListener == null ? null : listenerConverter.Convert(pListener);
                 try
                 {
                     using (new CViComErrorConverter(&nativeError))

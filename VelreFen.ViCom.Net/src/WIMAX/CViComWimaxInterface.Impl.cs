@@ -186,7 +186,7 @@ namespace VelreFen.ViCom.Net.WIMAX
             {
                 VelreFen.ViCom.CViComError nativeError = new VelreFen.ViCom.CViComError();
                 bool fresh = listenerConverter.getNativeListener() == null;
-                NativeListener4* nativeListener = pListener == null ? null : listenerConverter.Convert(pListener);
+                NativeWimaxListener* nativeListener = pListener == null ? null : listenerConverter.Convert(pListener);
                 try
                 {
                     using (new CViComErrorConverter(&nativeError))
