@@ -355,7 +355,7 @@ namespace VelreFen.ViCom.Net.WCDMA
 }
 namespace VelreFen.ViCom.Net
 {
-  internal partial class NativeListenerHolder3
+  internal partial class WcdmaListenerHolder
   {
     private WcdmaCallbacks m_binder;
 
@@ -405,7 +405,7 @@ namespace VelreFen.ViCom.Net.WCDMA
     {
       m_nativeIf = nativeIf;
       m_converter = DataConverterCViComWcdmaInterfaceData.Instance();
-      listenerConverter = new NativeListenerHolder3();
+      listenerConverter = new WcdmaListenerHolder();
     }
 
     public ICViComBasicInterface GetBasicInterface()

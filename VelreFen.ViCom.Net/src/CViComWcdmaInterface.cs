@@ -117,7 +117,7 @@ namespace VelreFen.ViCom.Net.WCDMA
 }
 namespace VelreFen.ViCom.Net
 {
-  internal partial class NativeListenerHolder3 : System.IDisposable
+  internal partial class WcdmaListenerHolder : System.IDisposable
   {
     unsafe private NativeWcdmaListener *m_ptrNativeListener;
     unsafe protected virtual void Dispose([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
@@ -130,7 +130,7 @@ namespace VelreFen.ViCom.Net
       this.Dispose(true);
       System.GC.SuppressFinalize(this);
     }
-    unsafe public NativeListenerHolder3()
+    unsafe public WcdmaListenerHolder()
     {
       m_ptrNativeListener = null;
     }
@@ -142,7 +142,7 @@ namespace VelreFen.ViCom.Net.WCDMA
   {
     unsafe private VelreFen.ViCom.WCDMA.CViComWcdmaInterface *m_nativeIf;
     private DataConverterCViComWcdmaInterfaceData m_converter;
-    private readonly NativeListenerHolder3 listenerConverter;
+    private readonly WcdmaListenerHolder listenerConverter;
     private void DisposeManaged()
     {
     }

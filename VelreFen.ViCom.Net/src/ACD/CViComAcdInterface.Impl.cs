@@ -10,7 +10,7 @@ namespace VelreFen.ViCom.Net.ACD
         {
             m_nativeIf = nativeIf;
             m_converter = DataConverterCViComAcdInterfaceData.Instance();
-            listenerConverter = new NativeListenerHandle3();
+            listenerConverter = new AcdListenerHandle();
         }
 
         public ICViComBasicInterface GetBasicInterface()

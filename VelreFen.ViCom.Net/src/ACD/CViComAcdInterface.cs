@@ -15,7 +15,7 @@ namespace VelreFen.ViCom.Net.ACD
     {
         unsafe private VelreFen.ViCom.ACD.CViComAcdInterface* m_nativeIf;
         private DataConverterCViComAcdInterfaceData m_converter;
-        private readonly NativeListenerHandle3 listenerConverter;
+        private readonly AcdListenerHandle listenerConverter;
 
         private void Erase()
         {

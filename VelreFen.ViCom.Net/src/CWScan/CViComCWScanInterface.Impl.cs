@@ -10,7 +10,7 @@ namespace VelreFen.ViCom.Net.CWScan
         {
             m_nativeIf = nativeIf;
             m_converter = DataConverterCViComCWScanInterfaceData.Instance();
-            listenerConverter = new NativeListenerHandle4();
+            listenerConverter = new CwScanListenerHandle();
         }
 
         public ICViComBasicInterface GetBasicInterface()

@@ -18,7 +18,7 @@ namespace VelreFen.ViCom.Net.CWScan
         /// <summary>
         /// This is readonly and is released only in Dispose(true).
         /// </summary>
-        private readonly NativeListenerHandle4 listenerConverter;
+        private readonly CwScanListenerHandle listenerConverter;
 
         private void construct()
         {

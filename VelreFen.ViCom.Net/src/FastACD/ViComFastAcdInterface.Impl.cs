@@ -11,10 +11,10 @@ namespace VelreFen.ViCom.Net.FastACD
         {
             m_nativeIf = nativeIf;
             m_converter = DataConverterViComFastACDInterfaceData.Instance();
-            listenerConverter = new NativeListenerWrapper2();
+            listenerConverter = new FastAcdListenerWrapper();
             listenerConverterLTE = new NativeListenerHandle();
             listenerConverterNR = new NativeListenerWrapper();
-            listenerConverterIOT = new NativeListenerHandle2();
+            listenerConverterIOT = new IotListenerHandle();
         }
 
         public ICViComBasicInterface GetBasicInterface()

@@ -18,10 +18,10 @@ namespace VelreFen.ViCom.Net.FastACD
     {
         private unsafe VelreFen.ViCom.FastACD.ViComFastACDInterface* m_nativeIf;
         private DataConverterViComFastACDInterfaceData m_converter;
-        private readonly NativeListenerWrapper2 listenerConverter;
+        private readonly FastAcdListenerWrapper listenerConverter;
         private readonly NativeListenerHandle listenerConverterLTE;
         private readonly NativeListenerWrapper listenerConverterNR;
-        private readonly NativeListenerHandle2 listenerConverterIOT;
+        private readonly IotListenerHandle listenerConverterIOT;
 
         /// <summary>
         /// The nested try/finally blocks make sure every wrapper is disposed even if an earlier

@@ -9,7 +9,7 @@ namespace VelreFen.ViCom.Net.GSM
     {
       m_nativeIf = nativeIf;
       m_converter = DataConverterCViComGsmInterfaceData.Instance();
-      listenerConverter = new NativeListenerHolder2();
+      listenerConverter = new GsmListenerHolder();
     }
 
     public ICViComBasicInterface GetBasicInterface()

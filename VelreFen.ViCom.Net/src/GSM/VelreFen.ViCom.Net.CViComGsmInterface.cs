@@ -10,7 +10,7 @@ namespace VelreFen.ViCom.Net.GSM
 
     private DataConverterCViComGsmInterfaceData m_converter;
 
-    private readonly NativeListenerHolder2 listenerConverter;
+    private readonly GsmListenerHolder listenerConverter;
 
     /// <summary>
     /// Allows corrupted-state exceptions from native code to be caught during disposal.

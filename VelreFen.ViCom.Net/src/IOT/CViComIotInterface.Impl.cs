@@ -10,7 +10,7 @@ namespace VelreFen.ViCom.Net.IOT
         {
             m_nativeIf = nativeIf;
             m_converter = DataConverterCViComIotInterfaceData.Instance();
-            listenerConverter = new NativeListenerHandle2();
+            listenerConverter = new IotListenerHandle();
         }
 
         public ICViComBasicInterface GetBasicInterface()

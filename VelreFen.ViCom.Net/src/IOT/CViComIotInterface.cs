@@ -6,7 +6,7 @@ namespace VelreFen.ViCom.Net.IOT
     {
         private unsafe VelreFen.ViCom.IOT.CViComIotInterface* m_nativeIf;
         private DataConverterCViComIotInterfaceData m_converter;
-        private readonly NativeListenerHandle2 listenerConverter;
+        private readonly IotListenerHandle listenerConverter;
 
         private void ReleaseNativeResources()
         {

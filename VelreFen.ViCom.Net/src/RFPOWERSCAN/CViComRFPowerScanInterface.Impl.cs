@@ -10,7 +10,7 @@ namespace VelreFen.ViCom.Net.RFPOWERSCAN
         {
             m_nativeIf = nativeIf;
             m_converter = DataConverterCViComRFPowerScanInterfaceData.Instance();
-            listenerConverter = new ListenerConverter2();
+            listenerConverter = new RfPowerScanListenerConverter();
         }
 
         public ICViComBasicInterface GetBasicInterface()

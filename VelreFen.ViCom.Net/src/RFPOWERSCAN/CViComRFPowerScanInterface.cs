@@ -17,7 +17,7 @@ namespace VelreFen.ViCom.Net.RFPOWERSCAN
         
         private unsafe VelreFen.ViCom.RFPOWERSCAN.CViComRFPowerScanInterface* m_nativeIf;
         private DataConverterCViComRFPowerScanInterfaceData m_converter;
-        private readonly ListenerConverter2 listenerConverter;
+        private readonly RfPowerScanListenerConverter listenerConverter;
 
         private void MyDispose()
         {

@@ -10,7 +10,7 @@ namespace VelreFen.ViCom.Net.RFSCAN
         {
             m_nativeIf = nativeIf;
             m_converter = DataConverterCViComRFScanInterfaceData.Instance();
-            listenerConverter = new NativeListenerWrapper3();
+            listenerConverter = new RfScanListenerWrapper();
         }
 
         public ICViComBasicInterface GetBasicInterface()

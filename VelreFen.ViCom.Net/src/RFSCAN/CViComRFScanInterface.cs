@@ -22,7 +22,7 @@ namespace VelreFen.ViCom.Net.RFSCAN
         // -------listener-------------------------------------
 
         /// <summary/>
-        readonly private NativeListenerWrapper3 listenerConverter;
+        readonly private RfScanListenerWrapper listenerConverter;
 
 
         /// <summary/>

@@ -9,7 +9,7 @@ namespace VelreFen.ViCom.Net.WIMAX
         {
             m_nativeIf = nativeIf;
             m_converter = DataConverterCViComWimaxInterfaceData.Instance();
-            listenerConverter = new NativeListenerHolder4();
+            listenerConverter = new WimaxListenerHolder();
         }
 
         public ICViComBasicInterface GetBasicInterface()

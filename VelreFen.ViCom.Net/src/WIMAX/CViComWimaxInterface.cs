@@ -11,7 +11,7 @@ namespace VelreFen.ViCom.Net.WIMAX
     {
 		private unsafe VelreFen.ViCom.WIMAX.CViComWimaxInterface* m_nativeIf;
         private DataConverterCViComWimaxInterfaceData m_converter;
-        private readonly NativeListenerHolder4 listenerConverter;
+        private readonly WimaxListenerHolder listenerConverter;
 
 		private void nativeDispose()
 		{

@@ -3,14 +3,14 @@ using VelreFen.ViCom.Net.GSM;
 
 namespace VelreFen.ViCom.Net
 {
-  internal unsafe partial class NativeListenerHolder2 : IDisposable
+  internal unsafe partial class GsmListenerHolder : IDisposable
   {
     /// <summary>
     /// Stays null until a listener is created; it is released only through ReleaseNativeListener.
     /// </summary>
     private ViComDataListenerCallbackConv* m_ptrNativeListener;
 
-    public unsafe NativeListenerHolder2()
+    public unsafe GsmListenerHolder()
     {
       m_ptrNativeListener = null;
     }

@@ -2,27 +2,27 @@ using System;
 
 namespace VelreFen.ViCom.Net
 {
-    internal partial class ListenerConverter2
+    internal partial class AcdListenerHandle
     {
-        private RfPowerScanCallbacks m_binder;
+        private ScannerCallbackBinder m_binder;
 
         /// <summary>
-        /// The native listener for processor. One listener at a time: while one is held it is
+        /// The native ACD listener for processor. One listener at a time: while one is held it is
         /// returned unchanged, and the native layer refuses it as already registered.
         /// </summary>
-        public unsafe NativeRfPowerScanListener* Convert(ScannerDataProcessor5 processor)
+        unsafe public NativeAcdListener* Convert(ScannerDataProcessor4 processor)
         {
             if (m_ptrNativeListener != null)
                 return m_ptrNativeListener;
-            m_binder = new RfPowerScanCallbacks();
+            m_binder = new ScannerCallbackBinder();
             m_binder.Install(processor);
-            m_ptrNativeListener = (NativeRfPowerScanListener*)NativeHeap.Alloc(sizeof(NativeRfPowerScanListener));
+            m_ptrNativeListener = (NativeAcdListener*)NativeHeap.Alloc(sizeof(NativeAcdListener));
             m_binder.Bind(m_ptrNativeListener);
-            processor.setResultDataProcessor((NativeScannerInterface*)m_ptrNativeListener);
+            processor.setResultDataProcessor((kn*)m_ptrNativeListener);
             return m_ptrNativeListener;
         }
 
-        public unsafe NativeRfPowerScanListener* getNativeListener()
+        unsafe public NativeAcdListener* getNativeListener()
         {
             return m_ptrNativeListener;
         }
@@ -30,7 +30,7 @@ namespace VelreFen.ViCom.Net
         /// <summary>
         /// Zeroes and frees the native listener once the native layer let it go.
         /// </summary>
-        public unsafe void ReleaseNativeListener()
+        unsafe public void cgg()
         {
             if (m_ptrNativeListener != null)
             {

@@ -2,14 +2,14 @@ using System;
 
 namespace VelreFen.ViCom.Net
 {
-    internal partial class NativeListenerHandle2 : IDisposable
+    internal partial class IotListenerHandle : IDisposable
     {
         private unsafe NativeListener2* m_ptrNativeListener;
 
         /// <summary>
         /// Starts with no native listener attached.
         /// </summary>
-        public unsafe NativeListenerHandle2()
+        public unsafe IotListenerHandle()
         {
             m_ptrNativeListener = null;
         }

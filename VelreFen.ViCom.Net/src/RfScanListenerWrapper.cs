@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 namespace VelreFen.ViCom.Net
 {
     /// <summary/>
-    internal unsafe partial class NativeListenerWrapper3 : IDisposable
+    internal unsafe partial class RfScanListenerWrapper : IDisposable
     {
         /// <summary>
         /// Set to null in the constructor.
@@ -32,7 +32,7 @@ namespace VelreFen.ViCom.Net
         }
 
         /// <summary/>
-        public unsafe NativeListenerWrapper3()
+        public unsafe RfScanListenerWrapper()
         {
             this.m_ptrNativeListener = null;
         }

@@ -2,27 +2,27 @@ using System;
 
 namespace VelreFen.ViCom.Net
 {
-    internal unsafe partial class NativeListenerHandle2
+    internal partial class CwScanListenerHandle
     {
-        private IotScannerCallbacks m_binder;
+        private ScannerCallbackBinder2 m_binder;
 
         /// <summary>
-        /// The native IOT listener for processor. One listener at a time: while one is held it is
+        /// The native listener for processor. One listener at a time: while one is held it is
         /// returned unchanged, and the native layer refuses it as already registered.
         /// </summary>
-        public NativeListener2* Convert(ScannerDataProcessor2 processor)
+        public unsafe CViComClientMessageListenerWinNative* Convert(ScannerDataListener processor)
         {
             if (m_ptrNativeListener != null)
                 return m_ptrNativeListener;
-            m_binder = new IotScannerCallbacks();
+            m_binder = new ScannerCallbackBinder2();
             m_binder.Install(processor);
-            m_ptrNativeListener = (NativeListener2*)NativeHeap.Alloc(sizeof(NativeListener2));
+            m_ptrNativeListener = (CViComClientMessageListenerWinNative*)NativeHeap.Alloc(sizeof(CViComClientMessageListenerWinNative));
             m_binder.Bind(m_ptrNativeListener);
-            processor.setResultDataProcessor((NativeScannerInterface*)m_ptrNativeListener);
+            processor.setResultDataProcessor((CViComResultDataProcessorWinNative*)m_ptrNativeListener);
             return m_ptrNativeListener;
         }
 
-        public NativeListener2* getNativeListener()
+        public unsafe CViComClientMessageListenerWinNative* getNativeListener()
         {
             return m_ptrNativeListener;
         }
@@ -30,7 +30,7 @@ namespace VelreFen.ViCom.Net
         /// <summary>
         /// Zeroes and frees the native listener once the native layer let it go.
         /// </summary>
-        public void ReleaseNativeListener()
+        public unsafe void ReleaseNativeListener()
         {
             if (m_ptrNativeListener != null)
             {

@@ -2,14 +2,14 @@ using System;
 
 namespace VelreFen.ViCom.Net
 {
-    internal partial class NativeListenerWrapper2 : IDisposable
+    internal partial class FastAcdListenerWrapper : IDisposable
     {
         private unsafe NativeListenerStruct* m_ptrNativeListener;
 
         /// <summary>
         /// Starts with no native listener; one is only created later.
         /// </summary>
-        public unsafe NativeListenerWrapper2()
+        public unsafe FastAcdListenerWrapper()
         {
             m_ptrNativeListener = null;
         }

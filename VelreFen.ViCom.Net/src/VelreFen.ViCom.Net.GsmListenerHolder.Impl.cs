@@ -2,7 +2,7 @@ using System;
 
 namespace VelreFen.ViCom.Net
 {
-  internal partial class NativeListenerHolder2
+  internal partial class GsmListenerHolder
   {
     private ScannerCallbackBinder3 m_binder;
 

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace VelreFen.ViCom.Net
 {
-    internal partial class NativeListenerHandle4 : IDisposable
+    internal partial class CwScanListenerHandle : IDisposable
     {
         /// <summary>
         /// The pointer to the actual native listener
@@ -13,7 +13,7 @@ namespace VelreFen.ViCom.Net
         /// <summary>
         /// The constructor.
         /// </summary>
-        public unsafe NativeListenerHandle4()
+        public unsafe CwScanListenerHandle()
         {
             // Null marks that no native listener is held yet.
             m_ptrNativeListener = null;

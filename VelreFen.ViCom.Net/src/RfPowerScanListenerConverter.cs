@@ -2,11 +2,11 @@ namespace VelreFen.ViCom.Net
 {
     using System;
 
-    internal partial class ListenerConverter2 : IDisposable
+    internal partial class RfPowerScanListenerConverter : IDisposable
     {
         private unsafe NativeRfPowerScanListener* m_ptrNativeListener;
 
-        public unsafe ListenerConverter2()
+        public unsafe RfPowerScanListenerConverter()
         {
             m_ptrNativeListener = null;
         }

@@ -5,13 +5,13 @@ using VelreFen.ViCom.Net.ACD;
 
 namespace VelreFen.ViCom.Net
 {
-    internal partial class NativeListenerHandle3 : System.IDisposable
+    internal partial class AcdListenerHandle : System.IDisposable
     {
         unsafe private NativeAcdListener* m_ptrNativeListener;
         /// <summary>
         /// Starts with a null native listener pointer until one is attached.
         /// </summary>
-        unsafe public NativeListenerHandle3() { m_ptrNativeListener = null; }
+        unsafe public AcdListenerHandle() { m_ptrNativeListener = null; }
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // Native cleanup runs only on an explicit Dispose; there is no finalizer here that

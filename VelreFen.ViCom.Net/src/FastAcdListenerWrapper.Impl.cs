@@ -2,27 +2,27 @@ using System;
 
 namespace VelreFen.ViCom.Net
 {
-    internal partial class NativeListenerHandle4
+    internal unsafe partial class FastAcdListenerWrapper
     {
-        private ScannerCallbackBinder2 m_binder;
+        private FastAcdScannerCallbacks m_binder;
 
         /// <summary>
-        /// The native listener for processor. One listener at a time: while one is held it is
+        /// The native FastACD listener for processor. One listener at a time: while one is held it is
         /// returned unchanged, and the native layer refuses it as already registered.
         /// </summary>
-        public unsafe CViComClientMessageListenerWinNative* Convert(ScannerDataListener processor)
+        public NativeListenerStruct* Convert(FastAcdDataProcessor processor)
         {
             if (m_ptrNativeListener != null)
                 return m_ptrNativeListener;
-            m_binder = new ScannerCallbackBinder2();
+            m_binder = new FastAcdScannerCallbacks();
             m_binder.Install(processor);
-            m_ptrNativeListener = (CViComClientMessageListenerWinNative*)NativeHeap.Alloc(sizeof(CViComClientMessageListenerWinNative));
+            m_ptrNativeListener = (NativeListenerStruct*)NativeHeap.Alloc(sizeof(NativeListenerStruct));
             m_binder.Bind(m_ptrNativeListener);
-            processor.setResultDataProcessor((CViComResultDataProcessorWinNative*)m_ptrNativeListener);
+            processor.setResultDataProcessor((NativeFastAcdInterface*)m_ptrNativeListener);
             return m_ptrNativeListener;
         }
 
-        public unsafe CViComClientMessageListenerWinNative* getNativeListener()
+        public NativeListenerStruct* getNativeListener()
         {
             return m_ptrNativeListener;
         }
@@ -30,7 +30,7 @@ namespace VelreFen.ViCom.Net
         /// <summary>
         /// Zeroes and frees the native listener once the native layer let it go.
         /// </summary>
-        public unsafe void ReleaseNativeListener()
+        public void DestroyNativeListener()
         {
             if (m_ptrNativeListener != null)
             {

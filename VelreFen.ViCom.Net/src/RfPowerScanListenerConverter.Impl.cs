@@ -2,27 +2,27 @@ using System;
 
 namespace VelreFen.ViCom.Net
 {
-    internal partial class NativeListenerHandle3
+    internal partial class RfPowerScanListenerConverter
     {
-        private ScannerCallbackBinder m_binder;
+        private RfPowerScanCallbacks m_binder;
 
         /// <summary>
-        /// The native ACD listener for processor. One listener at a time: while one is held it is
+        /// The native listener for processor. One listener at a time: while one is held it is
         /// returned unchanged, and the native layer refuses it as already registered.
         /// </summary>
-        unsafe public NativeAcdListener* Convert(ScannerDataProcessor4 processor)
+        public unsafe NativeRfPowerScanListener* Convert(ScannerDataProcessor5 processor)
         {
             if (m_ptrNativeListener != null)
                 return m_ptrNativeListener;
-            m_binder = new ScannerCallbackBinder();
+            m_binder = new RfPowerScanCallbacks();
             m_binder.Install(processor);
-            m_ptrNativeListener = (NativeAcdListener*)NativeHeap.Alloc(sizeof(NativeAcdListener));
+            m_ptrNativeListener = (NativeRfPowerScanListener*)NativeHeap.Alloc(sizeof(NativeRfPowerScanListener));
             m_binder.Bind(m_ptrNativeListener);
-            processor.setResultDataProcessor((kn*)m_ptrNativeListener);
+            processor.setResultDataProcessor((NativeScannerInterface*)m_ptrNativeListener);
             return m_ptrNativeListener;
         }
 
-        unsafe public NativeAcdListener* getNativeListener()
+        public unsafe NativeRfPowerScanListener* getNativeListener()
         {
             return m_ptrNativeListener;
         }
@@ -30,7 +30,7 @@ namespace VelreFen.ViCom.Net
         /// <summary>
         /// Zeroes and frees the native listener once the native layer let it go.
         /// </summary>
-        unsafe public void cgg()
+        public unsafe void ReleaseNativeListener()
         {
             if (m_ptrNativeListener != null)
             {

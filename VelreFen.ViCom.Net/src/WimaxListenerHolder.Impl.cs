@@ -2,7 +2,7 @@ using System;
 
 namespace VelreFen.ViCom.Net
 {
-  internal partial class NativeListenerHolder4
+  internal partial class WimaxListenerHolder
   {
     private WimaxCallbacks m_binder;
 

@@ -2,7 +2,7 @@ using System;
 
 namespace VelreFen.ViCom.Net
 {
-    internal partial class NativeListenerHolder4 : IDisposable
+    internal partial class WimaxListenerHolder : IDisposable
     {
         #region IDisposable Support
         /// <summary>
@@ -26,7 +26,7 @@ namespace VelreFen.ViCom.Net
 
         private unsafe NativeWimaxListener* m_ptrNativeListener;
 
-        public unsafe NativeListenerHolder4()
+        public unsafe WimaxListenerHolder()
         {
             // Null until a native listener is created, so the pointer is never left undefined.
             this.m_ptrNativeListener = null;

@@ -2,27 +2,27 @@ using System;
 
 namespace VelreFen.ViCom.Net
 {
-    internal unsafe partial class NativeListenerWrapper2
+    internal unsafe partial class IotListenerHandle
     {
-        private FastAcdScannerCallbacks m_binder;
+        private IotScannerCallbacks m_binder;
 
         /// <summary>
-        /// The native FastACD listener for processor. One listener at a time: while one is held it is
+        /// The native IOT listener for processor. One listener at a time: while one is held it is
         /// returned unchanged, and the native layer refuses it as already registered.
         /// </summary>
-        public NativeListenerStruct* Convert(FastAcdDataProcessor processor)
+        public NativeListener2* Convert(ScannerDataProcessor2 processor)
         {
             if (m_ptrNativeListener != null)
                 return m_ptrNativeListener;
-            m_binder = new FastAcdScannerCallbacks();
+            m_binder = new IotScannerCallbacks();
             m_binder.Install(processor);
-            m_ptrNativeListener = (NativeListenerStruct*)NativeHeap.Alloc(sizeof(NativeListenerStruct));
+            m_ptrNativeListener = (NativeListener2*)NativeHeap.Alloc(sizeof(NativeListener2));
             m_binder.Bind(m_ptrNativeListener);
-            processor.setResultDataProcessor((NativeFastAcdInterface*)m_ptrNativeListener);
+            processor.setResultDataProcessor((NativeScannerInterface*)m_ptrNativeListener);
             return m_ptrNativeListener;
         }
 
-        public NativeListenerStruct* getNativeListener()
+        public NativeListener2* getNativeListener()
         {
             return m_ptrNativeListener;
         }
@@ -30,7 +30,7 @@ namespace VelreFen.ViCom.Net
         /// <summary>
         /// Zeroes and frees the native listener once the native layer let it go.
         /// </summary>
-        public void DestroyNativeListener()
+        public void ReleaseNativeListener()
         {
             if (m_ptrNativeListener != null)
             {

@@ -2,7 +2,7 @@ using System;
 
 namespace VelreFen.ViCom.Net
 {
-    internal partial class NativeListenerWrapper3
+    internal partial class RfScanListenerWrapper
     {
         private RfScanCallbacks m_binder;
 
