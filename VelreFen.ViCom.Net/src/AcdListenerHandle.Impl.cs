@@ -30,7 +30,7 @@ namespace VelreFen.ViCom.Net
         /// <summary>
         /// Zeroes and frees the native listener once the native layer let it go.
         /// </summary>
-        unsafe public void cgg()
+        unsafe public void ReleaseNativeListener()
         {
             if (m_ptrNativeListener != null)
             {

@@ -18,7 +18,7 @@ namespace VelreFen.ViCom.Net
             // calls it with false.
             if (disposing)
             {
-                cgg();
+                ReleaseNativeListener();
             }
         }
         public void Dispose()

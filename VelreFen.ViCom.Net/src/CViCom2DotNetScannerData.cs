@@ -46,7 +46,7 @@ namespace VelreFen.ViCom.Net
             if (disposing)
             {
                 // Native cleanup runs only on explicit Dispose, never from a finalizer path.
-                this.cge();
+                this.ReleaseNativeListener();
             }
         }
 

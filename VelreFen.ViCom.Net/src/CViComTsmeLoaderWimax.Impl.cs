@@ -53,7 +53,7 @@ namespace VelreFen.ViCom.Net
       return new WIMAX.CViComWimaxInterface(nativeIf);
     }
 
-    private void chu()
+    private void ReleaseNativeLoader()
     {
       if (m_loader != null)
       {

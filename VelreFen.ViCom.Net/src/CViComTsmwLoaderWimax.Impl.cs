@@ -53,7 +53,7 @@ namespace VelreFen.ViCom.Net
       return new WIMAX.CViComWimaxInterface(nativeIf);
     }
 
-    private void cht()
+    private void ReleaseNativeLoader()
     {
       if (m_loader != null)
       {

@@ -383,7 +383,7 @@ namespace VelreFen.ViCom.Net
     /// <summary>
     /// Zeroes and frees the native listener once the native layer let it go.
     /// </summary>
-    public unsafe void chr()
+    public unsafe void ReleaseNativeListener()
     {
       if (m_ptrNativeListener != null)
       {
@@ -643,7 +643,7 @@ namespace VelreFen.ViCom.Net.WCDMA
         {
           if (fresh && nativeListener != null)
           {
-            listenerConverter.chr();
+            listenerConverter.ReleaseNativeListener();
             pListener.setResultDataProcessor(null);
           }
           throw;
@@ -661,7 +661,7 @@ namespace VelreFen.ViCom.Net.WCDMA
         {
           m_nativeIf->UnregisterResultDataListener((VelreFen.ViCom.WCDMA.CViComWcdmaInterfaceDataProcessor*)nativeListener, &nativeError);
         }
-        listenerConverter.chr();
+        listenerConverter.ReleaseNativeListener();
         pListener.setResultDataProcessor(null);
       }
     }

@@ -123,7 +123,7 @@ namespace VelreFen.ViCom.Net
     unsafe protected virtual void Dispose([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
     {
       if (A_0)
-        chr();
+        ReleaseNativeListener();
     }
     public void Dispose()
     {
@@ -186,7 +186,7 @@ namespace VelreFen.ViCom.Net
         try
         {
           {
-            cht();
+            ReleaseNativeLoader();
           }
         }
         finally
@@ -220,7 +220,7 @@ namespace VelreFen.ViCom.Net
         try
         {
           {
-            chu();
+            ReleaseNativeLoader();
           }
         }
         finally

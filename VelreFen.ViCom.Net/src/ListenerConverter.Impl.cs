@@ -30,7 +30,7 @@ namespace VelreFen.ViCom.Net
         /// <summary>
         /// Zeroes and frees the native listener once the native layer let it go.
         /// </summary>
-        public unsafe void cge()
+        public unsafe void ReleaseNativeListener()
         {
             if (m_ptrNativeListener != null)
             {

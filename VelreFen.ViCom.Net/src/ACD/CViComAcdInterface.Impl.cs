@@ -115,7 +115,7 @@ namespace VelreFen.ViCom.Net.ACD
                 {
                     if (fresh && nativeListener != null)
                     {
-                        listenerConverter.cgg();
+                        listenerConverter.ReleaseNativeListener();
                         pListener.setResultDataProcessor(null);
                     }
                     throw;
@@ -133,7 +133,7 @@ namespace VelreFen.ViCom.Net.ACD
                 {
                     m_nativeIf->UnregisterResultDataListener((VelreFen.ViCom.ACD.CViComAcdInterfaceDataProcessor*)nativeListener, &nativeError);
                 }
-                listenerConverter.cgg();
+                listenerConverter.ReleaseNativeListener();
                 pListener.setResultDataProcessor(null);
             }
         }

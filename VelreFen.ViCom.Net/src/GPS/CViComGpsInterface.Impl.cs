@@ -134,7 +134,7 @@ namespace VelreFen.ViCom.Net.GPS
                 {
                     if (fresh && nativeListener != null)
                     {
-                        listenerConverter.cge();
+                        listenerConverter.ReleaseNativeListener();
                         pListener.setResultDataProcessor(null);
                     }
                     throw;
@@ -152,7 +152,7 @@ namespace VelreFen.ViCom.Net.GPS
                 {
                     m_nativeIf->UnregisterResultDataListener((ViCom.GPS.CViComGpsInterfaceDataProcessor*)nativeListener, &nativeError);
                 }
-                listenerConverter.cge();
+                listenerConverter.ReleaseNativeListener();
                 pListener.setResultDataProcessor(null);
             }
         }
