@@ -120,9 +120,9 @@ namespace VelreFen.ViCom.Net
   internal partial class WcdmaListenerHolder : System.IDisposable
   {
     unsafe private NativeWcdmaListener *m_ptrNativeListener;
-    unsafe protected virtual void Dispose([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    unsafe protected virtual void Dispose([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
     {
-      if (A_0)
+      if (disposing)
         ReleaseNativeListener();
     }
     public void Dispose()

@@ -11,7 +11,7 @@ namespace VelreFen.ViCom.Net
 		private DelegateRemoveScannerId  m_delegate2;
 		private DelegateOnScannerDataMeasured  m_delegate3;
 
-		private unsafe delegate void DelegateOnScannerDataMeasured(global::VelreFen.ViCom.BLOCKIQ.SMeasResult* A_0);
+		private unsafe delegate void DelegateOnScannerDataMeasured(global::VelreFen.ViCom.BLOCKIQ.SMeasResult* pData);
 		private delegate void DelegateRegisterScannerId(ushort dwScannerDataId);
 		private delegate void DelegateRemoveScannerId(ushort dwScannerDataId);
 

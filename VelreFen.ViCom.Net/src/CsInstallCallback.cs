@@ -13,20 +13,20 @@ namespace VelreFen.ViCom.Net
         /// These signatures must match what native code calls; the strings arrive as
         /// zero-terminated sbyte pointers.
         /// </summary>
-        private unsafe delegate void DelegateOnConnectProgress(Single A_0, sbyte* A_1);
-        private unsafe delegate void DelegateOnError(VelreFen.ViCom.CViComReceiverListener.Error.Type error, sbyte* __unnamed001);
-        private unsafe delegate void DelegateOnWarning(VelreFen.ViCom.CViComReceiverListener.Warning.Type warning, sbyte* __unnamed001);
+        private unsafe delegate void DelegateOnConnectProgress(Single progressInPct, sbyte* message);
+        private unsafe delegate void DelegateOnError(VelreFen.ViCom.CViComReceiverListener.Error.Type error, sbyte* errorMessage);
+        private unsafe delegate void DelegateOnWarning(VelreFen.ViCom.CViComReceiverListener.Warning.Type warning, sbyte* warningMessage);
 
-        unsafe private void OnConnectProgress(Single A_0, sbyte* A_1)
+        unsafe private void OnConnectProgress(Single progressInPct, sbyte* message)
         {
             // Copies the native text before forwarding, so the listener never keeps a pointer to
             // the native buffer.
-            String r_str = new String(A_1);
+            String r_str = new String(message);
             // Install must have run first, or callbackListener is null.
-            callbackListener.OnConnectProgress(A_0, r_str);
+            callbackListener.OnConnectProgress(progressInPct, r_str);
         }
 
-        unsafe private void OnWarning(VelreFen.ViCom.CViComReceiverListener.Warning.Type warning, sbyte* __unnamed001)
+        unsafe private void OnWarning(VelreFen.ViCom.CViComReceiverListener.Warning.Type warning, sbyte* warningMessage)
         {
             CViComReceiverListener.Warning.Type m_warning;
 
@@ -56,11 +56,11 @@ namespace VelreFen.ViCom.Net
                     break;
             }
             
-            String r_str = new String(__unnamed001);
+            String r_str = new String(warningMessage);
             callbackListener.OnWarning(m_warning, r_str);
         }
 
-        unsafe private void OnError(VelreFen.ViCom.CViComReceiverListener.Error.Type error, sbyte* __unnamed001)
+        unsafe private void OnError(VelreFen.ViCom.CViComReceiverListener.Error.Type error, sbyte* errorMessage)
         {
             CViComReceiverListener.Error.Type m_error;
 
@@ -89,7 +89,7 @@ namespace VelreFen.ViCom.Net
                     break;
             }
     
-            String r_str = new String(__unnamed001);
+            String r_str = new String(errorMessage);
             callbackListener.OnError(m_error, r_str);
         }
 

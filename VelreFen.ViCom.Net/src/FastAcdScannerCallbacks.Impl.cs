@@ -8,9 +8,9 @@ public partial class FastAcdScannerCallbacks
  /// Converts the native FastACD result and hands it to the processor given to Install. The native
  /// result stays the native layer's.
  /// </summary>
- unsafe private void OnScannerDataMeasured(VelreFen.ViCom.FastACD.SMeasResult* A_0)
+ unsafe private void OnScannerDataMeasured(VelreFen.ViCom.FastACD.SMeasResult* pData)
  {
-    callbackListener.OnScannerDataMeasured(VelreFen.ViCom.Net.FastACD.DataConverterViComFastACDInterfaceData.Instance().Convert2M(A_0));
+    callbackListener.OnScannerDataMeasured(VelreFen.ViCom.Net.FastACD.DataConverterViComFastACDInterfaceData.Instance().Convert2M(pData));
  }
 
  /// <summary>

@@ -12,7 +12,7 @@ public partial class FastAcdScannerCallbacks
  /// Delegate signatures that native code calls back through; the parameter types must match the
  /// native side.
  /// </summary>
- private unsafe delegate void DelegateOnScannerDataMeasured(VelreFen.ViCom.FastACD.SMeasResult* A_0);
+ private unsafe delegate void DelegateOnScannerDataMeasured(VelreFen.ViCom.FastACD.SMeasResult* pData);
  private delegate void DelegateRegisterScannerId(UInt16 dwScannerDataId);
  private delegate void DelegateRemoveScannerId(UInt16 dwScannerDataId);
 

@@ -15,11 +15,11 @@ namespace VelreFen.ViCom.Net
 		//
 		// Customized Dispose 
 		//
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 {
 			// Native memory is freed only on an explicit Dispose; the finalizer path passes false
 			// and frees nothing.
-			if(A_0 == true) {
+			if(disposing == true) {
 				FreeMem();
 			}
 		}

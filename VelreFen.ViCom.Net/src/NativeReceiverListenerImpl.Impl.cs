@@ -9,9 +9,9 @@ namespace VelreFen.ViCom.Net
         /// Converts the native LTE result and hands it to the processor given to Install. The native
         /// result stays the native layer's.
         /// </summary>
-        unsafe private void OnScannerDataMeasured(VelreFen.ViCom.LTE.SMeasResult* A_0)
+        unsafe private void OnScannerDataMeasured(VelreFen.ViCom.LTE.SMeasResult* pData)
         {
-            callbackListener.OnScannerDataMeasured(VelreFen.ViCom.Net.LTE.DataConverterCViComLteInterfaceData.Instance().Convert2M(A_0));
+            callbackListener.OnScannerDataMeasured(VelreFen.ViCom.Net.LTE.DataConverterCViComLteInterfaceData.Instance().Convert2M(pData));
         }
 
         /// <summary>
@@ -31,9 +31,9 @@ namespace VelreFen.ViCom.Net
         /// Converts the native NR result and hands it to the processor given to Install. The native
         /// result stays the native layer's.
         /// </summary>
-        unsafe private void OnScannerDataMeasured(VelreFen.ViCom.NR.SMeasResult* A_0)
+        unsafe private void OnScannerDataMeasured(VelreFen.ViCom.NR.SMeasResult* pData)
         {
-            callbackListener.OnScannerDataMeasured(VelreFen.ViCom.Net.NR.DataConverterCViComNrInterfaceData.Instance().Convert2M(A_0));
+            callbackListener.OnScannerDataMeasured(VelreFen.ViCom.Net.NR.DataConverterCViComNrInterfaceData.Instance().Convert2M(pData));
         }
 
         /// <summary>
@@ -53,9 +53,9 @@ namespace VelreFen.ViCom.Net
         /// Converts the native IOT result and hands it to the processor given to Install. The native
         /// result stays the native layer's.
         /// </summary>
-        unsafe private void OnScannerDataMeasured(VelreFen.ViCom.IOT.SMeasResult* A_0)
+        unsafe private void OnScannerDataMeasured(VelreFen.ViCom.IOT.SMeasResult* pData)
         {
-            callbackListener.OnScannerDataMeasured(VelreFen.ViCom.Net.IOT.DataConverterCViComIotInterfaceData.Instance().Convert2M(A_0));
+            callbackListener.OnScannerDataMeasured(VelreFen.ViCom.Net.IOT.DataConverterCViComIotInterfaceData.Instance().Convert2M(pData));
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace VelreFen.ViCom.Net
         /// <summary>
         /// Delegate signatures for the LTE callbacks; they must match the native declarations.
         /// </summary>
-        private unsafe delegate void DelegateOnScannerDataMeasuredLTE(VelreFen.ViCom.LTE.SMeasResult* A_0);
+        private unsafe delegate void DelegateOnScannerDataMeasuredLTE(VelreFen.ViCom.LTE.SMeasResult* pData);
         private delegate void DelegateRegisterScannerIdLTE(UInt16 dwScannerDataId);
         private delegate void DelegateRemoveScannerIdLTE(UInt16 dwScannerDataId);
 
@@ -50,7 +50,7 @@ namespace VelreFen.ViCom.Net
         /// <summary>
         /// Delegate signatures for the NR callbacks; they must match the native declarations.
         /// </summary>
-        private unsafe delegate void DelegateOnScannerDataMeasuredNR(VelreFen.ViCom.NR.SMeasResult* A_0);
+        private unsafe delegate void DelegateOnScannerDataMeasuredNR(VelreFen.ViCom.NR.SMeasResult* pData);
         private delegate void DelegateRegisterScannerIdNR(UInt16 dwScannerDataId);
         private delegate void DelegateRemoveScannerIdNR(UInt16 dwScannerDataId);
 
@@ -86,7 +86,7 @@ namespace VelreFen.ViCom.Net
         /// <summary>
         /// Delegate signatures for the IOT callbacks; they must match the native declarations.
         /// </summary>
-        private unsafe delegate void DelegateOnScannerDataMeasuredIOT(VelreFen.ViCom.IOT.SMeasResult* A_0);
+        private unsafe delegate void DelegateOnScannerDataMeasuredIOT(VelreFen.ViCom.IOT.SMeasResult* pData);
         private delegate void DelegateRegisterScannerIdIOT(UInt16 dwScannerDataId);
         private delegate void DelegateRemoveScannerIdIOT(UInt16 dwScannerDataId);
 

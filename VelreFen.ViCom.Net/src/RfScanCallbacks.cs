@@ -35,7 +35,7 @@ namespace VelreFen.ViCom.Net
         private DelegateRegisterScannerId m_delegate1;
         private delegate void DelegateRemoveScannerId(ushort dwScannerDataId);
         private DelegateRemoveScannerId m_delegate2;
-        private unsafe delegate void DelegateOnScannerDataMeasured(SMeasResult* A_0);
+        private unsafe delegate void DelegateOnScannerDataMeasured(SMeasResult* pData);
         private DelegateOnScannerDataMeasured m_delegate3;
 
 		#endregion

@@ -13,11 +13,11 @@ namespace VelreFen.ViCom.Net
 
 
         /// <summary/>
-        protected virtual unsafe void Dispose([MarshalAsAttribute(UnmanagedType.U1)] bool A_0)
+        protected virtual unsafe void Dispose([MarshalAsAttribute(UnmanagedType.U1)] bool disposing)
         {
             // Native release happens only on an explicit Dispose. Finalizer-driven calls with
             // false skip it.
-            if (A_0)
+            if (disposing)
             {
                 ReleaseNativeListener();
             }

@@ -40,7 +40,7 @@ namespace VelreFen.ViCom.Net
 		/// Receives a pointer to the native result struct, which is distinct from the managed
 		/// SMeasResult of the same name.
 		/// </summary>
-		private unsafe delegate void DelegateOnScannerDataMeasured(VelreFen.ViCom.GPS.SMeasResult* A_0);
+		private unsafe delegate void DelegateOnScannerDataMeasured(VelreFen.ViCom.GPS.SMeasResult* pData);
 
 		private delegate void DelegateRegisterScannerId(ushort dwScannerDataId);
 

@@ -15,10 +15,10 @@ namespace VelreFen.ViCom.Net
       m_ptrNativeListener = null;
     }
 
-    protected virtual void Dispose(Boolean A_0)
+    protected virtual void Dispose(Boolean disposing)
     {
       // Native listener release happens only on explicit Dispose, never from finalization.
-      if (A_0)
+      if (disposing)
         ReleaseNativeListener();
     }
 

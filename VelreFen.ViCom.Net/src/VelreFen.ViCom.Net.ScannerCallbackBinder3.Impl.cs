@@ -9,9 +9,9 @@ namespace VelreFen.ViCom.Net
     /// Converts the native result and hands it to the processor given to Install. The native result
     /// stays the native layer's.
     /// </summary>
-    private unsafe void OnScannerDataMeasured(VelreFen.ViCom.GSM.SMeasResult* A_0)
+    private unsafe void OnScannerDataMeasured(VelreFen.ViCom.GSM.SMeasResult* pData)
     {
-      callbackListener.OnScannerDataMeasured(VelreFen.ViCom.Net.GSM.DataConverterCViComGsmInterfaceData.Instance().Convert2M(A_0));
+      callbackListener.OnScannerDataMeasured(VelreFen.ViCom.Net.GSM.DataConverterCViComGsmInterfaceData.Instance().Convert2M(pData));
     }
 
     /// <summary>

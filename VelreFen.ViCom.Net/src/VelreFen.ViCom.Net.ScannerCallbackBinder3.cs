@@ -15,7 +15,7 @@ namespace VelreFen.ViCom.Net
     private OnScannerDataMeasuredDelegate m_delegate3;
 
 
-    private unsafe delegate void OnScannerDataMeasuredDelegate(VelreFen.ViCom.GSM.SMeasResult* A_0);
+    private unsafe delegate void OnScannerDataMeasuredDelegate(VelreFen.ViCom.GSM.SMeasResult* pData);
 
     private delegate void RegisterScannerIdDelegate(UInt16 dwScannerDataId);
 

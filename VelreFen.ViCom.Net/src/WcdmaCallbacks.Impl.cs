@@ -8,9 +8,9 @@ namespace VelreFen.ViCom.Net
         /// Converts the native result and hands it to the processor given to Install. The native
         /// result stays the native layer's.
         /// </summary>
-        private unsafe void OnScannerDataMeasured(VelreFen.ViCom.WCDMA.SMeasResult* A_0)
+        private unsafe void OnScannerDataMeasured(VelreFen.ViCom.WCDMA.SMeasResult* pData)
         {
-            callbackListener.OnScannerDataMeasured(VelreFen.ViCom.Net.WCDMA.DataConverterCViComWcdmaInterfaceData.Instance().Convert2M(A_0));
+            callbackListener.OnScannerDataMeasured(VelreFen.ViCom.Net.WCDMA.DataConverterCViComWcdmaInterfaceData.Instance().Convert2M(pData));
         }
 
         /// <summary>
