@@ -27,12 +27,12 @@ namespace VelreFen.ViCom.Net
     /// </summary>
     private void RegisterScannerId(ushort dwScannerDataId)
     {
-      ((CViComDataProcessor)callbackListener).RegisterScannerId(dwScannerDataId);
+      callbackListener.RegisterScannerId(dwScannerDataId);
     }
 
     private void RemoveScannerId(ushort dwScannerDataId)
     {
-      ((CViComDataProcessor)callbackListener).RemoveScannerId(dwScannerDataId);
+      callbackListener.RemoveScannerId(dwScannerDataId);
     }
 
         unsafe private delegate void DelegateOnScannerDataMeasured(VelreFen.ViCom.CDMA.SMeasResult* pData);

@@ -31,12 +31,12 @@ namespace VelreFen.ViCom.Net
         /// </summary>
         private void RegisterScannerId(ushort dwScannerDataId)
         {
-            ((VelreFen.ViCom.Net.CViComDataProcessor)callbackListener).RegisterScannerId(dwScannerDataId);
+            callbackListener.RegisterScannerId(dwScannerDataId);
         }
 
         private void RemoveScannerId(ushort dwScannerDataId)
         {
-            ((VelreFen.ViCom.Net.CViComDataProcessor)callbackListener).RemoveScannerId(dwScannerDataId);
+            callbackListener.RemoveScannerId(dwScannerDataId);
         }
 
         /// <summary>

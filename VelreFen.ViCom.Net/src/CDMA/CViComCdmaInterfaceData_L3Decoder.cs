@@ -18,7 +18,7 @@ namespace VelreFen.ViCom.Net.CDMA
     {
       PduSpec = new SPduSpec();
       dwBitCount = 0;
-      pbBitStream = (byte[])null;
+      pbBitStream = null;
     }
   }
 

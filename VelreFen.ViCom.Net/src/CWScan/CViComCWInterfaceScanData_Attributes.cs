@@ -159,9 +159,9 @@ namespace VelreFen.ViCom.Net.CWScan
     public SChannelFilter()
     {
       dwCountOfFilters = 0;
-      pFilters = (SFilter[])null;
+      pFilters = null;
       dwCountOfBufferElements = 0;
-      pfTransferFunctionBuffer = (float[])null;
+      pfTransferFunctionBuffer = null;
     }
   }
 
@@ -247,7 +247,7 @@ namespace VelreFen.ViCom.Net.CWScan
       dwFrontEndSelectionMask = 0x00000001;
       dwMeasRatePer1000Sec = 1000;
       dwCount = 0;
-      pTableOfFrequencySetting = (SFrequencySetting[])null;
+      pTableOfFrequencySetting = null;
     }
   }
 

@@ -398,7 +398,7 @@ namespace VelreFen.ViCom.Net.GSM
         // instead of throwing.
         if (ListTimeSlotPowerValuesResult != null)
         {
-          int ctr1_End = (int)ListTimeSlotPowerValuesResult.Count;
+          int ctr1_End = ListTimeSlotPowerValuesResult.Count;
           for (int ctr1 = 0; ctr1 < ctr1_End; ctr1++)
           {
             sb.Append("\r\n");
@@ -521,7 +521,7 @@ namespace VelreFen.ViCom.Net.GSM
       // The list loops print entries in list order, indexed from 0. An empty list adds no lines.
       if (ListPowerResults!=null)
       {
-        int ctr1_End = (int)ListPowerResults.Count;
+        int ctr1_End = ListPowerResults.Count;
         for (int ctr1 = 0; ctr1 < ctr1_End; ctr1++)
         {
           sb.Append("\r\n");
@@ -546,7 +546,7 @@ namespace VelreFen.ViCom.Net.GSM
       }
       if (ListSCHInfoResults!=null)
       {
-        int ctr1_End = (int)ListSCHInfoResults.Count;
+        int ctr1_End = ListSCHInfoResults.Count;
         for (int ctr1 = 0; ctr1 < ctr1_End; ctr1++)
         {
           sb.Append("\r\n");
@@ -567,7 +567,7 @@ namespace VelreFen.ViCom.Net.GSM
       }
       if (ListCellIdentResults!=null)
       {
-        int ctr1_End = (int)ListCellIdentResults.Count;
+        int ctr1_End = ListCellIdentResults.Count;
         for (int ctr1 = 0; ctr1 < ctr1_End; ctr1++)
         {
           sb.Append("\r\n");
@@ -593,7 +593,7 @@ namespace VelreFen.ViCom.Net.GSM
       sb.Append("bLastOfScan: " + bLastOfScan.ToString());
       if (ListMeasurementRates!=null)
       {
-        int ctr1_End = (int)ListMeasurementRates.Count;
+        int ctr1_End = ListMeasurementRates.Count;
         for (int ctr1 = 0; ctr1 < ctr1_End; ctr1++)
         {
           sb.Append("\r\n");
@@ -642,7 +642,7 @@ namespace VelreFen.ViCom.Net.GSM
       }
       if (ListPowerResultsOfFailedTrials!=null)
       {
-        int ctr1_End = (int)ListPowerResultsOfFailedTrials.Count;
+        int ctr1_End = ListPowerResultsOfFailedTrials.Count;
         for (int ctr1 = 0; ctr1 < ctr1_End; ctr1++)
         {
           sb.Append("\r\n");
@@ -667,7 +667,7 @@ namespace VelreFen.ViCom.Net.GSM
       }
       if (ListExecutedMeasSpec!=null)
       {
-        int ctr1_End = (int)ListExecutedMeasSpec.Count;
+        int ctr1_End = ListExecutedMeasSpec.Count;
         for (int ctr1 = 0; ctr1 < ctr1_End; ctr1++)
         {
           sb.Append("\r\n");
@@ -760,7 +760,7 @@ namespace VelreFen.ViCom.Net.GSM
       }
       if (ListTimeSlotPowerClusterResult!=null)
       {
-        int ctr1_End = (int)ListTimeSlotPowerClusterResult.Count;
+        int ctr1_End = ListTimeSlotPowerClusterResult.Count;
         for (int ctr1 = 0; ctr1 < ctr1_End; ctr1++)
         {
           sb.Append("\r\n");
@@ -784,7 +784,7 @@ namespace VelreFen.ViCom.Net.GSM
           // replaced on its own. Its entries are printed after the cluster's own fields.
           if (ListTimeSlotPowerClusterResult[ctr1].ListTimeSlotPowerValuesResult != null)
           {
-            int ctr2_End = (int)ListTimeSlotPowerClusterResult[ctr1].ListTimeSlotPowerValuesResult.Count;
+            int ctr2_End = ListTimeSlotPowerClusterResult[ctr1].ListTimeSlotPowerValuesResult.Count;
             for (int ctr2 = 0; ctr2 < ctr2_End; ctr2++)
             {
               sb.Append("\r\n");
@@ -801,7 +801,7 @@ namespace VelreFen.ViCom.Net.GSM
       }
       if (ListDriftResult!=null)
       {
-        int ctr1_End = (int)ListDriftResult.Count;
+        int ctr1_End = ListDriftResult.Count;
         for (int ctr1 = 0; ctr1 < ctr1_End; ctr1++)
         {
           sb.Append("\r\n");
