@@ -80,12 +80,11 @@ namespace VelreFen.ViCom.Net.LTE
                         }
                     }
 
-                    SMaxPeak pMaxPeak1 = pMaxPeak;
                     // The frame offset and frame number sit outside the inner null check. A max
                     // peak without peak info still prints those two lines.
-                    if (pMaxPeak1 != null)
+                    if (pMaxPeak != null)
                     {
-                        if (pMaxPeak1.pMaxPeakInfo != null)
+                        if (pMaxPeak.pMaxPeakInfo != null)
                         {
                             stringBuilder.Append("\r\n");
                             stringBuilder.Append("pMaxPeak->pMaxPeakInfo->fInbandPowerInDBm: " + pMaxPeak.pMaxPeakInfo.fInbandPowerInDBm);
