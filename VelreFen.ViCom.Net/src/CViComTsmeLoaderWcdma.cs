@@ -18,11 +18,11 @@ namespace VelreFen.ViCom.Net
 
         /// <summary/>
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAsAttribute(UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([MarshalAsAttribute(UnmanagedType.U1)] bool disposing)
         {
             // The order is the static objects, then the base class, then the listener converter.
             // The nested finally blocks make each later step run even if an earlier one throws.
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

@@ -147,11 +147,11 @@ namespace VelreFen.ViCom.Net.WCDMA
     {
     }
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptionsAttribute()]
-    protected virtual void Dispose([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    protected virtual void Dispose([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
     {
       // Managed teardown runs first; the finally makes sure the listener holder is disposed even
       // if it throws.
-      if (A_0)
+      if (disposing)
       {
         try
         {
@@ -179,9 +179,9 @@ namespace VelreFen.ViCom.Net
     unsafe private NativeWimaxLoader *m_loader;
     private readonly CViComReceiverListenerConverter listenerConverter;
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptionsAttribute()]
-    protected override void Dispose([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    protected override void Dispose([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
     {
-      if (A_0)
+      if (disposing)
       {
         try
         {
@@ -213,9 +213,9 @@ namespace VelreFen.ViCom.Net
     unsafe private NativeWimaxLoader *m_loader;
     private readonly CViComReceiverListenerConverter listenerConverter;
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptionsAttribute()]
-    protected override void Dispose([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    protected override void Dispose([System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
     {
-      if (A_0)
+      if (disposing)
       {
         try
         {

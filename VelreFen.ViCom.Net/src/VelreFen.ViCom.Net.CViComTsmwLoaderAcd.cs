@@ -10,9 +10,9 @@ namespace VelreFen.ViCom.Net
     private readonly CViComReceiverListenerConverter listenerConverter;
 
     [HandleProcessCorruptedStateExceptions]
-    protected override void Dispose(Boolean A_0)
+    protected override void Dispose(Boolean disposing)
     {
-      if (A_0)
+      if (disposing)
       {
         // The native loader is released first, then the base class, then the listener converter.
         // Each later step runs in a finally block, so it still happens if an earlier one throws.

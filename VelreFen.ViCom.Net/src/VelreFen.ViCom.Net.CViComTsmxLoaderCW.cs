@@ -10,9 +10,9 @@ namespace VelreFen.ViCom.Net
     private readonly CViComReceiverListenerConverter listenerConverter;
 
     [HandleProcessCorruptedStateExceptions]
-    protected override void Dispose(Boolean A_0)
+    protected override void Dispose(Boolean disposing)
     {
-      if (A_0)
+      if (disposing)
       {
         // The loader goes before the listener converter, so the loader is released while its
         // listener still exists.

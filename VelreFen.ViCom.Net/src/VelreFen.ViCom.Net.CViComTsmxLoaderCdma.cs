@@ -10,9 +10,9 @@ namespace VelreFen.ViCom.Net
     private readonly CViComReceiverListenerConverter listenerConverter;
 
     [HandleProcessCorruptedStateExceptions]
-    protected override void Dispose(Boolean A_0)
+    protected override void Dispose(Boolean disposing)
     {
-      if (A_0)
+      if (disposing)
       {
         // Nested finally blocks make sure the base class and the listener converter are still
         // disposed if releasing the loader throws.

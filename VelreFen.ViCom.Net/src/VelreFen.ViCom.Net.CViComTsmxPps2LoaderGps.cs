@@ -10,9 +10,9 @@ namespace VelreFen.ViCom.Net
     private readonly CViComReceiverListenerConverter listenerConverter;
 
     [HandleProcessCorruptedStateExceptions]
-    protected override void Dispose(Boolean A_0)
+    protected override void Dispose(Boolean disposing)
     {
-      if (A_0)
+      if (disposing)
       {
         // Release order: the native loader, then the base class, then the listener converter, each
         // guarded by finally.

@@ -22,9 +22,9 @@ namespace VelreFen.ViCom.Net.BLOCKIQ {
 		/// of bypassing it.
 		/// </summary>
 		[HandleProcessCorruptedStateExceptions]
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if(A_0 == true) {
+			if(disposing == true) {
 				try {
 				}
 				finally {

@@ -16,10 +16,10 @@ namespace VelreFen.ViCom.Net.GSM
     /// Allows corrupted-state exceptions from native code to be caught during disposal.
     /// </summary>
     [HandleProcessCorruptedStateExceptions]
-    protected virtual void Dispose(Boolean A_0)
+    protected virtual void Dispose(Boolean disposing)
     {
       // Disposing the listener converter releases the native listener that feeds this interface.
-      if (A_0)
+      if (disposing)
       {
         ((IDisposable)listenerConverter).Dispose();
       }

@@ -31,11 +31,11 @@ namespace VelreFen.ViCom.Net.RFSCAN
         }
         /// <summary/>
         [HandleProcessCorruptedStateExceptions]
-        protected virtual unsafe void Dispose([MarshalAsAttribute(UnmanagedType.U1)] bool A_0)
+        protected virtual unsafe void Dispose([MarshalAsAttribute(UnmanagedType.U1)] bool disposing)
         {
             // ReleaseManagedResources is wrapped in try/finally, so the listener wrapper is
             // disposed even if it throws.
-            if (A_0)
+            if (disposing)
             {
                 try
                 {
