@@ -36,10 +36,9 @@ namespace VelreFen.ViCom.Net.BLOCKIQ
                 bld.Append("bIsPeriodic: " + bIsPeriodic);
                 bld.Append("\r\n");
                 bld.Append("dwCountOfSamples: " + dwCountOfSamples);
-                // Only the first (count + 7) / 8 entries are printed, rounding up: 16 samples
-                // print 2 entries, 17 print 3, and 0 prints none. The array must hold at least
-                // that many elements or indexing throws.
-                for (uint i = 0; i < (dwCountOfSamples + 7) / 8; i++)
+                // Every entry up to the count is printed. The array must hold at least that many
+                // elements or indexing throws.
+                for (uint i = 0; i < dwCountOfSamples; i++)
                 {
                     bld.Append("\r\n");
                     bld.Append("pTransferFunction[" + i + "]->lRe: " + pTransferFunction[i].lRe);
@@ -60,7 +59,7 @@ namespace VelreFen.ViCom.Net.BLOCKIQ
             public SComplex[] pIqSamples;
 
             /// <summary>
-            /// Prints the I/Q block header and a subset of the samples, one value per line.
+            /// Prints the I/Q block header and every sample, one value per line.
             /// </summary>
             public override string ToString()
             {
@@ -76,9 +75,9 @@ namespace VelreFen.ViCom.Net.BLOCKIQ
                 bld.Append("dIqGainInDB: " + dIqGainInDB);
                 bld.Append("\r\n");
                 bld.Append("dwCountOfSamples: " + dwCountOfSamples);
-                // Same rounded-up eighth as the filter response: 9 samples print entries 0 and 1.
-                // A null pIqSamples with a nonzero count throws here.
-                for (uint i = 0; i < (dwCountOfSamples + 7) / 8; i++)
+                // Every entry up to the count, as in the filter response. A null pIqSamples with
+                // a nonzero count throws here.
+                for (uint i = 0; i < dwCountOfSamples; i++)
                 {
                     bld.Append("\r\n");
                     bld.Append("pIqSamples[" + i + "]->fRe: " + pIqSamples[i].fRe);
@@ -115,8 +114,8 @@ namespace VelreFen.ViCom.Net.BLOCKIQ
                 bld.Append("\r\n");
                 bld.Append("pFilterResponse->dwCountOfSamples: " + this.pFilterResponse.dwCountOfSamples);
                 // The count field, not the array length, bounds the loop, so a count larger than
-                // eight times the array length throws.
-                for (uint i = 0; i < (this.pFilterResponse.dwCountOfSamples + 7) / 8; i++)
+                // the array length throws.
+                for (uint i = 0; i < this.pFilterResponse.dwCountOfSamples; i++)
                 {
                     bld.Append("\r\n");
                     bld.Append("pFilterResponse->pTransferFunction[" + i + "]->lRe: " + this.pFilterResponse.pTransferFunction[i].lRe);
@@ -136,7 +135,7 @@ namespace VelreFen.ViCom.Net.BLOCKIQ
                 bld.Append("pIqData->dIqGainInDB: " + this.pIqData.dIqGainInDB);
                 bld.Append("\r\n");
                 bld.Append("pIqData->dwCountOfSamples: " + this.pIqData.dwCountOfSamples);
-                for (uint i = 0; i < (this.pIqData.dwCountOfSamples + 7) / 8; i++)
+                for (uint i = 0; i < this.pIqData.dwCountOfSamples; i++)
                 {
                     bld.Append("\r\n");
                     bld.Append("pIqData->pIqSamples[" + i + "]->fRe: " + this.pIqData.pIqSamples[i].fRe);
@@ -144,8 +143,7 @@ namespace VelreFen.ViCom.Net.BLOCKIQ
                     bld.Append("pIqData->pIqSamples[" + i + "]->fIm: " + this.pIqData.pIqSamples[i].fIm);
                 }
             }
-            // Every rate entry is printed; unlike the sample arrays, there is no reduction to an
-            // eighth.
+            // Every rate entry is printed, like the sample arrays.
             if (this.ListMeasurementRates != null)
             {
                 for (int i = 0; i < this.ListMeasurementRates.Count; i++)
