@@ -113,10 +113,10 @@ namespace VelreFen.ViCom.Net.RFSCAN
                         sb.Append("pSpecificParameters->FreqPostProcess->ChannelSequence->wFilterTag: " + pSpecificParameters.FreqPostProcess.ChannelSequence.wFilterTag);
                         sb.Append("\r\n");
                         sb.Append("pSpecificParameters->FreqPostProcess->ChannelSequence->dwCountOfSubSequences: " + pSpecificParameters.FreqPostProcess.ChannelSequence.dwCountOfSubSequences);
-                        uint dwCount = (pSpecificParameters.FreqPostProcess.ChannelSequence.dwCountOfSubSequences + 7) / 8;
+                        uint dwCount = pSpecificParameters.FreqPostProcess.ChannelSequence.dwCountOfSubSequences;
                         if (dwCount > 0)
                         {
-                            for (uint dwLoop = 0; (dwLoop < ((pSpecificParameters.FreqPostProcess.ChannelSequence.dwCountOfSubSequences + 7 /*Round up division*/) / 8)); ++dwLoop)
+                            for (uint dwLoop = 0; (dwLoop < pSpecificParameters.FreqPostProcess.ChannelSequence.dwCountOfSubSequences); ++dwLoop)
                             {
                                 sb.Append("\r\n");
                                 sb.Append("pSpecificParameters->FreqPostProcess->ChannelSequence->SubSequence[" + dwLoop + "]->dwChannelCount: " + pSpecificParameters.FreqPostProcess.ChannelSequence.SubSequence[dwLoop].dwChannelCount);
