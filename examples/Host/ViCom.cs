@@ -33,8 +33,7 @@ namespace Host
 
         static void Print(string technology, object result)
         {
-            string text = result.ToString().Replace("\r\n", " | ");
-            Console.WriteLine("result " + technology + ": " + (text.Length > 400 ? text.Substring(0, 400) + " ..." : text));
+            Console.WriteLine("result " + technology + ": " + result.ToString().Replace("\r\n", " | "));
         }
 
         class Receiver : CViComReceiverListener
