@@ -1324,11 +1324,8 @@ namespace ELVINIX.FireFly
                             {
                                 logger.Error("Invalid check sums: A: " + _ckA.ToString("X") + "," + _calculatedCkA.ToString("X") + " - " + _ckB.ToString("X") + "," + _calculatedCkB.ToString("X"));
                             }
+                            _state = States.SYNC1;
                         }
-                        // This also runs when the data ran out while waiting for CK_B. A packet
-                        // cut exactly before its last checksum byte is then dropped and not
-                        // resumed.
-                        _state = States.SYNC1;
                         break;
                 }
             }
