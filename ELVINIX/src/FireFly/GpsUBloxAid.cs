@@ -445,9 +445,6 @@ namespace ELVINIX.FireFly
                         Pkt.KlobB3 = packet.KlobB3;
                         Pkt.Flags |= 0x04;
                     }
-                    // Replaces the accumulated flag bits with the incoming packet's flags,
-                    // dropping sections it marked earlier.
-                    Pkt.Flags = packet.Flags;
                     log.Debug("Hui.takePacket: Improved: HUI");
                     return 1;
                 }
