@@ -283,15 +283,13 @@ namespace ELVINIX.Measurements
                      (uint)MeasurementId,
                      0);
 
-                    // The pulses per meter are rounded before being multiplied by the distance, so
-                    // the result is coarse; 100 pulses over 30 m gives 3, and 10 m then gives 30
-                    // pulses, not 33. A calibration distance of 0 gives 0 pulses.
+                    // The distance times the pulses per meter, rounded once: 100 pulses over 30 m
+                    // and 10 m give 33 pulses. A calibration distance of 0 gives 0 pulses.
                     int calCounts = 0;
                     if (calDistance > 0)
                     {  
-                        calCounts =  (int)Math.Round(numPulses / calDistance);
+                        calCounts =  (int)Math.Round(distance * numPulses / calDistance);
                     }
-                    calCounts = (int)Math.Round(distance * calCounts);
 
                     _packeter.sendParameter(
                      (uint)PULSE_COUNT_KEY,
@@ -462,9 +460,8 @@ namespace ELVINIX.Measurements
                 // Dead reckoning: at 15 m/s over 0.2 s the distance grows by 3 m each pass.
                 dxPast += (_velocity * (dt.TotalMilliseconds / 1000.0)); // Meters
 
-                // Sweep if necessary. A direct cast; it throws if the distance was stored as an
-                // int, because getDouble is not used here.
-                double distance = (double)MeasurementData[MEASUREMENT_DISTANCE_KEY];
+                // Sweep if necessary
+                double distance = getDouble(MeasurementData[MEASUREMENT_DISTANCE_KEY]);
                 if (dxPast > distance || (DateTime.Now - timeLast).TotalMilliseconds > 120 * 1000)
                 {
                     singleSweep();
