@@ -172,9 +172,8 @@ namespace ELVINIX.Measurements
 			}
 			var result = sb.ToString();
 			var n = result.IndexOf(' ');
-			// A reply with no space at all yields an empty string rather than the full 16
-			// characters.
-			result = n >= 0 ? result.Substring(0, n) : "";
+			// A reply with no space at all is kept whole.
+			result = n >= 0 ? result.Substring(0, n) : result;
 			return result;
 		}
 
