@@ -60,10 +60,9 @@ namespace ELVINIX.Common
         {
             ByteStruct bs = new ByteStruct(); // for easy type conversion
             bs.shortValue = 0;
-            // Only data[offset+2] and data[offset+3] are read, high byte first: 0x01, 0x02 gives
-            // 258.
-            bs.byte2 = data[offset + 2];
-            bs.byte1 = data[offset + 3];
+            // data[offset] and data[offset+1] are read, high byte first: 0x01, 0x02 gives 258.
+            bs.byte2 = data[offset + 0];
+            bs.byte1 = data[offset + 1];
             return bs.shortValue;
         }
     }
