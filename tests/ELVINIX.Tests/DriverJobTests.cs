@@ -205,14 +205,14 @@ namespace ELVINIX.Tests
             Assert.True(standIn.WaitForOutput("measurement 40 parameter 43 = 0.4", 3000, line));
             Assert.True(standIn.WaitForOutput("measurement 40 parameter 699 = 0", 3000, line));
 
-            // Wheel pulses: 100 pulses on 10 m, a sweep each 2 m = 20 pulses, and no time period.
+            // Wheel pulses: 100 pulses on 30 m, a sweep each 10 m = 33 pulses, and no time period.
             line = standIn.Output.Count;
             Dev.setParameter(id, 804, 0, 0);
             Dev.setParameter(id, 814, 0, 100);
-            Dev.setParameter(id, 815, 0, 10.0);
-            Dev.setParameter(id, 803, 0, 2.0);
+            Dev.setParameter(id, 815, 0, 30.0);
+            Dev.setParameter(id, 803, 0, 10.0);
             Dev.setParameter(id, 812, 0, 1);
-            Assert.True(standIn.WaitForOutput("measurement 40 parameter 699 = 20", 3000, line));
+            Assert.True(standIn.WaitForOutput("measurement 40 parameter 699 = 33", 3000, line));
             Assert.True(standIn.WaitForOutput("measurement 40 parameter 43 = 0", 3000, line));
             Dev.deleteMeasurement(id);
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using ELVINIX.FireFly;
 using ELVINIX.Frames;
 using Xunit;
@@ -48,15 +49,20 @@ namespace ELVINIX.Tests
             return words;
         }
 
-        [Fact]
-        public void UbxFrames_CountOnlyWithAGoodChecksum()
+        private static byte[] navStatus()
         {
             // NAV-STATUS, 16 bytes of payload, with its Fletcher checksum.
             var frame = new List<byte> { 0x01, 0x03, 16, 0 };
             frame.AddRange(new byte[] { 0xE8, 0x03, 0, 0, 3, 0x0D, 0, 0, 0, 0, 0, 0, 0xE8, 0x03, 0, 0 });
             byte a = 0, b = 0;
             foreach (byte x in frame) { a += x; b += a; }
-            byte[] good = new byte[] { 0xB5, 0x62 }.Concat(frame).Concat(new[] { a, b }).ToArray();
+            return new byte[] { 0xB5, 0x62 }.Concat(frame).Concat(new[] { a, b }).ToArray();
+        }
+
+        [Fact]
+        public void UbxFrames_CountOnlyWithAGoodChecksum()
+        {
+            byte[] good = navStatus();
             byte[] bad = (byte[])good.Clone();
             bad[bad.Length - 1] ^= 0x55;
 
@@ -65,6 +71,37 @@ namespace ELVINIX.Tests
             Assert.False(ubx.PacketFound.wait(0));
             ubx.decodeData(gpsPacket(good));
             Assert.True(ubx.PacketFound.wait(0));
+        }
+
+        [Fact]
+        public void SplitUbxMessage_SpacelessReply_AndIntGpsDistance_AreTakenAsSent()
+        {
+            // A u-blox message whose block ends just before CK_B finishes on the next block.
+            byte[] message = navStatus();
+            var ubx = new GpsUBlox(new Packeter(null), 3841);
+            ubx.decodeData(gpsPacket(message.Take(message.Length - 1).ToArray()));
+            ubx.decodeData(gpsPacket(message.Skip(message.Length - 1).ToArray()));
+            Assert.True(ubx.PacketFound.wait(0));
+
+            // A 16-character reply (serial number, model, option) with no space comes back whole.
+            byte[] text = System.Text.Encoding.ASCII.GetBytes("FireFly-K2-rev-3");
+            var reply = new List<uint> { 24 };
+            for (int i = 0; i < 16; i += 4) reply.Add(BitConverter.ToUInt32(text, i));
+            MethodInfo toString = typeof(Measurements.Command).GetMethod("toString", BindingFlags.NonPublic | BindingFlags.Static);
+            Assert.Equal("FireFly-K2-rev-3", toString.Invoke(null, new object[] { reply }));
+
+            // A GPS distance given as an int (a bridge variant of type 0) keeps the host sweeping.
+            const int id = 61;
+            Device dev = _fx.Device;
+            dev.addMeasurement(30, id);
+            dev.setParameter(id, 13, 0, 900e6);
+            dev.setParameter(id, 14, 0, 1e6);
+            Assert.NotNull(Events.WaitFor(Events.Mark, x => x.Frame is GpsFrame, 15000));
+            dev.setParameter(id, 803, 0, 2);
+            for (int n = 0; n < 3; n++)
+                Assert.NotNull(Events.Frame<SpectrumFrame>(Events.Mark, id, 15000));
+            dev.setParameter(id, 803, 0, 0);
+            dev.deleteMeasurement(id);
         }
 
         [Fact]

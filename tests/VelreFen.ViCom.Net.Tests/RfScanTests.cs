@@ -16,7 +16,7 @@ namespace VelreFen.ViCom.Net.Tests
             public override void OnScannerDataMeasured(SMeasResult pData) { R.Add(pData); }
         }
 
-        static SSpecificParameters ChannelRequest(ushort filterTag)
+        internal static SSpecificParameters ChannelRequest(ushort filterTag)
         {
             SSpecificParameters request = new SSpecificParameters { wRequestIdentifier = 5, dwCountOfRequests = 3, eFreqPostProcess = SSpecificParameters.etFreqPostProcess.CHANNEL_SEQUENCE, eTimeDetector = SSpecificParameters.etTimeDetector.TD_RMS, bUseRequestForMarker = true };
             request.FreqPostProcess.ChannelSequence.wFilterTag = filterTag;
