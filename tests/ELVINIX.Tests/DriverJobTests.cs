@@ -184,8 +184,9 @@ namespace ELVINIX.Tests
             Assert.NotNull(Events.WaitFor(Events.Mark, x => x.Frame is GpsFrame, 15000));
 
             // GPS distance: the host itself sweeps each given distance at the GPS speed, so a
-            // shorter distance gives the next sweeps sooner than a longer one.
-            Func<double, TimeSpan> threeSweeps = distance =>
+            // shorter distance gives the next sweeps sooner than a longer one. The shorter one is
+            // an int, as a bridge variant of type 0 gives it.
+            Func<object, TimeSpan> threeSweeps = distance =>
             {
                 Dev.setParameter(id, 803, 0, distance);
                 Assert.NotNull(Events.Frame<SpectrumFrame>(Events.Mark, id, 15000));
@@ -194,7 +195,7 @@ namespace ELVINIX.Tests
                     Assert.NotNull(Events.Frame<SpectrumFrame>(Events.Mark, id, 15000));
                 return DateTime.UtcNow - first;
             };
-            TimeSpan near = threeSweeps(2.0), far = threeSweeps(10.0);
+            TimeSpan near = threeSweeps(2), far = threeSweeps(10.0);
             Assert.True(far > near, "3 sweeps each 10 m took " + far + ", each 2 m " + near);
             Dev.setParameter(id, 803, 0, 0.0);
 

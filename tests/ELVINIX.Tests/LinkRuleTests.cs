@@ -74,7 +74,7 @@ namespace ELVINIX.Tests
         }
 
         [Fact]
-        public void SplitUbxMessage_SpacelessReply_AndIntGpsDistance_AreTakenAsSent()
+        public void SplitUbxMessage_AndSpacelessReply_AreTakenAsSent()
         {
             // A u-blox message whose block ends just before CK_B finishes on the next block.
             byte[] message = navStatus();
@@ -89,19 +89,6 @@ namespace ELVINIX.Tests
             for (int i = 0; i < 16; i += 4) reply.Add(BitConverter.ToUInt32(text, i));
             MethodInfo toString = typeof(Measurements.Command).GetMethod("toString", BindingFlags.NonPublic | BindingFlags.Static);
             Assert.Equal("FireFly-K2-rev-3", toString.Invoke(null, new object[] { reply }));
-
-            // A GPS distance given as an int (a bridge variant of type 0) keeps the host sweeping.
-            const int id = 61;
-            Device dev = _fx.Device;
-            dev.addMeasurement(30, id);
-            dev.setParameter(id, 13, 0, 900e6);
-            dev.setParameter(id, 14, 0, 1e6);
-            Assert.NotNull(Events.WaitFor(Events.Mark, x => x.Frame is GpsFrame, 15000));
-            dev.setParameter(id, 803, 0, 2);
-            for (int n = 0; n < 3; n++)
-                Assert.NotNull(Events.Frame<SpectrumFrame>(Events.Mark, id, 15000));
-            dev.setParameter(id, 803, 0, 0);
-            dev.deleteMeasurement(id);
         }
 
         [Fact]
