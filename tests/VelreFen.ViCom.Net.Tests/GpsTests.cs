@@ -69,6 +69,7 @@ namespace VelreFen.ViCom.Net.Tests
                 // aiding comes once, with the result after the request
                 Assert.Equal(8, first.sGnssAiding.ListOfEphemerisPerSatellite.Count);
                 Assert.Equal(10, first.sGnssAiding.ListOfEphemerisPerSatellite[0].pSubFrame3.Length);
+                Assert.Equal(8, first.sGnssAiding.ListOfAlmanacPerSatellite[0].pAlmanac.Length);
                 Assert.Empty(recorder.R.Results[1].sGnssAiding.ListOfAlmanacPerSatellite);
                 Assert.Equal(first.dwPcTimeStampInMs, polled.dwPcTimeStampInMs);
 

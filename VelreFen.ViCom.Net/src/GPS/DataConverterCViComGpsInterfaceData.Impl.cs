@@ -144,7 +144,7 @@ namespace VelreFen.ViCom.Net.GPS
                     almanac.bSatId = a->pListOfAlmanacPerSatellite[i].bSatId;
                     almanac.dwWeekNumber = a->pListOfAlmanacPerSatellite[i].dwWeekNumber;
                     almanac.dwCountOfAlmanacElements = a->pListOfAlmanacPerSatellite[i].dwCountOfAlmanacElements;
-                    almanac.pAlmanac = a->pListOfAlmanacPerSatellite[i].pAlmanac == null ? (uint?)null : *a->pListOfAlmanacPerSatellite[i].pAlmanac;
+                    almanac.pAlmanac = Convert2M(a->pListOfAlmanacPerSatellite[i].dwCountOfAlmanacElements, a->pListOfAlmanacPerSatellite[i].pAlmanac);
                     returnValue.sGnssAiding.ListOfAlmanacPerSatellite.Add(almanac);
                 }
                 for (uint i = 0; i < a->dwCountOfEphemerisPerSatellite; i++)

@@ -28,7 +28,7 @@ namespace VelreFen.ViCom.Net.GPS
             /// </summary>
             public uint dwCountOfAlmanacElements;
 
-            public uint? pAlmanac;
+            public uint[] pAlmanac;
         }
 
         public class SEphemeris

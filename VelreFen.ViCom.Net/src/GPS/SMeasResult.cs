@@ -208,10 +208,11 @@ namespace VelreFen.ViCom.Net.GPS
                         str.Append("sGnssAiding->ListOfAlmanacPerSatellite[" + i + "]->dwWeekNumber: " + sGnssAiding.ListOfAlmanacPerSatellite[i].dwWeekNumber);
                         str.Append("\r\n");
                         str.Append("sGnssAiding->ListOfAlmanacPerSatellite[" + i + "]->dwCountOfAlmanacElements: " + sGnssAiding.ListOfAlmanacPerSatellite[i].dwCountOfAlmanacElements);
-                        str.Append("\r\n");
-                        // The almanac is appended as a single object, unlike the ephemeris
-                        // subframes below, which print per element.
-                        str.Append("sGnssAiding->ListOfAlmanacPerSatellite[" + i + "]->pAlmanac: " + sGnssAiding.ListOfAlmanacPerSatellite[i].pAlmanac);
+                        for (uint j = 0; j < sGnssAiding.ListOfAlmanacPerSatellite[i].dwCountOfAlmanacElements; j++)
+                        {
+                            str.Append("\r\n");
+                            str.Append("sGnssAiding->ListOfAlmanacPerSatellite[" + i + "]->pAlmanac[" + j + "]: " + sGnssAiding.ListOfAlmanacPerSatellite[i].pAlmanac[j]);
+                        }
                     }
                 }
                 //sGnssAiding->ListOfEphemerisPerSatellite
