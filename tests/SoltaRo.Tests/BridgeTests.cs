@@ -130,6 +130,7 @@ namespace SoltaRo.Tests
 
                 ReceiverStatus rs = records.OfType<ReceiverStatus>().Single();
                 Assert.Equal(Frame.Type.ReceiverStatus, rs.frame.type);
+                Assert.Equal(driverId, rs.frame.deviceId);
                 Assert.Equal(41.5f, rs.temperature);
                 Assert.Equal(-1, rs.frequencyLock);
                 Assert.Equal(7, rs.gpsSatellites);

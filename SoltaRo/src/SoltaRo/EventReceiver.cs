@@ -119,6 +119,7 @@ namespace SoltaRo
             // type throws an invalid cast here.
             ReceiverStatusFrame t = (ReceiverStatusFrame)(*(object*)@object);
             *((int*)frame + 0) = (int)Frame.Type.ReceiverStatus;
+            *((int*)frame + 1) = inDeviceId;
             *((int*)frame + 2) = (int)t.GpsAntennaStatus;
             *((int*)frame + 3) = (int)t.FrequencyLock;
             *((int*)frame + 4) = (int)t.OscLock;
