@@ -714,19 +714,21 @@ namespace ELVINIX.FireFly
 
             /// <summary>
             /// The whole other set counts as newer only when its TimeStamp is later. Returns the
-            /// number of entries added or improved.
+            /// number of entries added or improved. An INI taken from the other set brings its
+            /// TimeStamp along, as send advances the INI's time from it.
             /// </summary>
             internal uint merge(Data other)
             {
                 uint rc = 0;
 
                 bool newer = other.TimeStamp > TimeStamp;
-                rc += IniData.merge(other.IniData.Pkt, newer);
+                uint ini = IniData.merge(other.IniData.Pkt, newer);
+                rc += ini;
                 rc += HuiData.merge(other.HuiData.Pkt, newer);
                 rc += AlmData.merge(other.AlmData, newer);
                 rc += EphData.merge(other.EphData, newer);
 
-                if (newer)
+                if (newer || ini > 0)
                 {
                     TimeStamp = other.TimeStamp;
                 }
