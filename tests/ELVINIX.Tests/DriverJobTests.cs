@@ -122,7 +122,9 @@ namespace ELVINIX.Tests
                         typeof(CdmaPilotTopNListMultipathFrame), typeof(CdmaZoomedPilotFrame) };
                     break;
                 case 350:
-                    Dev.setParameter(id, 552, 0, 935.2e6);
+                    // The start frequencies are ints here and for LTE, as a bridge variant of
+                    // type 0 gives them.
+                    Dev.setParameter(id, 552, 0, 935200000);
                     Dev.setParameter(id, 553, 0, 945.2e6);
                     expected = new[] { typeof(TimestampFrame), typeof(GsmAllBchFrame), typeof(GsmBchTopNListFrame),
                         typeof(GsmTopNListBsicFrame), typeof(GsmMultipathBchTopNListFrame) };
@@ -133,7 +135,7 @@ namespace ELVINIX.Tests
                     expected = new[] { typeof(SpectrumFrame), typeof(TestMeasFrame) };
                     break;
                 default:
-                    Dev.setParameter(id, 552, 0, 2110e6);
+                    Dev.setParameter(id, 552, 0, 2110000000);
                     Dev.setParameter(id, 553, 0, 2130e6);
                     Dev.setParameter(id, 8000, 0, 5e6);
                     expected = new[] { typeof(LTEAllChannelFrame), typeof(LteTopNListFrame), typeof(LteMibSibFrame),
@@ -197,14 +199,16 @@ namespace ELVINIX.Tests
             };
             TimeSpan near = threeSweeps(2), far = threeSweeps(10.0);
             Assert.True(far > near, "3 sweeps each 10 m took " + far + ", each 2 m " + near);
-            Dev.setParameter(id, 803, 0, 0.0);
 
-            // Time: the device is told a sweep each 0.4 s and no wheel pulses.
+            // Time, straight from GPS distance: the device is told a sweep each 0.4 s and no wheel
+            // pulses. The host's GPS sweeps end, and the measurement, never started, stays so.
             int line = standIn.Output.Count;
             Dev.setParameter(id, 804, 0, 1);
             Dev.setParameter(id, 43, 0, 0.4);
             Assert.True(standIn.WaitForOutput("measurement 40 parameter 43 = 0.4", 3000, line));
             Assert.True(standIn.WaitForOutput("measurement 40 parameter 699 = 0", 3000, line));
+            Thread.Sleep(400);
+            Assert.Null(Events.Frame<SpectrumFrame>(Events.Mark, id, 2000));
 
             // Wheel pulses: 100 pulses on 30 m, a sweep each 10 m = 33 pulses, and no time period.
             line = standIn.Output.Count;
@@ -319,6 +323,7 @@ namespace ELVINIX.Tests
             Dev.setParameter(id, 13, 0, 1932.5e6);
             Dev.setParameter(id, 95, 0, 1.25e6);
             Dev.setParameter(id, 31400, 0, 1024.0);
+            Dev.setParameter(id, 31402, 0, "Drive test, Straße 5");
             int mark = Events.Mark, line = _fx.StandIn.Output.Count;
             Dev.singleSweep(id);
             Assert.NotNull(Events.Frame<IqStatusFrame>(mark, id, 5000, f => f.State == IqStatusFrame.IqState.STATE_COMPLETE));
@@ -329,6 +334,9 @@ namespace ELVINIX.Tests
             Assert.Equal(IqStatusFrame.IqState.STATE_COMPLETE, states.Last());
             Assert.True(_fx.StandIn.WaitForOutput("iq capture 1024 samples", 3000, line));
             string captured = _fx.StandIn.Output.Skip(line).First(l => l.Contains("iq capture"));
+            // The comment keeps its 128 bytes whatever its letters, so the data section starts at
+            // byte 396, right after the 240-byte snapshot section.
+            Assert.Equal(new byte[] { 0xAD, 0x00, 0x92, 0xCE }, File.ReadAllBytes(part).Skip(396).Take(4));
             if (File.Exists(FireFlyFixture.ReplayFile))
                 File.Replace(part, FireFlyFixture.ReplayFile, null);
             else

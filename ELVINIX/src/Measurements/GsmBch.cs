@@ -28,7 +28,7 @@ namespace ELVINIX.Measurements
         internal GsmBch(int measurementId, FireFlyPacketer packeter)
         : base(measurementId, packeter)
         {
-            // Seeded as double, as packet type 1 unboxes start and stop.
+            // Seeded as double; packet type 1 reads start and stop as doubles whatever their type.
             MeasurementData.Add((int)ParameterTypes.START_FREQUENCY, 0.0);
             MeasurementData.Add((int)ParameterTypes.STOP_FREQUENCY, 0.0);
             MeasurementData.Add((int)ParameterTypes.NUMBER_OF_TOP_N, 0);
@@ -67,9 +67,9 @@ namespace ELVINIX.Measurements
                         bchFrame.BchArray[i] = converter.getFloat();
                     }
 
-                    bchFrame.Start = (double)MeasurementData[(int)ParameterTypes.START_FREQUENCY];
+                    bchFrame.Start = Utils.getDouble(MeasurementData[(int)ParameterTypes.START_FREQUENCY]);
                     // Span is stop minus start, so 935 to 960 gives 25.
-                    bchFrame.Span = (float)((double)MeasurementData[(int)ParameterTypes.STOP_FREQUENCY] - bchFrame.Start);
+                    bchFrame.Span = (float)(Utils.getDouble(MeasurementData[(int)ParameterTypes.STOP_FREQUENCY]) - bchFrame.Start);
                     frames.Add(bchFrame);
                     break;
 

@@ -43,7 +43,8 @@ namespace ELVINIX.Measurements
         private double _channel;
 
         /// <summary>
-        /// The bandwidth and start frequency are seeded as double, as handlePacket casts them.
+        /// The bandwidth is seeded as double, as handlePacket casts it; the start frequency is read as
+        /// a double whatever its type.
         /// </summary>
         internal Lte(int measurementId, Packeter packeter) : base(measurementId, packeter)
         {
@@ -113,7 +114,7 @@ namespace ELVINIX.Measurements
                             // The span is the bin spacing times the gaps between bins; 10 bins at
                             // 15000 gives 135000.
                             frame.Span = (float)((double)MeasurementData[(int)ParameterTypes.CHANNEL_BANDWIDTH] * (count - 1));
-                            frame.Start = (double)MeasurementData[(int)ParameterTypes.START_FREQUENCY];
+                            frame.Start = Utils.getDouble(MeasurementData[(int)ParameterTypes.START_FREQUENCY]);
                             frames.Add(frame);
                             return frames;
                         }

@@ -271,6 +271,10 @@ namespace ELVINIX.Measurements
                     0,
                     (uint)MeasurementId,
                     0);
+
+                // Ends any GPS distance thread, as in the other modes.
+                DragonFlySkin.DragonFlySkin.setFrame -= dragonFlySkinSetFrame;
+                _continueMeasByDistance = false;
             }
             else
             {
@@ -299,6 +303,7 @@ namespace ELVINIX.Measurements
 
                     // This stops any GPS distance thread already running, because its loop checks
                     // this flag.
+                    DragonFlySkin.DragonFlySkin.setFrame -= dragonFlySkinSetFrame;
                     _continueMeasByDistance = false;
                 }
                 else
@@ -433,7 +438,7 @@ namespace ELVINIX.Measurements
         /// <summary>
         /// Thread body: adds up the distance travelled from GPS velocity every 200 ms and sweeps
         /// once it passes the set distance, or after 120 s in any case. When the loop ends it
-        /// restarts continuous measurement.
+        /// restarts continuous measurement, if the measurement is started.
         /// </summary>
         private void measByDistance()
         {
@@ -474,7 +479,10 @@ namespace ELVINIX.Measurements
                 boolSem.wait(200);
             }
 
-            _packeter.startMeasurement(MeasurementId);
+            if (_started)
+            {
+                _packeter.startMeasurement(MeasurementId);
+            }
         }
 
         /// <summary>
@@ -531,7 +539,7 @@ namespace ELVINIX.Measurements
                     }
                     // FileMode.Create overwrites an existing file at the same path.
                     var fs = new System.IO.FileStream(path, System.IO.FileMode.Create);
-                    _writer = new BinaryWriter(fs);
+                    _writer = new BinaryWriter(fs, Encoding.ASCII);
                     Logger.Info("IQ File opened: " + path);
 
                     // Write header.
@@ -641,8 +649,8 @@ namespace ELVINIX.Measurements
             }
             char[] d = new char[128];
             description.CopyTo(0,d,0,128);
-            // BinaryWriter writes chars in its own encoding, which defaults to UTF-8, so non-ASCII
-            // text would change the field's byte length.
+            // The writer is ASCII, one byte per char, so the field stays 128 bytes; a non-ASCII
+            // char is written as '?'.
             writer.Write(d); 
 
             byte[] headerBlock = new byte[] {0xCC, 0x14, 0xBB, 0x9B};
