@@ -59,7 +59,8 @@ namespace ELVINIX.Tests
             const int id = 10;
             Dev.addMeasurement(30, id);
             Dev.setParameter(id, 13, 0, 2140e6);
-            Dev.setParameter(id, 14, 0, 20e6);
+            // The span is an int, as a bridge variant of type 0 gives it.
+            Dev.setParameter(id, 14, 0, 20000000);
             Dev.setParameter(id, 94, 0, 200);
             Dev.setFrameMask(id, 1);
             Assert.Equal(1, Dev.getFrameMask(id));
@@ -102,6 +103,7 @@ namespace ELVINIX.Tests
         {
             Type[] expected;
             Dev.addMeasurement(type, id);
+            // Whole frequencies are mostly ints, as a bridge variant of type 0 gives them.
             switch (type)
             {
                 case 1024:
@@ -109,7 +111,7 @@ namespace ELVINIX.Tests
                     expected = new[] { typeof(ChannelPowerFrame) };
                     break;
                 case 4301:
-                    Dev.setParameter(id, 13, 0, 2112.4e6);
+                    Dev.setParameter(id, 13, 0, 2112400000);
                     Dev.setParameter(id, 249, 0, 1);
                     Dev.setParameter(id, 6010, 0, new[] { 17, 300 });
                     expected = new[] { typeof(TimestampFrame), typeof(ThreeGCarrierFrame), typeof(ThreeGPrimarySchScanFrame),
@@ -117,21 +119,19 @@ namespace ELVINIX.Tests
                         typeof(ThreeGZoomedCPICH) };
                     break;
                 case 41:
-                    Dev.setParameter(id, 13, 0, 881.52e6);
+                    Dev.setParameter(id, 13, 0, 881520000);
                     expected = new[] { typeof(TimestampFrame), typeof(CdmaCarrierFrame), typeof(CdmaAllPilotsFrame),
                         typeof(CdmaPilotTopNListMultipathFrame), typeof(CdmaZoomedPilotFrame) };
                     break;
                 case 350:
-                    // The start frequencies are ints here and for LTE, as a bridge variant of
-                    // type 0 gives them.
                     Dev.setParameter(id, 552, 0, 935200000);
                     Dev.setParameter(id, 553, 0, 945.2e6);
                     expected = new[] { typeof(TimestampFrame), typeof(GsmAllBchFrame), typeof(GsmBchTopNListFrame),
                         typeof(GsmTopNListBsicFrame), typeof(GsmMultipathBchTopNListFrame) };
                     break;
                 case 31401:
-                    Dev.setParameter(id, 13, 0, 1000e6);
-                    Dev.setParameter(id, 14, 0, 10e6);
+                    Dev.setParameter(id, 13, 0, 1000000000);
+                    Dev.setParameter(id, 14, 0, 10000000);
                     expected = new[] { typeof(SpectrumFrame), typeof(TestMeasFrame) };
                     break;
                 default:

@@ -33,8 +33,8 @@ namespace ELVINIX.Measurements
         internal Cdma(int measurementId, FireFlyPacketer packeter)
         : base(measurementId, packeter)
         {
-            // Center frequency is seeded as a double because packet type 1 unboxes it with a
-            // (double) cast; seeding an int here would throw on that cast.
+            // Center frequency is seeded as a double; packet type 1 reads it as a double whatever
+            // its type.
             MeasurementData.Add((int)ParameterTypes.CENTER_FREQUENCY, 0.0);
             MeasurementData.Add((int)ParameterTypes.CARRIER_TRACKING, 0);
             MeasurementData.Add((int)ParameterTypes.START_CHIP, 0);
@@ -80,7 +80,7 @@ namespace ELVINIX.Measurements
                     CdmaCarrierFrame carrierFrame = new CdmaCarrierFrame(driverId, pieceCounter)
                     {
                         CarrierFrequencyState = 0,
-                        CarrierError = float.NaN, Carrier = (double)MeasurementData[(int)ParameterTypes.CENTER_FREQUENCY],
+                        CarrierError = float.NaN, Carrier = Utils.getDouble(MeasurementData[(int)ParameterTypes.CENTER_FREQUENCY]),
                         OnePps = (byte)Message.getPpsStatus()
                     };
                     frames.Add(carrierFrame);

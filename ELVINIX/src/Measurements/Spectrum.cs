@@ -63,12 +63,12 @@ namespace ELVINIX.Measurements
                 spectrum.SpectrumArray = new float[spectrum.N];
                 array.CopyTo(spectrum.SpectrumArray);
 
-                // Span and center frequency are unboxed as double, as the constructor seeds them.
-                spectrum.Span = (float)(double)MeasurementData[(int)ParameterTypes.SPAN];
+                // Span and center frequency are read as doubles, whether set as int or double.
+                spectrum.Span = (float)Utils.getDouble(MeasurementData[(int)ParameterTypes.SPAN]);
                 const float divisor = 2.0F;
                 // Start is the left edge of the span, e.g. center 2000 and span 10 give start
                 // 1995.
-                spectrum.Start = (double)MeasurementData[(int)ParameterTypes.CENTER_FREQUENCY] - (spectrum.Span / divisor);
+                spectrum.Start = Utils.getDouble(MeasurementData[(int)ParameterTypes.CENTER_FREQUENCY]) - (spectrum.Span / divisor);
 
                 frames.Add(spectrum);
             }

@@ -25,7 +25,7 @@ namespace ELVINIX.Measurements
         internal TestMeas(int measurementId, FireFlyPacketer packeter)
             : base(measurementId, packeter)
         {
-            // Seeded as double, as packet type 0 unboxes span and center.
+            // Seeded as double; packet type 0 reads span and center as doubles whatever their type.
             MeasurementData.Add((int)ParameterTypes.CENTER_FREQUENCY, 0.0);
             MeasurementData.Add((int)ParameterTypes.SPAN, 0.0);
             MeasurementData.Add((int)ParameterTypes.DISPLAY_LENGTH, 0);
@@ -52,10 +52,10 @@ namespace ELVINIX.Measurements
                     spectrumFrame.SpectrumArray = new float[spectrumFrame.N];
                     floatValues.CopyTo(spectrumFrame.SpectrumArray);
 
-                    spectrumFrame.Span = (float)(double)MeasurementData[(int)ParameterTypes.SPAN];
+                    spectrumFrame.Span = (float)Utils.getDouble(MeasurementData[(int)ParameterTypes.SPAN]);
                     // Start is derived as center minus half span, so center 1000 and span 20 give
                     // start 990.
-                    spectrumFrame.Start = (double)MeasurementData[(int)ParameterTypes.CENTER_FREQUENCY] - spectrumFrame.Span/2;
+                    spectrumFrame.Start = Utils.getDouble(MeasurementData[(int)ParameterTypes.CENTER_FREQUENCY]) - spectrumFrame.Span/2;
                     frames.Add(spectrumFrame);
                     break;
 

@@ -88,7 +88,7 @@ namespace ELVINIX.Measurements
                 case 1:
                     // cpich v timeoffset SCHsync rakesplit tpsplit   AggCinr
                     // 2e 5e004ec 1072c00 ffffff6a ffffff7c   89f25  454ae110 417bfe24 c0ec0e24  371d6730
-                    var diffFrame = new ThreeGCarrierFrame(driverId, measId) { Carrier = (double)MeasurementData[(int)ParameterTypes.CENTER_FREQUENCY] };
+                    var diffFrame = new ThreeGCarrierFrame(driverId, measId) { Carrier = Utils.getDouble(MeasurementData[(int)ParameterTypes.CENTER_FREQUENCY]) };
 
                     // Unboxed as int, so this throws if the carrier tracking parameter was set as
                     // another type.
